@@ -1,0 +1,376 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ReadDate
+{
+    private static ReadDate instance = new ReadDate();
+
+    public static ReadDate Instance
+    {
+        get
+        {
+            return instance;
+        }
+    }
+
+    private CardBases cardBases;
+
+    public CardBases CardBases
+    {
+        get
+        {
+            if (cardBases == null)
+            {
+                InitCardBase();
+            }
+            return cardBases;
+        }      
+    }
+   
+
+    private Dictionary<int, TacticalBase> tacticalDic;
+    public Dictionary<int, TacticalBase> TacticalDic
+    {
+        get
+        {
+            if (tacticalDic == null)
+            {
+                InitTacticalDic();
+            }
+            return tacticalDic;
+        }
+       
+    }
+        
+    
+    private FetterBases fetterBases;
+    public FetterBases FetterBases
+    {
+        get
+        {
+            if (fetterBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_fetter").ToString();
+
+                fetterBases = JsonUtility.FromJson<FetterBases>(a);
+            }
+            return fetterBases;
+        }      
+    }
+    void InitCardBase()
+    {
+        string a = Resources.Load<TextAsset>("Table/simple_card").ToString();
+
+        cardBases = JsonUtility.FromJson<CardBases>(a);
+    }
+    void InitTacticalDic()
+    {
+        Debug.Log("读取阵型数据");
+        TacticalBases tacticalBases = JsonUtility.FromJson<TacticalBases>(Resources.Load<TextAsset>("Table/simple_tactical").ToString());
+        tacticalDic = new Dictionary<int, TacticalBase>();
+        foreach (TacticalBase _tacticalBase in tacticalBases.simple_tactical)
+        {
+            tacticalDic.Add(_tacticalBase.id, _tacticalBase);
+        }
+    }
+
+    private WeaponBases weaponBases;
+
+    public WeaponBases WeaponBases
+    {
+        get
+        {
+            if (weaponBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_weapon").ToString();
+
+                weaponBases = JsonUtility.FromJson<WeaponBases>(a);
+            }
+            return weaponBases;
+        }
+    }
+
+    private DungeonBases dungeonBases;
+
+    public DungeonBases DungeonBases
+    {
+        get
+        {
+            if (dungeonBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_dungeon").ToString();
+
+                dungeonBases = JsonUtility.FromJson<DungeonBases>(a);
+            }
+            return dungeonBases;
+        }
+    }
+
+    private TaskBases taskBases;
+
+    public TaskBases TaskBases
+    {
+        get
+        {
+            if (taskBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_task").ToString();
+
+                taskBases = JsonUtility.FromJson<TaskBases>(a);
+            }
+            return taskBases;
+        }
+    }
+
+    private Dictionary<int, AwardBase> awardBases;
+    public Dictionary<int, AwardBase> AwardBases
+    {
+        get
+        {
+            if (awardBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_award").ToString();
+
+                awardBases = new Dictionary<int, AwardBase>();
+
+                AwardBases _awardBases = JsonUtility.FromJson<AwardBases>(a);
+
+                foreach (var item in _awardBases.simple_award)
+                {
+                    awardBases.Add(item.id, item);
+                }            
+            }
+            return awardBases;
+        }
+    }
+
+    private BuffBases buffBases;
+    public BuffBases BuffBases
+    {
+        get
+        {
+            if (buffBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_buff").ToString();
+
+                buffBases = JsonUtility.FromJson<BuffBases>(a);
+            }
+            return buffBases;
+        }
+    }
+
+    private LanguageBases languageBases;
+
+    public LanguageBases LanguageBases
+    {
+        get
+        {
+            if (languageBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_language").ToString();
+
+                languageBases = JsonUtility.FromJson<LanguageBases>(a);
+            }
+            return languageBases;
+        }
+    }
+
+    private Dictionary<int, PropBase> propBases;
+
+    public Dictionary<int, PropBase> PropBases
+    {
+        get
+        {
+            if (propBases == null)
+            {
+                propBases = new Dictionary<int, PropBase>();
+
+                PropBases _PropBases = JsonUtility.FromJson<PropBases>(Resources.Load<TextAsset>("Table/simple_prop").ToString());
+                foreach (PropBase _PropBase in _PropBases.simple_prop)
+                {
+                    propBases.Add(_PropBase.id, _PropBase);
+                }
+            }
+            return propBases;
+        }
+    }
+
+    private LockGridBases lockGridBases;
+    public LockGridBases LockGridBases
+    {
+        get
+        {
+            if (lockGridBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_lockgrid").ToString();
+
+                lockGridBases = JsonUtility.FromJson<LockGridBases>(a);
+            }
+            return lockGridBases;
+        }
+    }
+
+    private SginBases sginBases;
+
+    public SginBases SginBases
+    {
+        get
+        {
+            if (sginBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_sgin").ToString();
+
+                sginBases = JsonUtility.FromJson<SginBases>(a);
+            }
+            return sginBases;
+        }
+    }
+
+    private CounterpartBases counterpartBases;
+
+    public CounterpartBases CounterpartBases
+    {
+        get
+        {
+            if (counterpartBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_counterpart").ToString();
+
+                counterpartBases = JsonUtility.FromJson<CounterpartBases>(a);
+            }
+            return counterpartBases;
+        }
+    }
+
+    private ZhenJiaBases zhenJiaBase;
+
+    public ZhenJiaBases ZhenJiaBases
+    {
+        get
+        {
+            if (zhenJiaBase == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_zjwk").ToString();
+
+                zhenJiaBase = JsonUtility.FromJson<ZhenJiaBases>(a);
+            }
+            return zhenJiaBase;
+        }
+    }
+
+    public DungeonBase dungeonBase;
+
+    public int currentTabCount;
+
+    public int mapCount;
+
+    public Vector2 currentTabContentHeight = Vector2.zero;
+
+    public WindowType windowType;
+
+    private Dictionary<int, DialogueBase> dialogueBases;
+    public Dictionary<int, DialogueBase> DialogueBases
+    {
+        get
+        {
+            if (dialogueBases == null)
+            {
+                dialogueBases = new Dictionary<int, DialogueBase>();
+            }
+            if (dialogueBases.Count <= 0)
+            {
+                DialogueBases _dialogueBases = JsonUtility.FromJson<DialogueBases>(Resources.Load<TextAsset>("Table/simple_dialogue").ToString());
+                foreach (DialogueBase _dialogueBases_ in _dialogueBases.simple_dialogue)
+                {
+                    if (!dialogueBases.ContainsKey(_dialogueBases_.id))
+                    {
+                        dialogueBases.Add(_dialogueBases_.id, _dialogueBases_);
+                    }                 
+                }
+
+            }
+            return dialogueBases;
+        }
+    }
+
+    private Dictionary<int, XinMoBase> xinMoBases;
+    public Dictionary<int, XinMoBase> XinMoBases
+    {
+        get
+        {
+            if (xinMoBases == null)
+            {
+                xinMoBases = new Dictionary<int, XinMoBase>();
+            }
+            if (xinMoBases.Count <= 0)
+            {
+                XinMoBases _dialogueBases = JsonUtility.FromJson<XinMoBases>(Resources.Load<TextAsset>("Table/simple_xinmo_award").ToString());
+                foreach (XinMoBase _dialogueBases_ in _dialogueBases.simple_xinmo_award)
+                {
+                    if (!xinMoBases.ContainsKey(_dialogueBases_.id))
+                    {
+                        xinMoBases.Add(_dialogueBases_.id, _dialogueBases_);
+                    }
+                }
+
+            }
+            return xinMoBases;
+        }
+    }
+
+    public bool maskIsTrue;
+
+    private TipBases tipBases;
+
+    public TipBases TipBases
+    {
+        get
+        {
+            if (tipBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_tip").ToString();
+
+                tipBases = JsonUtility.FromJson<TipBases>(a);
+            }
+            return tipBases;
+        }
+    }
+
+    private NaZhaNaoHaiBases naZhaNaoHaiBases;
+
+    public NaZhaNaoHaiBases NaZhaNaoHaiBases
+    {
+        get
+        {
+            if (naZhaNaoHaiBases == null)
+            {
+                string a = Resources.Load<TextAsset>("Table/simple_nznh").ToString();
+
+                naZhaNaoHaiBases = JsonUtility.FromJson<NaZhaNaoHaiBases>(a);
+            }
+            return naZhaNaoHaiBases;
+        }
+    }
+
+    public int FeiDaoFuBenLevel;
+
+    public int player_feidao_count;
+
+    public int player_feidao_fuben_hp;
+
+    public int player_feidao_fuben_att;
+
+    public void InitFeiDaoFuBenPlayer()
+    {
+        Debug.Log("初始化角色属性");
+        player_feidao_fuben_att = 2;
+        player_feidao_fuben_hp = 4;
+        player_feidao_count = 2;
+        FeiDaoFuBenLevel = 0;
+    }
+    public bool isFirstInit = true;
+
+    public int time_speed = 1;
+
+    public string sceneName = "";
+}

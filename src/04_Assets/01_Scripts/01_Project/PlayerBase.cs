@@ -16,6 +16,12 @@ public enum PlayerNewHandsType
     UseCard,
     End,
     No,
+    isFinishNewHand_2,
+    isFinishNewHand_3,
+    isFinishNewHand_4,
+    isFinishNewHand_6,
+    isFinishNewHand_11,
+    isFinishNewHand_12,
 }
 
 //玩家存储基类

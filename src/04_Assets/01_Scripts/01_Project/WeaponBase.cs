@@ -100,6 +100,14 @@ public class WeaponBase
     /// </summary>
     public string isUseRole;
 
+    public string buff_ids;
+    public int type;
+    public string value;
+    public int remouldhp;
+    public int remouldatt;
+    public int timer;
+    public int jewel;
+
     public WeaponBase(WeaponBase weaponBase)
     {
         this.id = weaponBase.id;

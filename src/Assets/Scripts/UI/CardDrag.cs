@@ -63,7 +63,7 @@ public class CardDrag : MonoBehaviour,IBeginDragHandler, IDragHandler,IEndDragHa
         if (ReadDate.Instance.windowType==WindowType.FightFuBenType)
         {
             //每次拖拽开始时，显示该卡牌所在阵容位置上的特效
-            GameObject[] all = GameObject.Find("GameManager").GetComponent<FuBenGameManager>().cardInLineUp;
+            List<GameObject> all = GameObject.Find("GameManager").GetComponent<FuBenGameManager>().cardInLineUp;
             foreach (var item in all)
             {
                 item.GetComponent<CanvasGroup>().blocksRaycasts = false;
@@ -166,7 +166,7 @@ public class CardDrag : MonoBehaviour,IBeginDragHandler, IDragHandler,IEndDragHa
         if (ReadDate.Instance.windowType == WindowType.FightFuBenType)
         {
             //拖拽结束后，隐藏该卡牌所在阵容位置上的特效
-            GameObject[] all = GameObject.Find("GameManager").GetComponent<FuBenGameManager>().cardInLineUp;
+            List<GameObject> all = GameObject.Find("GameManager").GetComponent<FuBenGameManager>().cardInLineUp;
             foreach (var item in all)
             {
                 item.GetComponent<CanvasGroup>().blocksRaycasts = true;

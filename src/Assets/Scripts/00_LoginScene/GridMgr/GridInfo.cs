@@ -25,6 +25,11 @@ public class GridInfo : MonoBehaviour
 
        public int Id { get => id; set => id = value; }
 
+       private void Awake()
+       {
+              lock_go = transform.Find("Lock").gameObject;
+       }
+
 	private void Start()
 	{
            

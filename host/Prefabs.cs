@@ -1,0 +1,38 @@
+// The prefabs whose game components the code reads without adding them (DESIGN.md "Prefabs");
+// every other prefab the code loads is a blank placeholder.
+using Dialogue;
+using UnityEngine;
+
+static class Prefabs
+{
+    public static void Register()
+    {
+        Engine.Prefab("Prefabs/UI/Tips/Tips", go =>
+        {
+            go.transform.localPosition = Scenes.Center;
+            go.AddComponent<TipsMgr>();
+            go.AddComponent<ADController>();
+            go.AddComponent<ADMgr>();
+            go.transform.Find("Mes").gameObject.AddComponent<CanvasGroup>().blocksRaycasts = false;
+            var mask = go.transform.Find("GuideMask");
+            ((RectTransform)mask).sizeDelta = new Vector2(1080, 1920);
+            mask.gameObject.AddComponent<GuideMask>();
+        });
+        Engine.Prefab("Prefabs/UI/Dialogue/Dialogue_Mgr", go =>
+        {
+            go.transform.localPosition = Scenes.Center;
+            go.AddComponent<DialogueMgr>();
+        });
+        Engine.Prefab("Prefabs/Card_tips", go =>
+        {
+            go.AddComponent<CardTips>();
+            go.transform.Find("tips/Button").gameObject.AddComponent<MyButton>();
+        });
+        Engine.Prefab("Prefabs/UI/ZhuJieMian/TopMenu", go =>
+        {
+            go.AddComponent<PlayerMesInfo>();
+            go.transform.Find("Button").gameObject.AddComponent<MyButton>();
+        });
+        Engine.Prefab("Prefabs/UI/FuBenFight/Buff/JiBanHint", go => go.AddComponent<BuffHint>());
+    }
+}

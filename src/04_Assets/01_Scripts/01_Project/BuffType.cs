@@ -1,0 +1,6 @@
+// Buff类型
+public enum BuffType
+{
+    UpAttack,
+    UpHp
+}

@@ -1,0 +1,5 @@
+// Buff来源类型
+public enum FromType
+{
+    Weapon
+}

@@ -1,0 +1,4 @@
+// 参与之后的类型
+public enum TaskFinishType
+{
+}

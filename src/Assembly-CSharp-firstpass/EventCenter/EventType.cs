@@ -1,0 +1,4 @@
+// 事件码
+public enum EventType
+{
+}

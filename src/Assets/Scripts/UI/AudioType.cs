@@ -1,0 +1,6 @@
+// 按钮点击的音效类型
+public enum AudioType
+{
+    Choice,
+    Shengji
+}

@@ -1,0 +1,7 @@
+// 当前所在的界面
+public enum WindowType
+{
+    MainType,
+    FightType,
+    FightFuBenType
+}

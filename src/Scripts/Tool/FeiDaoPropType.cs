@@ -1,0 +1,9 @@
+// 飞刀道具类型
+public enum FeiDaoPropType
+{
+    money,
+    jewel,
+    whell,
+    att,
+    hp
+}

@@ -1,0 +1,2 @@
+// 完成回调
+public delegate void OnComplete();

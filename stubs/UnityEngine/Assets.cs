@@ -62,7 +62,7 @@ namespace UnityEngine
     /// properties or dictionaries, enums as numbers; a null string, list or object is written and read as an empty one.</summary>
     public static class JsonUtility
     {
-        static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new UnityFields() };
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new UnityFields(), ObjectCreationHandling = ObjectCreationHandling.Replace };
 
         public static string ToJson(object obj) => JsonConvert.SerializeObject(obj, settings);
 

@@ -34,5 +34,11 @@ static class Prefabs
             go.transform.Find("Button").gameObject.AddComponent<MyButton>();
         });
         Engine.Prefab("Prefabs/UI/FuBenFight/Buff/JiBanHint", go => go.AddComponent<BuffHint>());
+        Engine.Prefab("Prefabs/WuDi/obstacle", go =>
+        {
+            ((RectTransform)go.transform).sizeDelta = new Vector2(1080, 100);
+            foreach (var (name, x) in new[] { ("left", -300f), ("center", 0f), ("right", 300f) })
+                Scenes.At(go.transform, name, x, 0, 280, 100).gameObject.AddComponent<Collider2D>();
+        });
     }
 }

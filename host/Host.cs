@@ -57,7 +57,8 @@ public static class Host
         for (int guard = 0; Time.time < end - 1e-4f && guard < 1000000; guard++) Engine.Tick();
     }
 
-    /// <summary>The object at PATH as GameObject.Find reads it, but nothing is made: a missing one is an error.</summary>
+    /// <summary>The object at PATH as GameObject.Find reads it, but nothing is made: a missing one is an error.
+    /// A segment "Name[N]" is the N-th (from 0) child of that name, for lists of clones.</summary>
     public static GameObject Find(string path)
     {
         var parts = path.Split('/');
@@ -65,7 +66,10 @@ public static class Host
         foreach (var part in parts.Skip(1))
         {
             if (go == null) break;
-            go = go.transform.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(c => c.name == part);
+            var m = System.Text.RegularExpressions.Regex.Match(part, @"^(.*)\[(\d+)\]$");
+            string name = m.Success ? m.Groups[1].Value : part;
+            go = go.transform.Cast<Transform>().Select(t => t.gameObject).Where(c => c.name == name)
+                .ElementAtOrDefault(m.Success ? int.Parse(m.Groups[2].Value) : 0);
         }
         if (go == null) throw new HostError(path + " is not there");
         return go;

@@ -34,5 +34,16 @@ static class Prefabs
             go.transform.Find("Button").gameObject.AddComponent<MyButton>();
         });
         Engine.Prefab("Prefabs/UI/FuBenFight/Buff/JiBanHint", go => go.AddComponent<BuffHint>());
+        Engine.Prefab("Prefabs/UI/ZhuXian/dungeon", go =>
+        {
+            go.transform.Find("lock");
+            foreach (var hidden in new[] { "s1", "s2", "s3", "SaoDangDes" }) go.transform.Find(hidden).gameObject.SetActive(false);
+        });
+        Engine.Prefab("Prefabs/UI/ZhuXian/dungeon_Hint", go =>
+        {
+            go.AddComponent<DungeonHintInfo>();
+            Scenes.At(go.transform, "bg/chuangguan", 200, -300, 250, 100);
+            Scenes.At(go.transform, "bg/saodang", -200, -300, 250, 100);
+        });
     }
 }

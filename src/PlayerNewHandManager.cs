@@ -47,12 +47,162 @@ public class MainManager : MonoBehaviour
         Application.targetFrameRate = 30;
         ReadDate.Instance.windowType = WindowType.MainType;
         canvas = GameObject.Find("Canvas").gameObject;
+        Init();
         topMes = Instantiate(Resources.Load<GameObject>("Prefabs/UI/ZhuJieMian/TopMenu"), canvas.transform);
         topMes.transform.Find("Level").GetComponent<Text>().text = PlayerBase.Instance.dungeonBases.Count.ToString();
         topMes.transform.Find("Button").GetComponent<MyButton>().onClick.AddListener(OnClickSheZhi);
         GetPlayerData();
         LoadFuBen();
+        LoadDungeon();
         now_fuben_info_id = PlayerBase.Instance.now_fuben_info_id;
+        LoadSgin();
+        LoadTask();
+        LoadCard();
+        LoadWeapon();
+        LoadOffLine();
+    }
+
+    //关卡列表（已通关的用玩家存档里的关卡）与关卡提示
+    private void LoadDungeon() {
+        dungeon_Hint = Instantiate(Resources.Load<GameObject>("Prefabs/UI/ZhuXian/dungeon_Hint"), canvas.transform);
+        dungeon_Hint.transform.Find("bg/chuangguan").gameObject.AddComponent<MyButton>().onClick.AddListener(OnClickChuangGuan);
+        dungeon_Hint.transform.Find("bg/saodang").gameObject.AddComponent<MyButton>().onClick.AddListener(OnClickSaoDang);
+        dungeon_Hint.transform.Find("bg/Image").gameObject.AddComponent<MyButton>().onClick.AddListener(() => dungeon_Hint.SetActive(false));
+        dungeon_Hint.SetActive(false);
+        foreach (DungeonBase item in ReadDate.Instance.DungeonBases.simple_dungeon)
+        {
+            GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/ZhuXian/dungeon"), canvas.transform.Find("ZhuXian/Content/" + item.map));
+            go.name = item.id.ToString();
+            go.AddComponent<DungeonInfo>().DungeonBase = PlayerBase.Instance.dungeonBases.Find(d => d.id == item.id) ?? item;
+            go.AddComponent<MyButton>().onClick.AddListener(() => OnClickStart(go));
+        }
+    }
+
+    //扫荡：每天一次，按几率发放关卡奖励
+    private void OnClickSaoDang()
+    {
+        TipsMgr.Instance.ButtonMaskIsClick();
+        DungeonBase dungeonBase = click_dungeon_go.GetComponent<DungeonInfo>().DungeonBase;
+        if (!dungeonBase.isCanSaoDang)
+        {
+            return;
+        }
+        dungeonBase.isCanSaoDang = false;
+        SendAwardWhitOdds(ToolsMgr.GetAwardBases(dungeonBase.award_id));
+        click_dungeon_go.GetComponent<DungeonInfo>().DungeonBase = dungeonBase;
+        dungeon_Hint.GetComponent<DungeonHintInfo>().DungeonBase = dungeonBase;
+        topMes.GetComponent<PlayerMesInfo>().UpdatePlayerMes();
+    }
+
+    //签到列表
+    private void LoadSgin() {
+        foreach (SginBase item in ReadDate.Instance.SginBases.simple_sgin)
+        {
+            GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/QianDao/sgin"), canvas.transform.Find("QianDao/Content"));
+            go.name = item.id.ToString();
+            item.isFinish = item.id <= PlayerBase.Instance.sgin_id;
+            go.AddComponent<SginInfo>().SginBase = item;
+        }
+    }
+
+    //任务列表  第一次从初始任务填充
+    private void LoadTask() {
+        if (!PlayerBase.Instance.isTaskInit)
+        {
+            PlayerBase.Instance.isTaskInit = true;
+            PlayerBase.Instance.taskBases.AddRange(ReadDate.Instance.TaskBases.simple_task.FindAll(t => t.initial_id));
+        }
+        foreach (TaskBase item in PlayerBase.Instance.taskBases)
+        {
+            GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/RenWu/task"), canvas.transform.Find("RenWu/Content"));
+            go.name = item.id.ToString();
+            go.AddComponent<TaskInfo>().TaskBase = item;
+            taskGOs.Add(go);
+        }
+    }
+
+    //羁绊与卡牌列表
+    private void LoadCard() {
+        foreach (FetterBase item in ReadDate.Instance.FetterBases.simple_fetter)
+        {
+            GameObject fetter = Instantiate(Resources.Load<GameObject>("Prefabs/UI/YingXiong/fetter"), canvas.transform.Find("YingXiong/Content"));
+            fetter.name = item.id.ToString();
+            fetter.SetActive(false);
+            fetter.AddComponent<FetterInfo>().FetterBase = item;
+            foreach (int id in item.Cards_id)
+            {
+                GameObject card = Instantiate(Resources.Load<GameObject>("Prefabs/UI/YingXiong/card"), fetter.transform.Find("Cards"));
+                card.name = id.ToString();
+                card.AddComponent<MyButton>().onClick.AddListener(() => clickCard = card);
+                card.AddComponent<CardInfo>().fetterGO = fetter;
+                card.GetComponent<CardInfo>().CardBase = GetCardBase(ReadDate.Instance.CardBases.simple_card[id - 1]);
+                cardMess.Add(card);
+                fetter.GetComponent<FetterInfo>().CardMess.Add(card);
+            }
+            fetter.SetActive(true);
+        }
+        StartCoroutine(ChangeCardHint());
+        for (int i = 1; i <= 3; i++)
+        {
+            int type = i;
+            canvas.transform.Find("YingXiong/Props/" + i).gameObject.AddComponent<MyButton>().onClick.AddListener(() => OnClickProp(type));
+        }
+    }
+
+    //武器列表
+    private void LoadWeapon() {
+        foreach (WeaponBase item in ReadDate.Instance.WeaponBases.simple_weapon)
+        {
+            GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/YingXiong/weapon"), canvas.transform.Find("WuQi/Content"));
+            go.name = item.id.ToString();
+            go.AddComponent<MyButton>();
+            go.AddComponent<WeaponInfo>().WeaponBase = PlayerBase.Instance.weaponBases.Find(w => w.id == item.id) ?? item;
+        }
+    }
+
+    private List<GridInfo> grids = new List<GridInfo>();
+    //离线收益：放置的卡牌与武器各一格（另有一个空格），未放置的可点击放入
+    private void LoadOffLine() {
+        foreach (CardBase item in PlayerBase.Instance.offline_cards) AddGrid(item, null, true);
+        foreach (WeaponBase item in PlayerBase.Instance.offline_weapons) AddGrid(null, item, false);
+        long now = System.DateTimeOffset.Now.ToUnixTimeSeconds();
+        foreach (GridInfo item in grids) item.UpdateLoading(now - PlayerBase.Instance.timer);
+        PlayerBase.Instance.timer = now;
+        AddGrid(null, null, true);
+        AddGrid(null, null, false);
+        foreach (CardBase item in PlayerBase.Instance.cardBases)
+        {
+            if (!PlayerBase.Instance.offline_cards.Exists(c => c.id == item.id)) AddOffLine(item, null);
+        }
+        foreach (WeaponBase item in PlayerBase.Instance.weaponBases)
+        {
+            if (!PlayerBase.Instance.offline_weapons.Exists(w => w.id == item.id)) AddOffLine(null, item);
+        }
+        foreach (GridInfo item in grids) item.UpdateMesWithHint();
+    }
+
+    //离线收益格子  卡牌与武器都为空时是空格
+    private void AddGrid(CardBase cardBase, WeaponBase weaponBase, bool isCard) {
+        GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/LiXian/grid"), canvas.transform.Find(isCard ? "LiXian/Cards" : "LiXian/Weapons"));
+        GridInfo gridInfo = go.AddComponent<GridInfo>();
+        gridInfo.mainManager = this;
+        gridInfo.IsCard = isCard;
+        if (isCard) gridInfo.CardBase = cardBase; else gridInfo.WeaponBase = weaponBase;
+        if (cardBase != null || weaponBase != null) go.name = isCard ? cardBase.cardrole : weaponBase.icon;
+        grids.Add(gridInfo);
+    }
+
+    //未放置的卡牌或武器  点击放入离线收益
+    private void AddOffLine(CardBase cardBase, WeaponBase weaponBase) {
+        GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/LiXian/offline"), canvas.transform.Find("LiXian/OffLine"));
+        if (cardBase != null) go.AddComponent<OffLineInfo>().CardBase = cardBase; else go.AddComponent<OffLineInfo>().WeaponBase = weaponBase;
+        go.name = cardBase != null ? cardBase.cardrole : weaponBase.icon;
+        go.AddComponent<MyButton>().onClick.AddListener(() => {
+            if (cardBase != null) PlayerBase.Instance.offline_cards.Add(cardBase); else PlayerBase.Instance.offline_weapons.Add(weaponBase);
+            AddGrid(cardBase, weaponBase, cardBase != null);
+            Destroy(go);
+            foreach (GridInfo item in grids) item.UpdateMesWithHint();
+        });
     }
 
     private void OnClickSheZhi() {

@@ -40,5 +40,16 @@ static class Prefabs
             foreach (var (name, x) in new[] { ("left", -300f), ("center", 0f), ("right", 300f) })
                 Scenes.At(go.transform, name, x, 0, 280, 100).gameObject.AddComponent<Collider2D>();
         });
+        Engine.Prefab("Prefabs/UI/ZhuXian/dungeon", go =>
+        {
+            go.transform.Find("lock");
+            foreach (var hidden in new[] { "s1", "s2", "s3", "SaoDangDes" }) go.transform.Find(hidden).gameObject.SetActive(false);
+        });
+        Engine.Prefab("Prefabs/UI/ZhuXian/dungeon_Hint", go =>
+        {
+            go.AddComponent<DungeonHintInfo>();
+            Scenes.At(go.transform, "bg/chuangguan", 200, -300, 250, 100);
+            Scenes.At(go.transform, "bg/saodang", -200, -300, 250, 100);
+        });
     }
 }

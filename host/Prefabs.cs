@@ -34,5 +34,22 @@ static class Prefabs
             go.transform.Find("Button").gameObject.AddComponent<MyButton>();
         });
         Engine.Prefab("Prefabs/UI/FuBenFight/Buff/JiBanHint", go => go.AddComponent<BuffHint>());
+        Engine.Prefab("Prefabs/UI/FeiDao/FeiDao", go =>
+        {
+            ((RectTransform)go.transform).sizeDelta = new Vector2(60, 60);
+            go.tag = "Weapon";
+            go.AddComponent<Collider2D>();
+        });
+        Engine.Prefab("Prefabs/UI/FeiDao/Enemy", go =>
+        {
+            go.AddComponent<Collider2D>();
+            go.AddComponent<FeiDao.Enemy>();
+        });
+        Engine.Prefab("Prefabs/UI/FeiDao/Prop", go =>
+        {
+            ((RectTransform)go.transform).sizeDelta = new Vector2(80, 80);
+            go.AddComponent<Collider2D>();
+            go.AddComponent<FeiDao.Prop>();
+        });
     }
 }

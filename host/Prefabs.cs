@@ -51,5 +51,22 @@ static class Prefabs
             Scenes.At(go.transform, "bg/chuangguan", 200, -300, 250, 100);
             Scenes.At(go.transform, "bg/saodang", -200, -300, 250, 100);
         });
+        Engine.Prefab("Prefabs/UI/FeiDao/FeiDao", go =>
+        {
+            ((RectTransform)go.transform).sizeDelta = new Vector2(60, 60);
+            go.tag = "Weapon";
+            go.AddComponent<Collider2D>();
+        });
+        Engine.Prefab("Prefabs/UI/FeiDao/Enemy", go =>
+        {
+            go.AddComponent<Collider2D>();
+            go.AddComponent<FeiDao.Enemy>();
+        });
+        Engine.Prefab("Prefabs/UI/FeiDao/Prop", go =>
+        {
+            ((RectTransform)go.transform).sizeDelta = new Vector2(80, 80);
+            go.AddComponent<Collider2D>();
+            go.AddComponent<FeiDao.Prop>();
+        });
     }
 }

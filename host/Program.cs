@@ -8,7 +8,14 @@ static class Program
     {
         Console.OutputEncoding = System.Text.Encoding.UTF8;
         Host.Setup();
-        Host.Run(args.Length > 0 ? args[0] : "00_Login");
+        string scene = args.Length > 0 ? args[0] : "00_Login";
+        if (scene != "00_Login")
+        {
+            // another start scene: the saved game is loaded first, as the login does
+            SaveDate.Instence.fileName = "/PlayerSave";
+            SaveDate.Instence.LoadDate();
+        }
+        Host.Run(scene);
         string line;
         while ((line = Console.ReadLine()) != null && Host.Command(line)) { }
     }

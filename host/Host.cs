@@ -32,6 +32,7 @@ public static class Host
                 case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                 case "click": Click(words[1]); break;
                 case "drag": Drag(words[1], words[2]); break;
+                case "hold": Hold(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
                 case "show": Console.Write(Show(words.Length > 1 ? words[1] : null)); break;
                 case "scene": Engine.LoadNow(words[1]); break;
                 case "quit": return false;
@@ -98,6 +99,19 @@ public static class Host
             foreach (var h in handlers) Safe(() => h.OnPointerClick(data));
             break;
         }
+        Engine.Tick();
+    }
+
+    /// <summary>Holds the mouse down on PATH for that many seconds of game time, then lets go (no click).</summary>
+    public static void Hold(string path, float seconds)
+    {
+        var go = Find(path);
+        if (!go.activeInHierarchy) throw new HostError(path + " is not active");
+        Input.mousePosition = go.transform.position;
+        Input.Press(true);
+        Engine.Tick();
+        Wait(seconds);
+        Input.Press(false);
         Engine.Tick();
     }
 

@@ -94,7 +94,7 @@ public class FuBenGameManager : MonoBehaviour
         PlayerFuBenBase.Instance.cards.Clear();
         foreach (var card in PlayerBase.Instance.fuBenCards)
         {
-            if (card.id >= 1)
+            if (card != null && card.id >= 1)
             {
                 var c_card = new CardBase();
                 c_card.id = card.id;

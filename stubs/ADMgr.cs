@@ -1,14 +1,25 @@
-// Stand-in for the ad service (Pangle): an ad is ready at once and "shown" by a log line; the reward is the game's own callback.
+// Stand-in for the ad service (Pangle): an ad is ready at once — reported on the next frame, after the request
+// has returned, as the SDK's callback comes — and "shown" by a log line; the reward is the game's own callback.
 using UnityEngine;
 
 public class ADMgr : MonoBehaviour
 {
     public void LoadRewardAd()
     {
-        GetComponent<ADController>().RewardVideoCached();
+        Invoke("RewardReady", 0);
     }
 
     public void LoadFullScreenVideoAd()
+    {
+        Invoke("FullScreenReady", 0);
+    }
+
+    void RewardReady()
+    {
+        GetComponent<ADController>().RewardVideoCached();
+    }
+
+    void FullScreenReady()
     {
         GetComponent<ADController>().FullVideoCached();
     }

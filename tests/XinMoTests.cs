@@ -151,10 +151,12 @@ public class XinMoTests : GameTest
         Assert.Equal("04_FightFuBen", Engine.ActiveScene);
         Assert.False(Host.Find("Canvas/FightResult").activeSelf);
 
-        Lose();
-        Host.Click("Canvas/FightResult/Button");
+        int revived = 0;
+        TipsMgr.Instance.adController.LoadRewardAd(() => revived++);
+        TipsMgr.Instance.adController.LoadRewardAd(() => revived++);
         Assert.Equal("正在加载广告中", Mes);
-        Assert.Equal("04_FightFuBen", Engine.ActiveScene);
+        Host.Tick();
+        Assert.Equal(1, revived);
     }
 
     [Fact]

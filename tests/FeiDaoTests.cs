@@ -7,7 +7,6 @@ using Xunit;
 
 public class FeiDaoTests : GameTest
 {
-    static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
     static int Hp => int.Parse(TextAt("Canvas/BG/Player/Icon/Hp"));
     static int Att => int.Parse(TextAt("Canvas/BG/Player/Icon/Attack"));
     static int Knives => Host.Find("Canvas/BG/Player/Pos").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);

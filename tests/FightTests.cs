@@ -11,8 +11,6 @@ public class FightTests : GameTest
     const string List = "Canvas/Formation/Content_cards/Viewport/Content";
     const string LineUp = "Canvas/Formation/CardLineUp";
 
-    static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
-    static bool Active(string path) => Host.Find(path).activeSelf;
     static GameManager Gm => Host.Find("GameManager").GetComponent<GameManager>();
     static string Slot(int n) => "Canvas/Formation/Content_lineup/" + n + "/Image";
     static int[] Tactical => Gm.GetPosList(PlayerBase.Instance.card_tactical).ToArray();

@@ -32,6 +32,11 @@ public abstract class GameTest : IDisposable
     static void Static(Type type, string field, object value)
         => type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
 
+    /// <summary>The text of the Text at a host path.</summary>
+    protected static string TextAt(string path) => Host.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
+    protected static bool Active(string path) => Host.Find(path).activeSelf;
+
     /// <summary>A fresh save loaded, as the login does.</summary>
     protected static PlayerBase NewSave()
     {

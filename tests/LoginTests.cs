@@ -6,7 +6,6 @@ using Xunit;
 
 public class LoginTests : GameTest
 {
-    static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
 
     [Fact]
     public void NewPlayerLoadsThenStartOpensTheStory()

@@ -7,8 +7,6 @@ using Xunit;
 
 public class MainListsTests : GameTest
 {
-    static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
-    static bool Active(string path) => Host.Find(path).activeSelf;
 
     static void Open()
     {

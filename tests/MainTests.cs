@@ -13,8 +13,6 @@ public class MainTests : GameTest
     const string FuBen = "Canvas/FuBen/";
     const string Top = "Canvas/TopMenu(Clone)/";
 
-    static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
-    static bool Active(string path) => Host.Find(path).activeSelf;
     static string Stage(int id) => "Canvas/ZhuXian/Content/map" + id + "/" + id;
     static bool Raycasts(string path) => Host.Find(path).GetComponent<CanvasGroup>().blocksRaycasts;
 

@@ -7,7 +7,6 @@ using Xunit;
 
 public class MiniGameTests : GameTest
 {
-    static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
 
     static List<GameObject> Children(string path) => Host.Find(path).transform.Cast<Transform>().Select(t => t.gameObject).ToList();
 

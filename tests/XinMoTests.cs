@@ -13,7 +13,6 @@ public class XinMoTests : GameTest
     static string Shop(int n) => "Canvas/Formation/Content_cards/Viewport/Content/Card_Show_fuben(Clone)[" + (n - 1) + "]";
     const string Slot = "Canvas/Formation/Content_lineup/";
 
-    static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
     static string Mes => TextAt("Tips(Clone)/Mes/Text");
     static int Stars => int.Parse(TextAt("Canvas/FuBenStar(Clone)/Text"));
     static FuBenGameManager Mgr => Host.Find("GameManager").GetComponent<FuBenGameManager>();

@@ -423,8 +423,11 @@ namespace UnityEngine
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }
-            foreach (var mb in new[] { dst }.OfType<MonoBehaviour>()) { mb.awoken = false; mb.started = false; }
-            if (dst is MonoBehaviour m) behaviours.Add(m);
+            if (dst is MonoBehaviour m)
+            {
+                m.awoken = m.started = false;
+                behaviours.Add(m);
+            }
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
@@ -445,7 +448,7 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            var cols = behaviours.Count == 0 ? new List<Collider2D>() : AllColliders();
+            var cols = AllColliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)

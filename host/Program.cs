@@ -18,5 +18,6 @@ static class Program
         Host.Run(scene);
         string line;
         while ((line = Console.ReadLine()) != null && Host.Command(line)) { }
+        UnityEngine.Engine.Quit();
     }
 }

@@ -16,6 +16,12 @@ public abstract class GameTest : IDisposable
     {
         Directory.CreateDirectory(dataDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+        Restart();
+    }
+
+    /// <summary>The engine and the game's statics back to their first state, as when the program starts again; the data folder stays.</summary>
+    protected static void Restart()
+    {
         Engine.Reset();
         Static(typeof(PlayerBase), "instance", null);
         Static(typeof(ReadDate), "instance", new ReadDate());

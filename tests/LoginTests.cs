@@ -1,5 +1,6 @@
 // The start: the login, the story CG, the loading scene, and the click error sound.
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -78,14 +79,41 @@ public class LoginTests : GameTest
     }
 
     [Fact]
-    public void SkippingTheStoryLoadsStageOneThroughLoading()
+    public void ANewPlayerWinsTheTutorialWithFiveGivenCardsAndARestartOpensTheMainScreenWithAllKept()
     {
-        NewSave();
-        Host.Run("101YuYan");
+        const string panel = "Dialogue_Mgr(Clone)/Panel";
+        Host.Run("00_Login");
+        Host.Wait(11);
+        Host.Click("Canvas/Text");
+        Host.Tick(3);
         Host.Click("Canvas/Skip");
-        Assert.Equal("100Loading", Engine.ActiveScene);
-        Assert.Equal("03_Fight", ReadDate.Instance.sceneName);
-        Assert.Equal(1, ReadDate.Instance.dungeonBase.id);
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, PlayerBase.Instance.cardBases.Select(c => c.id));
+        Host.Wait(6);
+        for (int i = 0; i < 3; i++) Host.Click(panel);
+        Host.Wait(1);
+        for (int i = 0; i < 5; i++)
+            Host.Drag("Canvas/Formation/Content_cards/Viewport/Content/Card_Show(Clone)[" + i + "]", "Canvas/Formation/Content_lineup/" + (1 + 3 * i) + "/Image");
+        Host.Click("Canvas/StarGame/Button");
+        for (int i = 0; i < 100 && !Active(panel); i++) Host.Wait(0.5f);
+        Host.Click(panel);
+        Host.Click(panel);
+        Host.Click("Canvas/FightResult/Button_1");
+        Host.Wait(5);
+        Assert.Equal("02_Main", Engine.ActiveScene);
+        Host.Click("Canvas/Shop/Card");
+        string money = TextAt("Canvas/TopMenu(Clone)/Money/Text");
+        Assert.Equal("1950", money);
+        Engine.Quit();
+
+        Restart();
+        Host.Run("00_Login");
+        Host.Wait(11);
+        Host.Click("Canvas/Text");
+        Host.Tick(3);
+        Assert.Equal("02_Main", Engine.ActiveScene);
+        Assert.Equal(money, TextAt("Canvas/TopMenu(Clone)/Money/Text"));
+        Assert.Single(PlayerBase.Instance.cardBases);
+        Assert.Single(PlayerBase.Instance.dungeonBases);
     }
 
     [Fact]

@@ -199,6 +199,13 @@ namespace UnityEngine
             if (pendingScene != null) LoadNow();
         }
 
+        /// <summary>The player stops: live behaviours get OnApplicationQuit, as in Unity.</summary>
+        public static void Quit()
+        {
+            foreach (var mb in behaviours.ToList())
+                if (mb.awoken && !mb.destroyed && mb.go.Live) Call(mb, "OnApplicationQuit");
+        }
+
         static void ForLive(string message)
         {
             foreach (var mb in behaviours.ToList())

@@ -117,4 +117,9 @@ public class TipsMgr : MonoBehaviour
     {
         transform.Find("GuideMask").gameObject.SetActive(false);
     }
+
+    private void OnApplicationQuit()
+    {
+        PlayerBase.Instance.Save();
+    }
 }

@@ -57,7 +57,7 @@ public class LoginGame : MonoBehaviour
         float time = timer;
 
         slider.gameObject.SetActive(true);
-        async = SceneManager.LoadSceneAsync("101YuYan");
+        async = SceneManager.LoadSceneAsync(PlayerBase.Instance.playerNewHandsType == PlayerNewHandsType.Start ? "101YuYan" : "02_Main");
         async.allowSceneActivation = false;
         while (timer >= 0)
         {

@@ -42,6 +42,8 @@ public class MainManager : MonoBehaviour
     public GameObject SaoDang_Award_prefab;
 
     private int now_fuben_info_id;
+
+    private List<GridInfo> grids = new List<GridInfo>();//离线收益格子
     void Start()
     {
         Application.targetFrameRate = 30;
@@ -63,7 +65,8 @@ public class MainManager : MonoBehaviour
     }
 
     //关卡列表（已通关的用玩家存档里的关卡）与关卡提示
-    private void LoadDungeon() {
+    private void LoadDungeon()
+    {
         dungeon_Hint = Instantiate(Resources.Load<GameObject>("Prefabs/UI/ZhuXian/dungeon_Hint"), canvas.transform);
         dungeon_Hint.transform.Find("bg/chuangguan").gameObject.AddComponent<MyButton>().onClick.AddListener(OnClickChuangGuan);
         dungeon_Hint.transform.Find("bg/saodang").gameObject.AddComponent<MyButton>().onClick.AddListener(OnClickSaoDang);
@@ -73,7 +76,16 @@ public class MainManager : MonoBehaviour
         {
             GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/ZhuXian/dungeon"), canvas.transform.Find("ZhuXian/Content/" + item.map));
             go.name = item.id.ToString();
-            go.AddComponent<DungeonInfo>().DungeonBase = PlayerBase.Instance.dungeonBases.Find(d => d.id == item.id) ?? item;
+            DungeonBase dungeonBase = item;
+            foreach (DungeonBase playerDungeon in PlayerBase.Instance.dungeonBases)
+            {
+                if (playerDungeon.id == item.id)
+                {
+                    dungeonBase = playerDungeon;
+                    break;
+                }
+            }
+            go.AddComponent<DungeonInfo>().DungeonBase = dungeonBase;
             go.AddComponent<MyButton>().onClick.AddListener(() => OnClickStart(go));
         }
     }
@@ -95,7 +107,8 @@ public class MainManager : MonoBehaviour
     }
 
     //签到列表
-    private void LoadSgin() {
+    private void LoadSgin()
+    {
         foreach (SginBase item in ReadDate.Instance.SginBases.simple_sgin)
         {
             GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/QianDao/sgin"), canvas.transform.Find("QianDao/Content"));
@@ -106,11 +119,18 @@ public class MainManager : MonoBehaviour
     }
 
     //任务列表  第一次从初始任务填充
-    private void LoadTask() {
+    private void LoadTask()
+    {
         if (!PlayerBase.Instance.isTaskInit)
         {
             PlayerBase.Instance.isTaskInit = true;
-            PlayerBase.Instance.taskBases.AddRange(ReadDate.Instance.TaskBases.simple_task.FindAll(t => t.initial_id));
+            foreach (TaskBase item in ReadDate.Instance.TaskBases.simple_task)
+            {
+                if (item.initial_id)
+                {
+                    PlayerBase.Instance.taskBases.Add(item);
+                }
+            }
         }
         foreach (TaskBase item in PlayerBase.Instance.taskBases)
         {
@@ -122,7 +142,8 @@ public class MainManager : MonoBehaviour
     }
 
     //羁绊与卡牌列表
-    private void LoadCard() {
+    private void LoadCard()
+    {
         foreach (FetterBase item in ReadDate.Instance.FetterBases.simple_fetter)
         {
             GameObject fetter = Instantiate(Resources.Load<GameObject>("Prefabs/UI/YingXiong/fetter"), canvas.transform.Find("YingXiong/Content"));
@@ -150,58 +171,151 @@ public class MainManager : MonoBehaviour
     }
 
     //武器列表
-    private void LoadWeapon() {
+    private void LoadWeapon()
+    {
         foreach (WeaponBase item in ReadDate.Instance.WeaponBases.simple_weapon)
         {
             GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/YingXiong/weapon"), canvas.transform.Find("WuQi/Content"));
             go.name = item.id.ToString();
             go.AddComponent<MyButton>();
-            go.AddComponent<WeaponInfo>().WeaponBase = PlayerBase.Instance.weaponBases.Find(w => w.id == item.id) ?? item;
+            WeaponBase weaponBase = item;
+            foreach (WeaponBase playerWeapon in PlayerBase.Instance.weaponBases)
+            {
+                if (playerWeapon.id == item.id)
+                {
+                    weaponBase = playerWeapon;
+                    break;
+                }
+            }
+            go.AddComponent<WeaponInfo>().WeaponBase = weaponBase;
         }
     }
 
-    private List<GridInfo> grids = new List<GridInfo>();
     //离线收益：放置的卡牌与武器各一格（另有一个空格），未放置的可点击放入
-    private void LoadOffLine() {
-        foreach (CardBase item in PlayerBase.Instance.offline_cards) AddGrid(item, null, true);
-        foreach (WeaponBase item in PlayerBase.Instance.offline_weapons) AddGrid(null, item, false);
+    private void LoadOffLine()
+    {
+        foreach (CardBase item in PlayerBase.Instance.offline_cards)
+        {
+            AddGrid(item, null, true);
+        }
+        foreach (WeaponBase item in PlayerBase.Instance.offline_weapons)
+        {
+            AddGrid(null, item, false);
+        }
         long now = System.DateTimeOffset.Now.ToUnixTimeSeconds();
-        foreach (GridInfo item in grids) item.UpdateLoading(now - PlayerBase.Instance.timer);
+        foreach (GridInfo item in grids)
+        {
+            item.UpdateLoading(now - PlayerBase.Instance.timer);
+        }
         PlayerBase.Instance.timer = now;
         AddGrid(null, null, true);
         AddGrid(null, null, false);
         foreach (CardBase item in PlayerBase.Instance.cardBases)
         {
-            if (!PlayerBase.Instance.offline_cards.Exists(c => c.id == item.id)) AddOffLine(item, null);
+            bool isOffLine = false;
+            foreach (CardBase offline in PlayerBase.Instance.offline_cards)
+            {
+                if (offline.id == item.id)
+                {
+                    isOffLine = true;
+                    break;
+                }
+            }
+            if (!isOffLine)
+            {
+                AddOffLine(item, null);
+            }
         }
         foreach (WeaponBase item in PlayerBase.Instance.weaponBases)
         {
-            if (!PlayerBase.Instance.offline_weapons.Exists(w => w.id == item.id)) AddOffLine(null, item);
+            bool isOffLine = false;
+            foreach (WeaponBase offline in PlayerBase.Instance.offline_weapons)
+            {
+                if (offline.id == item.id)
+                {
+                    isOffLine = true;
+                    break;
+                }
+            }
+            if (!isOffLine)
+            {
+                AddOffLine(null, item);
+            }
         }
-        foreach (GridInfo item in grids) item.UpdateMesWithHint();
+        foreach (GridInfo item in grids)
+        {
+            item.UpdateMesWithHint();
+        }
     }
 
     //离线收益格子  卡牌与武器都为空时是空格
-    private void AddGrid(CardBase cardBase, WeaponBase weaponBase, bool isCard) {
-        GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/LiXian/grid"), canvas.transform.Find(isCard ? "LiXian/Cards" : "LiXian/Weapons"));
+    private void AddGrid(CardBase cardBase, WeaponBase weaponBase, bool isCard)
+    {
+        string path;
+        if (isCard)
+        {
+            path = "LiXian/Cards";
+        }
+        else
+        {
+            path = "LiXian/Weapons";
+        }
+        GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/LiXian/grid"), canvas.transform.Find(path));
         GridInfo gridInfo = go.AddComponent<GridInfo>();
         gridInfo.mainManager = this;
         gridInfo.IsCard = isCard;
-        if (isCard) gridInfo.CardBase = cardBase; else gridInfo.WeaponBase = weaponBase;
-        if (cardBase != null || weaponBase != null) go.name = isCard ? cardBase.cardrole : weaponBase.icon;
+        if (isCard)
+        {
+            gridInfo.CardBase = cardBase;
+        }
+        else
+        {
+            gridInfo.WeaponBase = weaponBase;
+        }
+        if (cardBase != null || weaponBase != null)
+        {
+            if (isCard)
+            {
+                go.name = cardBase.cardrole;
+            }
+            else
+            {
+                go.name = weaponBase.icon;
+            }
+        }
         grids.Add(gridInfo);
     }
 
     //未放置的卡牌或武器  点击放入离线收益
-    private void AddOffLine(CardBase cardBase, WeaponBase weaponBase) {
+    private void AddOffLine(CardBase cardBase, WeaponBase weaponBase)
+    {
         GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/LiXian/offline"), canvas.transform.Find("LiXian/OffLine"));
-        if (cardBase != null) go.AddComponent<OffLineInfo>().CardBase = cardBase; else go.AddComponent<OffLineInfo>().WeaponBase = weaponBase;
-        go.name = cardBase != null ? cardBase.cardrole : weaponBase.icon;
-        go.AddComponent<MyButton>().onClick.AddListener(() => {
-            if (cardBase != null) PlayerBase.Instance.offline_cards.Add(cardBase); else PlayerBase.Instance.offline_weapons.Add(weaponBase);
+        if (cardBase != null)
+        {
+            go.AddComponent<OffLineInfo>().CardBase = cardBase;
+            go.name = cardBase.cardrole;
+        }
+        else
+        {
+            go.AddComponent<OffLineInfo>().WeaponBase = weaponBase;
+            go.name = weaponBase.icon;
+        }
+        go.AddComponent<MyButton>().onClick.AddListener(() =>
+        {
+            if (cardBase != null)
+            {
+                PlayerBase.Instance.offline_cards.Add(cardBase);
+            }
+            else
+            {
+                PlayerBase.Instance.offline_weapons.Add(weaponBase);
+            }
             AddGrid(cardBase, weaponBase, cardBase != null);
             Destroy(go);
-            foreach (GridInfo item in grids) item.UpdateMesWithHint();
+            foreach (GridInfo item in grids)
+            {
+                item.UpdateMesWithHint();
+            }
         });
     }
 

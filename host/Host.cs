@@ -76,6 +76,25 @@ public static class Host
         return go;
     }
 
+    /// <summary>The object at PATH if the pointer can reach it, as Unity's raycast (DESIGN.md point 11): active, under no
+    /// CanvasGroup that blocks raycasts, and not covered by an active raycast filter (the guide mask) that catches its point.</summary>
+    static GameObject Reachable(string path)
+    {
+        var go = Find(path);
+        if (!go.activeInHierarchy) throw new HostError(path + " is not active");
+        var line = new System.Collections.Generic.List<Transform>();
+        for (var t = go.transform; t != null; t = t.parent) line.Add(t);
+        foreach (var t in line)
+            if (t.gameObject.GetComponents<CanvasGroup>().Any(g => !g.blocksRaycasts)) throw new HostError(path + " takes no clicks (" + t.name + " blocks them)");
+        Vector2 point = go.transform.position;
+        foreach (var mask in Engine.AllInScene())
+            if (mask.activeInHierarchy && !line.Contains(mask.transform)
+                && RectTransformUtility.RectangleContainsScreenPoint((RectTransform)mask.transform, point)
+                && mask.GetComponents<ICanvasRaycastFilter>().Any(f => ((Behaviour)f).enabled && f.IsRaycastLocationValid(point, null)))
+                throw new HostError(path + " is under " + mask.name);
+        return go;
+    }
+
     static T Handler<T>(GameObject go) where T : class
     {
         for (var t = go.transform; t != null; t = t.parent)
@@ -89,8 +108,7 @@ public static class Host
     /// <summary>One click: mouse down and up there, then the click handlers of the object (or the nearest ancestor that has one).</summary>
     public static void Click(string path)
     {
-        var go = Find(path);
-        if (!go.activeInHierarchy) throw new HostError(path + " is not active");
+        var go = Reachable(path);
         Input.mousePosition = go.transform.position;
         Input.Press(true);
         Engine.Tick();
@@ -109,8 +127,7 @@ public static class Host
     /// <summary>Holds the mouse down on PATH for that many seconds of game time, then lets go (no click).</summary>
     public static void Hold(string path, float seconds)
     {
-        var go = Find(path);
-        if (!go.activeInHierarchy) throw new HostError(path + " is not active");
+        var go = Reachable(path);
         Input.mousePosition = go.transform.position;
         Input.Press(true);
         Engine.Tick();
@@ -122,9 +139,8 @@ public static class Host
     /// <summary>Drags PATH onto TO: begin, a few drag steps, end, with the pointer and Input.mousePosition at TO.</summary>
     public static void Drag(string path, string to)
     {
-        var go = Find(path);
+        var go = Reachable(path);
         var target = Find(to);
-        if (!go.activeInHierarchy) throw new HostError(path + " is not active");
         Vector3 from = go.transform.position, end = target.transform.position;
         var data = new PointerEventData(EventSystem.current) { position = from };
         Input.mousePosition = from;
@@ -151,7 +167,7 @@ public static class Host
         catch (Exception e) { Debug.LogException(e); }
     }
 
-    /// <summary>The hierarchy under PATH (else the scene): names, active flags, texts, sprites, slider values, clips, the game's components.</summary>
+    /// <summary>The hierarchy under PATH (else the scene): names, active flags, positions, texts, sprites, slider values, clips, the game's components.</summary>
     public static string Show(string path = null)
     {
         var sb = new StringBuilder();
@@ -169,6 +185,7 @@ public static class Host
         var go = t.gameObject;
         sb.Append(' ', depth * 2).Append(go.name);
         if (!go.activeSelf) sb.Append(" (inactive)");
+        if (t.localPosition != Vector3.zero) sb.Append(" at=(").Append(t.position.x.ToString("0", CultureInfo.InvariantCulture)).Append(',').Append(t.position.y.ToString("0", CultureInfo.InvariantCulture)).Append(')');
         var own = go.GetComponents<Component>().Where(c => c.GetType().Assembly != typeof(Engine).Assembly).Select(c => c.GetType().Name).ToList();
         if (own.Count > 0) sb.Append(" [").Append(string.Join(", ", own)).Append(']');
         foreach (var c in go.GetComponents<Component>())

@@ -103,6 +103,7 @@ public class FeiDaoTests : GameTest
         Start(3);
         Host.Drag("Canvas/BG/Player", "Canvas/Option/Image/exit");   // above the field's top edge
         Assert.Equal(new Vector3(460, 750, 0), Host.Find("Canvas/BG/Player").transform.localPosition);
+        Assert.StartsWith("Player at=(1000,1610)", Host.Show("Canvas/BG/Player"));
     }
 
     [Fact]

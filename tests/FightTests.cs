@@ -62,6 +62,11 @@ public class FightTests : GameTest
     {
         Enter(2, 1, 1, 2, 4);
         Assert.True(Host.Find(Card(1)).activeSelf);
+        const string tips = "Canvas/Tip_temp/Card_tips(Clone)/tips";
+        Host.Click(Card(2));
+        Assert.Equal(("猪八戒", "攻击：25"), (TextAt(tips + "/Card_Show/Name/name"), TextAt(tips + "/Leveln_Title/attack")));
+        Host.Click(tips + "/Button");
+        Assert.False(Host.Find(tips).activeInHierarchy);
 
         Place((1, 5));
         Assert.Equal(1, Tactical[4]);

@@ -69,6 +69,8 @@ public class MainTests : GameTest
         Assert.False(Active(Stage(2) + "/s1"));
         Assert.True(Active(Stage(3) + "/lock"));
         Assert.False(Raycasts(Stage(3)));
+        Assert.Throws<Host.HostError>(() => Host.Click(Stage(3)));
+        Assert.False(Active("Canvas/dungeon_Hint(Clone)"));
 
         Host.Click(Stage(2));
         Assert.True(Active("Canvas/dungeon_Hint(Clone)"));
@@ -131,6 +133,7 @@ public class MainTests : GameTest
         Assert.True(Active("Tips(Clone)/GuideMask"));
         Assert.Equal(text, TextAt("Tips(Clone)/GuideMask/Text"));
         Assert.Equal(Host.Find(Hint + button).transform.position, Host.Find("Tips(Clone)/GuideMask/effect2").transform.position);
+        Assert.Throws<Host.HostError>(() => Host.Click(Hint + "Image"));
 
         Host.Click(Hint + button);
         Host.Tick();

@@ -44,6 +44,7 @@ public class MiniGameTests : GameTest
     public void ZhenJiaTheFakeOneGivesTheNextLevelWithTenMoreSecondsAndLevel30Wins()
     {
         var player = StartZhenJia();
+        Random.InitState(7);
         Host.Click("Canvas/BG/Pos/假悟空");
         Assert.Equal("第2关", TextAt("Canvas/BG/Level"));
         Assert.Equal("20", TextAt("Canvas/BG/Time"));
@@ -56,6 +57,11 @@ public class MiniGameTests : GameTest
         Assert.True(Host.Find("Canvas/FightResult/ShengLi").activeSelf);
         Assert.False(Host.Find("Canvas/FightResult/ShiBai").activeSelf);
         Assert.True(new[] { 1, 2, 3 }.All(i => Host.Find("Canvas/FightResult/star_" + i).activeSelf));
+        Host.Wait(1);
+        var shown = Children("Canvas/FightResult/awards").Select(a => a.transform.Find("Text").GetComponent<Text>().text);
+        // the totals of the 30 levels' awards: 29 × 500 gold, 5 × 5 jewels, then level 30's 2000 gold and 50 jewels
+        Assert.Equal(new[] { "x14500", "x25", "x2000", "x50" }, shown);
+        Assert.Equal(14500 + 2000, player.GetMoney());
     }
 
     [Theory]
@@ -87,6 +93,7 @@ public class MiniGameTests : GameTest
         Host.Tick();
         Assert.True(Host.Find("Canvas/ShuoMing").activeSelf);
         Assert.Equal("真假悟空", TextAt("Canvas/ShuoMing/name"));
+        Assert.Equal("x500", TextAt("Canvas/ShuoMing/Awards/Scroll View/Viewport/Content/Des_award(Clone)/Text"));
 
         Host.Click("Canvas/ShuoMing/close");
         Host.Click("Canvas/StarGame/Button");

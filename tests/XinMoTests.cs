@@ -107,6 +107,7 @@ public class XinMoTests : GameTest
     public void VictoryRaisesTheLevelGivesStarsAndNextKeepsTheLineUp()
     {
         Open(1, lineUp: new[] { 1, 0, 0, 2, 0, 0, 5, 0, 0, 6, 0, 0, 14 });
+        UnityEngine.Random.InitState(1);
         Host.Click("Canvas/Formation/Button_star");
         var xinMo = Host.Find("Canvas/Enemy").GetComponent<Player>().monsters[2];
         Assert.Equal((1, 1), (xinMo.Hp, xinMo.Damage));
@@ -114,6 +115,8 @@ public class XinMoTests : GameTest
         Assert.Equal("下一关", ResultButton);
         Assert.Equal((2, 2), (PlayerBase.Instance.endlessBase.level, PlayerBase.Instance.endlessBase.pastMaxLevel));
         Assert.Equal(5 + 1 + 5, Stars);
+        Assert.Equal(500, PlayerBase.Instance.GetMoney());
+        Assert.Equal("x500", TextAt("Canvas/FightResult/awards/award(Clone)/Text"));
 
         Host.Click("Canvas/FightResult/Button");
         Host.Wait(2);
@@ -214,6 +217,7 @@ public class XinMoTests : GameTest
         Host.Wait(4);
         Assert.Equal(0, Stars);
         Assert.False(Mgr.GetComponent<AutoBuyCard>().IsBuy);
+        Assert.Equal("启用自动购买", TextAt("Canvas/Formation/BuyAutoCard/Text"));
         Assert.Equal(0, Mgr.cards.Count(c => c.activeSelf));
     }
 
@@ -251,6 +255,7 @@ public class XinMoTests : GameTest
         Open(1);
         Assert.True(Host.Find("Canvas/ShuoMing").activeSelf);
         Assert.Equal("挑战心魔", TextAt("Canvas/ShuoMing/name"));
+        Assert.Equal("x500", TextAt("Canvas/ShuoMing/Awards/Scroll View/Viewport/Content/Des_award(Clone)/Text"));
         Host.Click("Canvas/Time/bg");
         Assert.Equal(("X2", 2f), (TextAt("Canvas/Time/Text"), Time.timeScale));
         Host.Click("Canvas/Time/bg");

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Auto
 {
@@ -25,6 +26,7 @@ namespace Auto
                 if (IsBuy && (PlayerFuBenBase.Instance.FuBenStar <= 0 || !BuyOneCard(fuBenMgr)))
                 {
                     IsBuy = false;
+                    GameObject.Find("Canvas").transform.Find("Formation/BuyAutoCard/Text").GetComponent<Text>().text = "启用自动购买";
                 }
             }
         }

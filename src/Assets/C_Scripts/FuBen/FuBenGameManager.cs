@@ -1407,6 +1407,7 @@ public class FuBenGameManager : MonoBehaviour
                 {
                     PlayerBase.Instance.endlessBase.pastMaxLevel = PlayerFuBenBase.Instance.PassFuBenCount;
                 }
+                GetAward(PlayerBase.Instance.endlessBase.level);
 
                 fightResult.transform.Find("Button/Text").GetComponent<Text>().text = "下一关";
                 fightResult.transform.Find("Button/Image").gameObject.SetActive(false);
@@ -2184,6 +2185,7 @@ public class FuBenGameManager : MonoBehaviour
             awardBases.Add(awardBase);
         }
 
+        ShowAward(ShowTrf, awardBases);
         show_award.transform.SetAsLastSibling();
         show_award.SetActive(true);
     }

@@ -138,6 +138,7 @@ namespace XinMo
 
             if (winner_id == id)
             {
+                GetAward(level);
                 level++;
                 time += 10;
                 foreach (var item in cards)
@@ -184,6 +185,7 @@ namespace XinMo
             transform.Find("FightResult/star_2").gameObject.SetActive(false);
             transform.Find("FightResult/star_3").gameObject.SetActive(false);
             transform.Find("FightResult").gameObject.SetActive(true);
+            ShowAwards();
             AudioMgr.AudioMgr.Instance.PlayAudio(Resources.Load<AudioClip>("Mp3/Effect/shibai"));
         }
 
@@ -199,6 +201,7 @@ namespace XinMo
             transform.Find("FightResult/star_2").gameObject.SetActive(true);
             transform.Find("FightResult/star_3").gameObject.SetActive(true);
             transform.Find("FightResult").gameObject.SetActive(true);
+            ShowAwards();
         }
 
         /// <summary>
@@ -211,6 +214,7 @@ namespace XinMo
             foreach (var item in dic_awards)
             {
                 AwardBase awardBase = new AwardBase(ReadDate.Instance.AwardBases[item.Key]);
+                awardBase.value = item.Value;
                 awards.Add(awardBase);
             }
 
@@ -234,7 +238,7 @@ namespace XinMo
         /// <param name="level"></param>
         void GetAward(int level)
         {
-            var jijuBase = ReadDate.Instance.ZhenJiaBases.simple_zjwk[PlayerBase.Instance.endlessBase.level - 1];
+            var jijuBase = ReadDate.Instance.ZhenJiaBases.simple_zjwk[level - 1];
             List<AwardBase> jiangli = new List<AwardBase>();
             string[] ids = jijuBase.award_id.Split(',');
             foreach (var item in ids)
@@ -359,6 +363,7 @@ namespace XinMo
                 AwardBase awardBase = ReadDate.Instance.AwardBases[id];
                 jiangli.Add(awardBase);
             }
+            ShowAward(trf, jiangli);
             des.transform.SetAsLastSibling();
             des.SetActive(true);
         }

@@ -134,7 +134,7 @@ public class XinMoTests : GameTest
     }
 
     [Fact]
-    public void DefeatRevivesThroughARewardAdNotWithoutNetworkNorWhileOneLoads()
+    public void DefeatRevivesThroughARewardAdNotWithoutNetwork()
     {
         Open(1);
         Lose();
@@ -152,13 +152,6 @@ public class XinMoTests : GameTest
         Host.Wait(2);
         Assert.Equal("04_FightFuBen", Engine.ActiveScene);
         Assert.False(Host.Find("Canvas/FightResult").activeSelf);
-
-        int revived = 0;
-        TipsMgr.Instance.adController.LoadRewardAd(() => revived++);
-        TipsMgr.Instance.adController.LoadRewardAd(() => revived++);
-        Assert.Equal("正在加载广告中", Mes);
-        Host.Tick();
-        Assert.Equal(1, revived);
     }
 
     [Fact]

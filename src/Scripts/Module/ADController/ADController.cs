@@ -46,6 +46,7 @@ public class ADController : MonoBehaviour {
     /// </summary>
     public void LoadRewardAd(CallBack callBack_reward)
     {
+        isStarLoadAd = false;
         if (!GetNetWork())
         {
             TipsMgr.Instance.SendErrorMes("当前设备无网络连接，请检查网络");

@@ -195,7 +195,6 @@ public static class Host
                 case Text x: sb.Append(" text=\"").Append(x.text).Append('"'); break;
                 case Image x when x.sprite != null: sb.Append(" sprite=").Append(x.sprite.name); break;
                 case Slider x: sb.Append(" value=").Append(x.value.ToString("0.00", CultureInfo.InvariantCulture)); break;
-                case Toggle x: sb.Append(" isOn=").Append(x.isOn); break;
                 case AudioSource x when x.lastPlayed != null: sb.Append(" played=").Append(x.lastPlayed.name); break;
             }
         }

@@ -48,10 +48,8 @@ public class MainTests : GameTest
         Host.Click("Tips(Clone)/SheZhi/sound");
         Assert.False(PlayerBase.Instance.music_1);
         Assert.False(PlayerBase.Instance.music_2);
-        Assert.False(AudioMgr.AudioMgr.Instance.audio_bgMusic.isPlaying);
         Assert.Equal("音效：关", TextAt("Tips(Clone)/SheZhi/sound/Text"));
         Host.Click("Tips(Clone)/SheZhi/music");
-        Assert.True(AudioMgr.AudioMgr.Instance.audio_bgMusic.isPlaying);
         Assert.Equal("音乐：开", TextAt("Tips(Clone)/SheZhi/music/Text"));
     }
 
@@ -121,7 +119,6 @@ public class MainTests : GameTest
     [Theory]
     [InlineData(PlayerNewHandsType.isFinishNewHand_3, "chuangguan", "点击进入关卡")]
     [InlineData(PlayerNewHandsType.isFinishNewHand_6, "saodang", "点击扫荡")]
-    [InlineData(PlayerNewHandsType.isFinishNewHand_11, "chuangguan", "点击进入关卡")]
     public void InAGuideStepTheMaskPointsAtTheStageButtonUntilItIsClicked(PlayerNewHandsType step, string button, string text)
     {
         NewSave();

@@ -173,7 +173,6 @@ namespace UnityEngine
             ForLive("FixedUpdate");
             Triggers();
             ForLive("Update");
-            ForLive("LateUpdate");
             RunCoroutines();
             foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
             {

@@ -69,7 +69,6 @@ namespace UnityEngine
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static implicit operator Vector4(Vector2 v) => new Vector4(v.x, v.y, 0, 0);
-        public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
     }
 
     /// <summary>A rotation about z (the game is 2-D).</summary>
@@ -80,8 +79,6 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion();
 
         public static Quaternion Euler(Vector3 euler) => new Quaternion { angle = euler.z };
-
-        public Vector3 eulerAngles => new Vector3(0, 0, angle);
     }
 
     public struct Color

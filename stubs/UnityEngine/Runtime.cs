@@ -118,10 +118,7 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        /// <summary>The state it was last told to play.</summary>
-        public string state;
-
-        public void Play(string stateName, int layer, float normalizedTime) => state = stateName;
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
     public sealed class AudioSource : Behaviour
@@ -130,10 +127,9 @@ namespace UnityEngine
         public bool loop;
         /// <summary>What it was last told to play (Play or PlayOneShot).</summary>
         public AudioClip lastPlayed;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { lastPlayed = clip; isPlaying = true; }
-        public void Stop() => isPlaying = false;
+        public void Play() => lastPlayed = clip;
+        public void Stop() { }
         public void PlayOneShot(AudioClip oneShot) => lastPlayed = oneShot;
     }
 }

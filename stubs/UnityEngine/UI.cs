@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
@@ -19,8 +18,6 @@ namespace UnityEngine.Events
         List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {
@@ -35,25 +32,6 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (var call in calls.ToArray()) call(arg0);
-        }
-
-        internal override UnityEventBase Copy()
-        {
-            var copy = (UnityEvent<T0>)MemberwiseClone();
-            copy.calls = new List<UnityAction<T0>>(calls);
-            return copy;
-        }
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -147,29 +125,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-
-        bool on = true;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-
-        public bool isOn
-        {
-            get => on;
-            set
-            {
-                if (on == value) return;
-                on = value;
-                onValueChanged.Invoke(on);
-            }
-        }
-
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (isActiveAndEnabled && interactable) isOn = !isOn;
-        }
-    }
+    public class Toggle : Selectable { }
 
     public class Slider : Selectable
     {

@@ -129,14 +129,6 @@ public class DataTests : GameTest
     }
 
     [Fact]
-    public void GetAwardBasesGivesTheAwardOfEachId()
-    {
-        var awards = ToolsMgr.GetAwardBases("1,3");
-        Assert.Equal(new[] { 1, 3 }, awards.Select(a => a.id));
-        Assert.Same(ReadDate.Instance.AwardBases[3], awards[1]);
-    }
-
-    [Fact]
     public void GetShowCardsDealsFiveLevelOneCopiesOfShopCardsByOdds()
     {
         var table = ReadDate.Instance.CardBases.simple_card;

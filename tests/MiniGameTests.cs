@@ -34,6 +34,8 @@ public class MiniGameTests : GameTest
         var fake = cards.Single(c => c.name == "假悟空");
         Assert.True(cards.IndexOf(fake) < 2);
         Assert.StartsWith("wukong_", fake.transform.Find("Icon").GetComponent<Image>().sprite.name);
+        Host.Click("Canvas/BG/Pos/1[2]");   // a card that is not a candidate: its button is off
+        Assert.False(Host.Find("Canvas/FightResult").activeSelf);
 
         Assert.Equal("10", TextAt("Canvas/BG/Time"));
         Host.Wait(1);

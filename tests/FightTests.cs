@@ -83,6 +83,12 @@ public class FightTests : GameTest
         Host.Drag(Placed(1), Slot(3));
         Assert.Equal(new[] { 0, 2, 1 }, Tactical.Take(3));
         Assert.Equal(Host.Find(Slot(2)).transform.position, Host.Find(Placed(2)).transform.position);
+        Host.Click(Placed(1)); // its details, and its fetter partner's card shown where it stands
+        Assert.Equal("孙悟空", TextAt(tips + "/Card_Show/Name/name"));
+        var shown = Host.Find("Canvas/Tip_temp").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf);
+        Assert.Contains(Host.Find(Placed(2)).transform.position, shown.Select(t => t.position));
+        Host.Click(tips + "/Button");
+        Assert.False(Host.Find(tips).activeInHierarchy);
 
         Host.Drag(Placed(1), "Canvas/Formation/Content_cards/Viewport");
         Assert.Equal(new[] { 0, 2, 0 }, Tactical.Take(3));

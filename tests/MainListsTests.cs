@@ -147,6 +147,8 @@ public class MainListsTests : GameTest
         PlayerBase.Instance.weaponBases.Add(weapon);
         PlayerBase.Instance.offline_cards.Add(card);
         PlayerBase.Instance.offline_weapons.Add(weapon);
+        PlayerBase.Instance.AddProp(36, 100); // money and jewels, as the tutorial's awards give them
+        PlayerBase.Instance.AddProp(58, 5);
         long now = DateTimeOffset.Now.ToUnixTimeSeconds();
         PlayerBase.Instance.timer = now - 100;
         Open();
@@ -157,6 +159,18 @@ public class MainListsTests : GameTest
         Assert.InRange(PlayerBase.Instance.timer, now, now + 1);
         Assert.True(Active("Canvas/LiXian/Cards/grid(Clone)/Hint"));
         Assert.False(Active("Canvas/LiXian/Weapons/grid(Clone)/Hint"));
+
+        int money = PlayerBase.Instance.GetMoney() + int.Parse(TextAt("Canvas/LiXian/Cards/card1/Panel/Money/Text"));
+        Host.Click("Canvas/LiXian/Cards/card1/Time");
+        Host.Click("Canvas/LiXian/Cards/card1/Time"); // at once again: nothing more
+        Host.Click("Canvas/LiXian/Weapons/weapon1/Time");
+        Assert.Equal((money.ToString(), "55"), (TextAt("Canvas/TopMenu(Clone)/Money/Text"), TextAt("Canvas/TopMenu(Clone)/Jewel/Text")));
+        Assert.Equal(("0", "0"), (TextAt("Canvas/LiXian/Cards/card1/Panel/Money/Text"), TextAt("Canvas/LiXian/Weapons/weapon1/Panel/Jewel/Text")));
+        Assert.Equal((0, 0, 0f), (card.timer, weapon.timer, Host.Find("Canvas/LiXian/Weapons/weapon1/Time").GetComponent<Image>().fillAmount));
+        Func<int> coins = () => Host.Find("Canvas").transform.Cast<Transform>().Count(t => t.name == "JinBi_effect(Clone)");
+        Assert.Equal(30, coins());
+        Host.Wait(1);
+        Assert.Equal(0, coins()); // they flew to the top bar and are gone
 
         Host.Click("Canvas/LiXian/OffLine/card5");
         Assert.Equal(new[] { 1, 5 }, PlayerBase.Instance.offline_cards.Select(c => c.id));

@@ -36,7 +36,26 @@ public class GridInfo : MonoBehaviour
             MyButton myButton = transform.Find("Time").gameObject.AddComponent<MyButton>();
             myButton.onClick.AddListener(
             () => {
-              
+                   if (cardBase != null)
+                   {
+                          PlayerBase.Instance.AddMoney(money);
+                          money = 0;
+                          cardBase.money = 0;
+                          cardBase.timer = 0;
+                          transform.Find("Panel/Money/Text").GetComponent<Text>().text = cardBase.money.ToString();
+                   }
+                   if (weaponBase != null)
+                   {
+                          PlayerBase.Instance.AddJewel(jewel);
+                          jewel = 0;
+                          weaponBase.jewel = 0;
+                          weaponBase.timer = 0;
+                          transform.Find("Panel/Jewel/Text").GetComponent<Text>().text = weaponBase.jewel.ToString();
+                   }
+                   loadingTimer = 0;
+                   transform.Find("Time").GetComponent<Image>().fillAmount = 0;
+                   mainManager.GetTopGoTrf().GetComponent<PlayerMesInfo>().UpdatePlayerMes();
+                   StartCoroutine(JewelorMoneyAnimation());
             });
        
           

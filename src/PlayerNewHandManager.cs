@@ -426,7 +426,7 @@ public class MainManager : MonoBehaviour
         foreach (AwardBase item in awardBases)
         {
             int _odds = UnityEngine.Random.Range(1, 101);
-            if (item.odds > _odds)
+            if (item.odds >= _odds)
             {
                 awardBaseOK.Add(item);
             }
@@ -462,6 +462,11 @@ public class MainManager : MonoBehaviour
         }
         else {
             List<CardBase> cards = TakeCard(1);
+            if (cards.Count == 0)
+            {
+                //抽到重复卡牌 退还金钱
+                PlayerBase.Instance.AddMoney(50);
+            }
             PlayerBase.Instance.cardBases.AddRange(cards);
             SetCardWeapon();
         }
@@ -513,6 +518,7 @@ public class MainManager : MonoBehaviour
                     print("有重复装备");
                     break;
                 }
+                newWeaponBase = new WeaponBase(newWeaponBase);
                 newWeaponBase.isActive = true;
                 weaponBase.Add(newWeaponBase);
             }
@@ -706,6 +712,10 @@ public class MainManager : MonoBehaviour
         GameObject getStarCount = fuben.transform.Find("Panel_FeiDao/GetStarCount").gameObject;
         starFeiDao.GetComponent<MyButton>().onClick.AddListener(() =>
         {
+            if (PlayerBase.Instance.feiDao_count <= 0) {
+                TipsMgr.Instance.SendErrorMes("副本挑战次数不足");
+                return;
+            }
             PlayerBase.Instance.feiDao_count-=1;
             ReadDate.Instance.sceneName = "11_NaoHai";
             SceneManager.LoadScene("100Loading");
@@ -962,6 +972,10 @@ public class MainManager : MonoBehaviour
     }
     private void OnClickProp(int  type)
     {
+        if (clickCard == null)
+        {
+            return;
+        }
         CardBase cardBase = clickCard.GetComponent<CardInfo>().cardBase;
         if (cardBase.prop_ids != "")
         {
@@ -1031,9 +1045,9 @@ public class MainManager : MonoBehaviour
         count = 0;
         //玩家签到
         PlayerBase.Instance.sginDay = ToolsMgr.GetDay();
-        if (PlayerBase.Instance.day != System.DateTime.Now.Day)
+        if (PlayerBase.Instance.day != ToolsMgr.GetDay())
         {
-            PlayerBase.Instance.day = System.DateTime.Now.Day;
+            PlayerBase.Instance.day = ToolsMgr.GetDay();
             foreach (var item in PlayerBase.Instance.dungeonBases)
             {
                 item.isCanSaoDang = true;

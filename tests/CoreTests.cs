@@ -26,7 +26,9 @@ public class CoreTests : GameTest
     public void PurseAddsUsesAndRefusesWhenShort()
     {
         var player = NewSave();
-        player.AddProp(36, 100);
+        Assert.False(player.DeductMoney(1));
+        Assert.False(player.DeductJewel(1));
+        player.AddMoney(100);
         player.AddProp(36, 20);
         player.AddProp(58, 5);
         Assert.Equal(120, player.GetMoney());
@@ -42,5 +44,10 @@ public class CoreTests : GameTest
         player.UseProp(58, 5);
         Assert.Null(player.GetPropObject(58));
         Assert.Equal(0, player.GetJewel());
+
+        player.AddJewel(2);
+        player.Save();
+        SaveDate.Instence.LoadDate();
+        Assert.Equal(2, PlayerBase.Instance.GetJewel());
     }
 }

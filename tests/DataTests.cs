@@ -72,8 +72,10 @@ public class DataTests : GameTest
 
         var back = PlayerBase.Instance;
         Assert.NotSame(player, back);
-        Assert.Same(ReadDate.Instance.CardBases.simple_card[1], back.cardBases.Single());
+        Assert.NotSame(ReadDate.Instance.CardBases.simple_card[1], back.cardBases.Single());
+        Assert.Equal(2, back.cardBases[0].id);
         Assert.Equal(3, back.cardBases[0].level);
+        Assert.Equal(1, ReadDate.Instance.CardBases.simple_card[1].level);
         Assert.Equal(120, back.cardBases[0].timer);
         Assert.Equal(7, back.props[58].count);
         Assert.Equal("宝象国", back.dungeonBases.Single().name);
@@ -105,6 +107,7 @@ public class DataTests : GameTest
         var card = player.UnLockCard(1);
         Assert.True(card.isActive);
         Assert.NotSame(row, card);
+        Assert.Equal(row.odds, card.odds);
         Assert.Same(card, player.cardBases.Single());
 
         Assert.Null(player.UnLockCard(1));
@@ -126,6 +129,10 @@ public class DataTests : GameTest
         Assert.False(player.UnLockWeapon(1));
         Assert.True(player.weaponBases.Single().isActive);
         Assert.Equal(1, player.weaponBases[0].id);
+        Assert.NotSame(row, player.weaponBases[0]);
+        Assert.False(row.isActive);
+        Assert.Equal(row.card_id, player.weaponBases[0].card_id);
+        Assert.Equal(row.buff_ids, player.weaponBases[0].buff_ids);
     }
 
     [Fact]

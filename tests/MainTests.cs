@@ -92,7 +92,7 @@ public class MainTests : GameTest
         NewSave();
         Won(1, 3);
         var stage = Won(2, 2);
-        PlayerBase.Instance.day = DateTime.Now.Day;
+        PlayerBase.Instance.day = ToolsMgr.GetDay();
         Open();
         Assert.True(Active(Stage(2) + "/s2"));
         Assert.False(Active(Stage(2) + "/s3"));
@@ -199,7 +199,7 @@ public class MainTests : GameTest
     public void ZhenJiaNeedsACountWhichAnAdRefills()
     {
         NewSave();
-        PlayerBase.Instance.day = DateTime.Now.Day;
+        PlayerBase.Instance.day = ToolsMgr.GetDay();
         PlayerBase.Instance.zhenJia_count = 0;
         PlayerBase.Instance.zhenJia_max_level = 4;
         Open();
@@ -241,6 +241,13 @@ public class MainTests : GameTest
         Host.Click(FuBen + "Left");
         Assert.True(Active(FuBen + "Panel_FeiDao/StarGame"));
         Assert.Equal("还剩3次挑战机会", TextAt(FuBen + "Panel_FeiDao/StarGame/count"));
+        PlayerBase.Instance.feiDao_count = 0;
+        Host.Click(FuBen + "Panel_FeiDao/StarGame");
+        Assert.Equal("副本挑战次数不足", TextAt("Tips(Clone)/Mes/Text"));
+        Assert.Equal(0, PlayerBase.Instance.feiDao_count);
+        Assert.Equal("02_Main", Engine.ActiveScene);
+
+        PlayerBase.Instance.feiDao_count = 3;
         Host.Click(FuBen + "Panel_FeiDao/StarGame");
         Assert.Equal(2, PlayerBase.Instance.feiDao_count);
         Assert.Equal("100Loading", Engine.ActiveScene);
@@ -267,6 +274,12 @@ public class MainTests : GameTest
         Host.Click("Canvas/Shop/Card");
         Assert.Single(PlayerBase.Instance.cardBases);
         Assert.Equal(20, PlayerBase.Instance.GetMoney());
+
+        PlayerBase.Instance.AddMoney(50);
+        UnityEngine.Random.InitState(11); // card 1 again: the 50 are given back
+        Host.Click("Canvas/Shop/Card");
+        Assert.Single(PlayerBase.Instance.cardBases);
+        Assert.Equal(70, PlayerBase.Instance.GetMoney());
     }
 
     [Fact]
@@ -281,7 +294,7 @@ public class MainTests : GameTest
         Assert.True(stage.isCanSaoDang);
         Assert.Equal("可扫荡", TextAt(Stage(2) + "/SaoDangDes"));
         Assert.Equal(new[] { 3, 3, 3 }, new[] { PlayerBase.Instance.fuBenCount, PlayerBase.Instance.zhenJia_count, PlayerBase.Instance.feiDao_count });
-        Assert.Equal(DateTime.Now.Day, PlayerBase.Instance.day);
+        Assert.Equal(ToolsMgr.GetDay(), PlayerBase.Instance.day);
         Assert.Equal(ToolsMgr.GetDay(), PlayerBase.Instance.sginDay);
     }
 }

@@ -58,10 +58,11 @@ public class DungeonHintInfo : MonoBehaviour
             {
                 GameObject _go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/ZhuXian/award"), transform.Find("bg/Awards"));
                 award_gos.Add(_go);
+                _go.AddComponent<DungeonAwardInfo>();
                 _go.SetActive(false);
             }
 
-            award_gos[_count-1].AddComponent<DungeonAwardInfo>().AwardBase = _awardBase;
+            award_gos[_count-1].GetComponent<DungeonAwardInfo>().AwardBase = _awardBase;
             award_gos[_count - 1].SetActive(true);
 
         }

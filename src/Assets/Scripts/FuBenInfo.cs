@@ -52,7 +52,7 @@ public class FuBenInfo : MonoBehaviour
 
     void OnClickTVButton()
     {
-        counterpartBase.locklevel -= 1;
+        counterpartBase.locklevel -= counterpartBase.locktvlevel;
         UpdateMes();
 
     }

@@ -36,6 +36,10 @@ public class SaveDate
         {
             filePath = Application.streamingAssetsPath;
         }
+        else
+        {
+            filePath = Application.persistentDataPath;
+        }
 
         if (File.Exists(filePath + fileName) == false)
         {
@@ -55,6 +59,7 @@ public class SaveDate
         if (filePath == "")
         {
             Debug.Log("存档失败:无设备");
+            return;
         }
         string jsonStr = JsonUtility.ToJson(playerBase);
         //存为字节        
@@ -81,7 +86,7 @@ public class SaveDate
             SavePlayerDate(new PlayerBase());
         }
         string jsonStr = string.Empty;
-        FileStream fileStream = new FileStream(filePath + fileName, FileMode.Open, FileAccess.Read);
+        using FileStream fileStream = new FileStream(filePath + fileName, FileMode.Open, FileAccess.Read);
         BinaryFormatter bf = new BinaryFormatter();
         bf.Binder = new ByteArrayBinder();
         //反序列化
@@ -97,7 +102,7 @@ public class SaveDate
             {
                 int _id = ii.id;
                 int lv = ii.level;
-                CardBase _CardBase = ReadDate.Instance.CardBases.simple_card[_id - 1];
+                CardBase _CardBase = new CardBase(ReadDate.Instance.CardBases.simple_card[_id - 1]);
                 _CardBase.level = lv;
                 _CardBase.timer = ii.timer;
                 _CardBase.money = ii.money;

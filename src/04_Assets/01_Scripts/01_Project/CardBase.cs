@@ -150,6 +150,11 @@ public class CardBase
         prop_ids = cardBase.prop_ids;
         timer = cardBase.timer;
         weaponBase = cardBase.weaponBase;
+        money = cardBase.money;
+        odds = cardBase.odds;
+        useastrict = cardBase.useastrict;
+        xinmo_odds = cardBase.xinmo_odds;
+        sortLevel = cardBase.sortLevel;
     }
 
     public CardBase()

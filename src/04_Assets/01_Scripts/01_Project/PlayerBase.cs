@@ -238,6 +238,11 @@ public class PlayerBase
         int id_money = 36;
 
         Prop prop = GetPropObject(id_money);
+        if (prop == null)
+        {
+            AddProp(id_money, count);
+            return;
+        }
         prop.count += count;
     }
 
@@ -267,7 +272,7 @@ public class PlayerBase
         int id_money = 36;
 
         Prop prop = GetPropObject(id_money);
-        if (prop.count >= count)
+        if (prop != null && prop.count >= count)
         {
             prop.count -= count;
             return true;
@@ -302,6 +307,11 @@ public class PlayerBase
         int id_jewel = 58;
 
         Prop prop = GetPropObject(id_jewel);
+        if (prop == null)
+        {
+            AddProp(id_jewel, count);
+            return;
+        }
         prop.count += count;
     }
 
@@ -314,7 +324,7 @@ public class PlayerBase
         int id_jewel = 58;
 
         Prop prop = GetPropObject(id_jewel);
-        if (prop.count >= count)
+        if (prop != null && prop.count >= count)
         {
             prop.count -= count;
 
@@ -366,6 +376,7 @@ public class PlayerBase
         props[id].count -= num;
         if (props[id].count == 0)
         {
+            temp_props.Remove(props[id]);
             props.Remove(id);
         }
     }
@@ -513,7 +524,7 @@ public class PlayerBase
 
         if (!flag)
         {
-            WeaponBase card = ReadDate.Instance.WeaponBases.simple_weapon[id - 1];
+            WeaponBase card = new WeaponBase(ReadDate.Instance.WeaponBases.simple_weapon[id - 1]);
             card.isActive = true;
             weaponBases.Add(card);
             string[] strs = card.prop_ids.Split(',');

@@ -27,5 +27,5 @@ public class TastBase
 [Serializable]
 public class TastBases
 {
-    public List<TacticalBase> simple_tastbase;
+    public List<TastBase> simple_tastbase;
 }

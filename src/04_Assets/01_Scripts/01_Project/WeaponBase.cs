@@ -124,6 +124,17 @@ public class WeaponBase
         this.cd_time = weaponBase.cd_time;
         this.level = weaponBase.level;
         this.isUseRole = weaponBase.isUseRole;
+        this.des = weaponBase.des;
+        this.continued_time = weaponBase.continued_time;
+        this.target_continued_time = weaponBase.target_continued_time;
+        this.card_id = weaponBase.card_id;
+        this.buff_ids = weaponBase.buff_ids;
+        this.type = weaponBase.type;
+        this.value = weaponBase.value;
+        this.remouldhp = weaponBase.remouldhp;
+        this.remouldatt = weaponBase.remouldatt;
+        this.timer = weaponBase.timer;
+        this.jewel = weaponBase.jewel;
 
     }
 

@@ -65,10 +65,17 @@ public class ADController : MonoBehaviour {
     /// </summary>
     public void RewardVideoCached()
     {
-        callBack_reward?.Invoke();
-        callBack_reward = null;
         isStarLoadAd = false;
         adMgr.ShowRewardAd();
+    }
+
+    /// <summary>
+    /// 激励广告播放完成回调 发放奖励
+    /// </summary>
+    public void RewardVerify()
+    {
+        callBack_reward?.Invoke();
+        callBack_reward = null;
     }
 
     /// <summary>

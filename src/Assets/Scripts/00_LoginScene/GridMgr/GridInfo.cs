@@ -85,6 +85,7 @@ public class GridInfo : MonoBehaviour
               }
               //加载卡牌数据
               lock_go.SetActive(false);
+              transform.Find("Time").gameObject.SetActive(true);
               loadingTimer = cardBase.timer;
 
               money = cardBase.money;
@@ -116,6 +117,7 @@ public class GridInfo : MonoBehaviour
               }
               //加载卡牌数据
               lock_go.SetActive(false);
+              transform.Find("Time").gameObject.SetActive(true);
               loadingTimer = weaponBase.timer;
               jewel = weaponBase.jewel;
 

@@ -284,7 +284,7 @@ namespace XinMo
             foreach (var item in awardBases)
             {
                 int num = Random.Range(1, 101);
-                if (item.odds > num)
+                if (item.odds >= num)
                 {
                     list.Add(item);
                 }
@@ -335,6 +335,7 @@ namespace XinMo
                     go.AddComponent<AwardInfo>();
                     award_props.Add(go);
                 }
+                award_props[id].SetActive(true);
                 award_props[id].GetComponent<AwardInfo>().AwardBase = item;
                 yield return new WaitForSeconds(0.05f);
             }
@@ -380,6 +381,7 @@ namespace XinMo
                     award_props_des.Add(go);
                 }
                 award_props_des[id].transform.SetParent(trf);
+                award_props_des[id].SetActive(true);
                 award_props_des[id].GetComponent<AwardInfo>().AwardBase = item;
             }
 

@@ -40,6 +40,7 @@ public static class Host
             }
         }
         catch (IndexOutOfRangeException) { Console.WriteLine("error: " + words[0] + " needs more words"); }
+        catch (FormatException) { Console.WriteLine("error: " + words[0] + " needs a number"); }
         catch (HostError e) { Console.WriteLine("error: " + e.Message); }
         return true;
     }
@@ -116,7 +117,7 @@ public static class Host
         var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
         for (var t = go.transform; t != null; t = t.parent)
         {
-            var handlers = t.gameObject.GetComponents<IPointerClickHandler>();
+            var handlers = t.gameObject.GetComponents<IPointerClickHandler>().Where(c => !(c is Behaviour b) || b.enabled).ToArray();
             if (handlers.Length == 0) continue;
             foreach (var h in handlers) Safe(() => h.OnPointerClick(data));
             break;

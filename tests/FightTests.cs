@@ -69,6 +69,7 @@ public class FightTests : GameTest
         Assert.False(Host.Find(tips).activeInHierarchy);
 
         Place((1, 5));
+        Assert.Equal("孙悟空", TextAt("Canvas/Tip_temp/Card_Monster(Clone)/Card_BG/Name/name"));
         Assert.Equal(1, Tactical[4]);
         Assert.False(Host.Find(Card(1)).activeSelf);
         Assert.Equal("150", TextAt(Placed(1) + "/Card_BG/Life"));
@@ -90,6 +91,10 @@ public class FightTests : GameTest
         Host.Click(tips + "/Button");
         Assert.False(Host.Find(tips).activeInHierarchy);
 
+        Host.Drag(Placed(2), "EventSystem"); // let go over nothing: back to its slot, and every placed card takes clicks again
+        Assert.Equal(Host.Find(Slot(2)).transform.position, Host.Find(Placed(2)).transform.position);
+        Assert.All(Gm.cardInLineUp, c => Assert.True(c.GetComponent<CanvasGroup>().blocksRaycasts));
+
         Host.Drag(Placed(1), "Canvas/Formation/Content_cards/Viewport");
         Assert.Equal(new[] { 0, 2, 0 }, Tactical.Take(3));
         Assert.True(Host.Find(Card(1)).activeSelf);
@@ -99,7 +104,7 @@ public class FightTests : GameTest
     [Fact]
     public void AWholeFetterShowsItsHintAndRaisesDamageUntilOneCardLeaves()
     {
-        Enter(2, 1, 5, 6, 7);
+        Enter(2, 1, 5, 6, 7, 17);
         Place((5, 1), (6, 2));
         Assert.Equal("35", TextAt(Placed(5) + "/Card_BG/Damage"));
 
@@ -114,6 +119,21 @@ public class FightTests : GameTest
         Host.Drag(Placed(7), "Canvas/Formation/Content_cards/Viewport");
         Assert.False(Active(hint));
         Assert.Equal("35", TextAt(Placed(5) + "/Card_BG/Damage"));
+
+        Place((17, 7)); // the sixth fetter counts its own cards
+        Assert.Equal("16", TextAt(Placed(17) + "/Card_BG/Damage"));
+    }
+
+    [Fact]
+    public void TheLifeDrainFetterHealsOnlyByItsChance()
+    {
+        Enter(2, 1, 1, 2, 3, 4);
+        Place((1, 1), (2, 4), (3, 7), (4, 10));
+        Assert.Equal(5, Gm.cardInLineUp[0].GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0);
+        UnityEngine.Random.InitState(1);
+        Host.Click("Canvas/StarGame/Button");
+        Host.Wait(0.6f);
+        Assert.Equal(150 - 15, Host.Find("Canvas/Player").GetComponent<Player>().monsters[0].Hp);
     }
 
     [Fact]

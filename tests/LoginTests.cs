@@ -11,6 +11,7 @@ public class LoginTests : GameTest
     [Fact]
     public void NewPlayerLoadsThenStartOpensTheStory()
     {
+        Assert.True(Host.Command("tick x")); // an error line, and the host goes on
         Host.Run("00_Login");
         Host.Tick();
         Assert.True(File.Exists(Path.Combine(dataDir, "PlayerSave")));

@@ -89,7 +89,7 @@ public class XinMoTests : GameTest
     [Fact]
     public void CompleteFetterShowsItsHintWithValueAndTheHintSendsItsText()
     {
-        Open(1, new[] { 5, 6, 7, 8, 9 });
+        Open(1, new[] { 5, 6, 7, 17, 9 });
         Host.Drag(Shop(1), Slot + "1/Image");
         Host.Drag(Shop(2), Slot + "4/Image");
         Assert.Single(Host.Find("Canvas/Formation/Buffs").transform.Cast<Transform>());
@@ -101,6 +101,9 @@ public class XinMoTests : GameTest
         Host.Click(hint);
         var fetter = ReadDate.Instance.FetterBases.simple_fetter[1];
         Assert.Equal(string.Format(SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(fetter.des)), 10), Mes);
+
+        Host.Drag(Shop(4), Slot + "10/Image"); // the sixth fetter counts its own cards
+        Assert.Equal("18", TextAt(LineUp(10) + "/Card_BG/Damage"));
     }
 
     [Fact]
@@ -239,6 +242,10 @@ public class XinMoTests : GameTest
         Host.Click(LineUp(1));
         Assert.Equal("猪八戒", TextAt(tips + "/Card_Show/Name/name"));
         Assert.Equal("+0", TextAt(tips + "/Fetter/Fetter_name/Des"));
+
+        Host.Click(tips + "/Button");
+        Host.Click(Shop(5)); // a fetter of three: the fourth name of the last one is gone
+        Assert.Equal(new[] { "二郎神", "哪吒", "托塔天王" }, names.Where(t => t.gameObject.activeSelf).Select(t => t.text));
     }
 
     [Fact]

@@ -303,6 +303,7 @@ public class CardTips : MonoBehaviour
                 GameObject t = Instantiate(Resources.Load<GameObject>("Prefabs/Fetter_card_name"), transform.Find("tips/Fetter/Others"));
                 fetter_names.Add(t);
             }
+            fetter_names[index].SetActive(true);
             fetter_names[index].GetComponent<Text>().text = SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(item.name));
             if(FindHaveCard(item))
             {
@@ -312,6 +313,11 @@ public class CardTips : MonoBehaviour
             {
                 fetter_names[index].GetComponent<Text>().color = Color.grey;
             }
+        }
+
+        for (int i = cardBases.Count; i < fetter_names.Count; i++)
+        {
+            fetter_names[i].SetActive(false);
         }
 
         int count = CardInLineAttribute(fetterBase);

@@ -687,7 +687,7 @@ public class FuBenGameManager : MonoBehaviour
             if (!temp_fetterBases_record.Contains(temp_fetterBases[i]))
             {
                 temp_fetterBases.RemoveAt(i);
-                break;
+                i--;
             }
         }
     }
@@ -925,7 +925,7 @@ public class FuBenGameManager : MonoBehaviour
         //羁绊6属性激活
         if (fetter_id == 5)
         {
-            return 0;
+            return count;
         }
         else
         {
@@ -1306,6 +1306,7 @@ public class FuBenGameManager : MonoBehaviour
         print("开始战斗");
         for (int i = 0; i < 15; i++) //i用做表示位置的下标
         {
+            int index = i; //本轮敌方也在这个位置行动
             Monster monster = FindCard(this.player, i);
             int value = GetVictory();
             if (value != -1)
@@ -1334,7 +1335,7 @@ public class FuBenGameManager : MonoBehaviour
                 }
             }
 
-            Monster enemy = FindCard(this.enemy, i);
+            Monster enemy = FindCard(this.enemy, index);
             value = GetVictory();
             if (value != -1)
             {
@@ -1343,7 +1344,7 @@ public class FuBenGameManager : MonoBehaviour
 
             if (enemy.cardgo.activeSelf && enemy.Hp > 0 && !enemy.isSellToBoss)
             {
-                GameObject target = FindTarget(i, this.player);
+                GameObject target = FindTarget(index, this.player);
                 print("敌人攻击");
                 if (target != null)
                 {

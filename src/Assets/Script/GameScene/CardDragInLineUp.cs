@@ -77,29 +77,29 @@ public class CardDragInLineUp :MonoBehaviour, IBeginDragHandler, IDragHandler, I
 
         //获取当前鼠标位置的物体所属的UI
        GameObject gameObject = GetOverUI();
-        if (gameObject == null)
+        List<GameObject> list = new List<GameObject>();
+        if (ReadDate.Instance.windowType == WindowType.FightFuBenType)
         {
-            this.transform.position = trf.position;//没有物体则显示刚才预制体初始位置
+             list = GameObject.Find("GameManager").GetComponent<FuBenGameManager>().cardInLineUp;
         }
         else
         {
-            List<GameObject> list = new List<GameObject>();
-            if (ReadDate.Instance.windowType == WindowType.FightFuBenType)
-            {
-                 list = GameObject.Find("GameManager").GetComponent<FuBenGameManager>().cardInLineUp;
-            }
-            else
-            {
-                list = GameObject.Find("GameManager").GetComponent<GameManager>().cardInLineUp;
+            list = GameObject.Find("GameManager").GetComponent<GameManager>().cardInLineUp;
 
-            }
-            foreach (var item in list)
-            {
-                item.GetComponent<CanvasGroup>().blocksRaycasts = true;
-                item.transform.Find("ShowPos").gameObject.SetActive(false);//关闭
-            }
-           
+        }
+        foreach (var item in list)
+        {
+            item.GetComponent<CanvasGroup>().blocksRaycasts = true;
+            item.transform.Find("ShowPos").gameObject.SetActive(false);//关闭
+        }
 
+        if (gameObject == null)
+        {
+            //没有物体则显示刚才预制体初始位置（所在的阵容位置）
+            this.transform.position = GameObject.Find("Canvas").transform.Find("Formation/Content_lineup/" + (indexOfId + 1)).position;
+        }
+        else
+        {
             string name = gameObject.transform.parent.name;
             if (name == "1" && gameObject.transform.parent.parent.name == "Content_lineup" ||
                 name == "2" && gameObject.transform.parent.parent.name == "Content_lineup" ||

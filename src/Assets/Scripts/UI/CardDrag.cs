@@ -94,7 +94,7 @@ public class CardDrag : MonoBehaviour,IBeginDragHandler, IDragHandler,IEndDragHa
         Sprite cardsBG = Resources.Load<Sprite>("Images/Cards/" + cardBase.cardkuang);
         TempVariate.Instence.CardTempGO.transform.Find("Card_BG/role").GetComponent<Image>().sprite = cards;
         TempVariate.Instence.CardTempGO.transform.Find("Card_BG/role/kuang").GetComponent<Image>().sprite = cardsBG;
-        TempVariate.Instence.CardTempGO.transform.Find("Card_BG/Name/name").GetComponent<Text>().text = cardBase.name;
+        TempVariate.Instence.CardTempGO.transform.Find("Card_BG/Name/name").GetComponent<Text>().text = SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(cardBase.name));
     }
 
     public void OnDrag(PointerEventData eventData)
@@ -250,7 +250,7 @@ public class CardDrag : MonoBehaviour,IBeginDragHandler, IDragHandler,IEndDragHa
             TempVariate.Instence.CardTempGO.transform.Find("Card_BG/role/kuang").GetComponent<Image>().sprite = cardsBG;
             TempVariate.Instence.CardTempGO.transform.Find("Card_BG/Damage").GetComponent<Text>().text = attack.ToString();
             TempVariate.Instence.CardTempGO.transform.Find("Card_BG/Life").GetComponent<Text>().text = hp.ToString();
-            TempVariate.Instence.CardTempGO.transform.Find("Card_BG/Name/name").GetComponent<Text>().text = cardBase.name;
+            TempVariate.Instence.CardTempGO.transform.Find("Card_BG/Name/name").GetComponent<Text>().text = SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(cardBase.name));
             FetterBase fetterBase = null;
             TempVariate.Instence.CardTips.transform.SetAsLastSibling();
             foreach (var item in ReadDate.Instance.FetterBases.simple_fetter)

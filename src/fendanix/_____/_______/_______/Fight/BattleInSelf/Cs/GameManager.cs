@@ -426,7 +426,7 @@ public class GameManager : MonoBehaviour
             if (!temp_fetterBases_record.Contains(temp_fetterBases[i]))
             {
                 temp_fetterBases.RemoveAt(i);
-                break;
+                i--;
             }
         }
         foreach (var item in cardInLineUp)
@@ -622,7 +622,7 @@ public class GameManager : MonoBehaviour
         if (fetter_id == 5 && cards.Count <= ReadDate.Instance.FetterBases.simple_fetter[fetter_id].Cards_id.Count)
         {
             int count = cards.Count;
-            return 0;
+            return count;
         }
         else
         {
@@ -662,6 +662,16 @@ public class GameManager : MonoBehaviour
                     c.GetComponent<CanvasGroup>().alpha = 1;
                     c.GetComponent<CanvasGroup>().blocksRaycasts = true;
                     c.SetActive(true);
+                    break;
+                }
+            }
+            //移除位置上原来的上阵卡牌
+            foreach (var c in cardInLineUp)
+            {
+                if (c.GetComponent<CardDragInLineUp>().IndexOfId == int.Parse(pos_id) - 1)
+                {
+                    cardInLineUp.Remove(c);
+                    Destroy(c);
                     break;
                 }
             }
@@ -1304,7 +1314,7 @@ public class GameManager : MonoBehaviour
         tempGO.transform.localScale = new Vector3(k, k, k);
 
         //round 1
-        while (tempGO.transform.position.x != v3.x && tempGO.transform.position.y != v3.y)
+        while (tempGO.transform.position.x != v3.x || tempGO.transform.position.y != v3.y)
         {
             tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
@@ -1331,7 +1341,7 @@ public class GameManager : MonoBehaviour
         v3 = monster.localTrf.position;
 
         //round 2
-        while (tempGO.transform.position.x != v3.x && tempGO.transform.position.y != v3.y)
+        while (tempGO.transform.position.x != v3.x || tempGO.transform.position.y != v3.y)
         {
             tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
@@ -1366,7 +1376,7 @@ public class GameManager : MonoBehaviour
         if (monster.CardBase.Tone_xixue_f0 > 0)
         {
             print("吸血");
-            int random = UnityEngine.Random.Range(1, 2);
+            int random = UnityEngine.Random.Range(1, 101);
             if (random <= monster.CardBase.Tone_xixue_f0)
             {
                 monster.GetComponent<Monster>().RecoverBlood(monster.Damage / 2);
@@ -1686,7 +1696,7 @@ public class GameManager : MonoBehaviour
                             }
                             int id = item.GetComponent<CardDrag>().CardBase.id;
 
-                            if (ids.Contains(id))
+                            if (ids.Contains(id) && !cardBases.Contains(item.GetComponent<CardDrag>().CardBase))
                             {
                                 cardBases.Add(item.GetComponent<CardDrag>().CardBase);
                             }
@@ -1779,7 +1789,11 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        if (a1 >= a2)
+        if (a1 == a2)
+        {
+            return 0;
+        }
+        if (a1 > a2)
         {
             return -1;
         }

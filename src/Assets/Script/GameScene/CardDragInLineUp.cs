@@ -17,7 +17,7 @@ public class CardDragInLineUp :MonoBehaviour, IBeginDragHandler, IDragHandler, I
     public int IndexOfId
     {
         get { return indexOfId; }
-        set { indexOfId = value;trf = gameObject.transform; }
+        set { indexOfId = value;trf = GameObject.Find("Canvas").transform.Find("Formation/Content_lineup/" + (value + 1)); }
     }
 
     public Transform trf;
@@ -95,8 +95,7 @@ public class CardDragInLineUp :MonoBehaviour, IBeginDragHandler, IDragHandler, I
 
         if (gameObject == null)
         {
-            //没有物体则显示刚才预制体初始位置（所在的阵容位置）
-            this.transform.position = GameObject.Find("Canvas").transform.Find("Formation/Content_lineup/" + (indexOfId + 1)).position;
+            this.transform.position = trf.position;//没有物体则显示刚才预制体初始位置
         }
         else
         {

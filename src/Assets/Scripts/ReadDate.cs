@@ -50,27 +50,27 @@ public class ReadDate
         {
             if (fetterBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_fetter").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_fetter").ToString();
 
-                fetterBases = JsonUtility.FromJson<FetterBases>(a);
+                fetterBases = JsonUtility.FromJson<FetterBases>(json);
             }
             return fetterBases;
         }      
     }
     void InitCardBase()
     {
-        string a = Resources.Load<TextAsset>("Table/simple_card").ToString();
+        string json = Resources.Load<TextAsset>("Table/simple_card").ToString();
 
-        cardBases = JsonUtility.FromJson<CardBases>(a);
+        cardBases = JsonUtility.FromJson<CardBases>(json);
     }
     void InitTacticalDic()
     {
         Debug.Log("读取阵型数据");
         TacticalBases tacticalBases = JsonUtility.FromJson<TacticalBases>(Resources.Load<TextAsset>("Table/simple_tactical").ToString());
         tacticalDic = new Dictionary<int, TacticalBase>();
-        foreach (TacticalBase _tacticalBase in tacticalBases.simple_tactical)
+        foreach (TacticalBase tacticalBase in tacticalBases.simple_tactical)
         {
-            tacticalDic.Add(_tacticalBase.id, _tacticalBase);
+            tacticalDic.Add(tacticalBase.id, tacticalBase);
         }
     }
 
@@ -82,9 +82,9 @@ public class ReadDate
         {
             if (weaponBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_weapon").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_weapon").ToString();
 
-                weaponBases = JsonUtility.FromJson<WeaponBases>(a);
+                weaponBases = JsonUtility.FromJson<WeaponBases>(json);
             }
             return weaponBases;
         }
@@ -98,9 +98,9 @@ public class ReadDate
         {
             if (dungeonBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_dungeon").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_dungeon").ToString();
 
-                dungeonBases = JsonUtility.FromJson<DungeonBases>(a);
+                dungeonBases = JsonUtility.FromJson<DungeonBases>(json);
             }
             return dungeonBases;
         }
@@ -114,9 +114,9 @@ public class ReadDate
         {
             if (taskBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_task").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_task").ToString();
 
-                taskBases = JsonUtility.FromJson<TaskBases>(a);
+                taskBases = JsonUtility.FromJson<TaskBases>(json);
             }
             return taskBases;
         }
@@ -129,13 +129,13 @@ public class ReadDate
         {
             if (awardBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_award").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_award").ToString();
 
                 awardBases = new Dictionary<int, AwardBase>();
 
-                AwardBases _awardBases = JsonUtility.FromJson<AwardBases>(a);
+                AwardBases table = JsonUtility.FromJson<AwardBases>(json);
 
-                foreach (var item in _awardBases.simple_award)
+                foreach (var item in table.simple_award)
                 {
                     awardBases.Add(item.id, item);
                 }            
@@ -151,9 +151,9 @@ public class ReadDate
         {
             if (buffBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_buff").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_buff").ToString();
 
-                buffBases = JsonUtility.FromJson<BuffBases>(a);
+                buffBases = JsonUtility.FromJson<BuffBases>(json);
             }
             return buffBases;
         }
@@ -167,9 +167,9 @@ public class ReadDate
         {
             if (languageBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_language").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_language").ToString();
 
-                languageBases = JsonUtility.FromJson<LanguageBases>(a);
+                languageBases = JsonUtility.FromJson<LanguageBases>(json);
             }
             return languageBases;
         }
@@ -185,10 +185,10 @@ public class ReadDate
             {
                 propBases = new Dictionary<int, PropBase>();
 
-                PropBases _PropBases = JsonUtility.FromJson<PropBases>(Resources.Load<TextAsset>("Table/simple_prop").ToString());
-                foreach (PropBase _PropBase in _PropBases.simple_prop)
+                PropBases table = JsonUtility.FromJson<PropBases>(Resources.Load<TextAsset>("Table/simple_prop").ToString());
+                foreach (PropBase propBase in table.simple_prop)
                 {
-                    propBases.Add(_PropBase.id, _PropBase);
+                    propBases.Add(propBase.id, propBase);
                 }
             }
             return propBases;
@@ -202,9 +202,9 @@ public class ReadDate
         {
             if (lockGridBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_lockgrid").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_lockgrid").ToString();
 
-                lockGridBases = JsonUtility.FromJson<LockGridBases>(a);
+                lockGridBases = JsonUtility.FromJson<LockGridBases>(json);
             }
             return lockGridBases;
         }
@@ -218,9 +218,9 @@ public class ReadDate
         {
             if (sginBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_sgin").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_sgin").ToString();
 
-                sginBases = JsonUtility.FromJson<SginBases>(a);
+                sginBases = JsonUtility.FromJson<SginBases>(json);
             }
             return sginBases;
         }
@@ -234,27 +234,27 @@ public class ReadDate
         {
             if (counterpartBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_counterpart").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_counterpart").ToString();
 
-                counterpartBases = JsonUtility.FromJson<CounterpartBases>(a);
+                counterpartBases = JsonUtility.FromJson<CounterpartBases>(json);
             }
             return counterpartBases;
         }
     }
 
-    private ZhenJiaBases zhenJiaBase;
+    private ZhenJiaBases zhenJiaBases;
 
     public ZhenJiaBases ZhenJiaBases
     {
         get
         {
-            if (zhenJiaBase == null)
+            if (zhenJiaBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_zjwk").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_zjwk").ToString();
 
-                zhenJiaBase = JsonUtility.FromJson<ZhenJiaBases>(a);
+                zhenJiaBases = JsonUtility.FromJson<ZhenJiaBases>(json);
             }
-            return zhenJiaBase;
+            return zhenJiaBases;
         }
     }
 
@@ -279,12 +279,12 @@ public class ReadDate
             }
             if (dialogueBases.Count <= 0)
             {
-                DialogueBases _dialogueBases = JsonUtility.FromJson<DialogueBases>(Resources.Load<TextAsset>("Table/simple_dialogue").ToString());
-                foreach (DialogueBase _dialogueBases_ in _dialogueBases.simple_dialogue)
+                DialogueBases table = JsonUtility.FromJson<DialogueBases>(Resources.Load<TextAsset>("Table/simple_dialogue").ToString());
+                foreach (DialogueBase dialogueBase in table.simple_dialogue)
                 {
-                    if (!dialogueBases.ContainsKey(_dialogueBases_.id))
+                    if (!dialogueBases.ContainsKey(dialogueBase.id))
                     {
-                        dialogueBases.Add(_dialogueBases_.id, _dialogueBases_);
+                        dialogueBases.Add(dialogueBase.id, dialogueBase);
                     }                 
                 }
 
@@ -304,12 +304,12 @@ public class ReadDate
             }
             if (xinMoBases.Count <= 0)
             {
-                XinMoBases _dialogueBases = JsonUtility.FromJson<XinMoBases>(Resources.Load<TextAsset>("Table/simple_xinmo_award").ToString());
-                foreach (XinMoBase _dialogueBases_ in _dialogueBases.simple_xinmo_award)
+                XinMoBases table = JsonUtility.FromJson<XinMoBases>(Resources.Load<TextAsset>("Table/simple_xinmo_award").ToString());
+                foreach (XinMoBase xinMoBase in table.simple_xinmo_award)
                 {
-                    if (!xinMoBases.ContainsKey(_dialogueBases_.id))
+                    if (!xinMoBases.ContainsKey(xinMoBase.id))
                     {
-                        xinMoBases.Add(_dialogueBases_.id, _dialogueBases_);
+                        xinMoBases.Add(xinMoBase.id, xinMoBase);
                     }
                 }
 
@@ -328,9 +328,9 @@ public class ReadDate
         {
             if (tipBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_tip").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_tip").ToString();
 
-                tipBases = JsonUtility.FromJson<TipBases>(a);
+                tipBases = JsonUtility.FromJson<TipBases>(json);
             }
             return tipBases;
         }
@@ -344,9 +344,9 @@ public class ReadDate
         {
             if (naZhaNaoHaiBases == null)
             {
-                string a = Resources.Load<TextAsset>("Table/simple_nznh").ToString();
+                string json = Resources.Load<TextAsset>("Table/simple_nznh").ToString();
 
-                naZhaNaoHaiBases = JsonUtility.FromJson<NaZhaNaoHaiBases>(a);
+                naZhaNaoHaiBases = JsonUtility.FromJson<NaZhaNaoHaiBases>(json);
             }
             return naZhaNaoHaiBases;
         }

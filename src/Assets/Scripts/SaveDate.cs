@@ -98,30 +98,28 @@ public class SaveDate
            PlayerBase basePlayerBase = JsonUtility.FromJson<PlayerBase>(jsonStr);
             //转换列表
             List<CardBase> cardBases = new List<CardBase>();
-            foreach (var ii in basePlayerBase.cardBases)
+            foreach (var savedCard in basePlayerBase.cardBases)
             {
-                int _id = ii.id;
-                int lv = ii.level;
-                CardBase _CardBase = new CardBase(ReadDate.Instance.CardBases.simple_card[_id - 1]);
-                _CardBase.level = lv;
-                _CardBase.timer = ii.timer;
-                _CardBase.money = ii.money;
-                cardBases.Add(_CardBase);
+                CardBase cardBase = new CardBase(ReadDate.Instance.CardBases.simple_card[savedCard.id - 1]);
+                cardBase.level = savedCard.level;
+                cardBase.timer = savedCard.timer;
+                cardBase.money = savedCard.money;
+                cardBases.Add(cardBase);
             }
             basePlayerBase.cardBases = cardBases;
 
-            foreach (var kk in basePlayerBase.dungeonBases)
+            foreach (var dungeonBase in basePlayerBase.dungeonBases)
             {
-                DungeonBase _1 = ReadDate.Instance.DungeonBases.simple_dungeon[kk.id - 1];
-                kk.name = _1.name;
-                kk.des = _1.des;
+                DungeonBase tableDungeon = ReadDate.Instance.DungeonBases.simple_dungeon[dungeonBase.id - 1];
+                dungeonBase.name = tableDungeon.name;
+                dungeonBase.des = tableDungeon.des;
             }
 
-            foreach (var tt in basePlayerBase.counterpartBases)
+            foreach (var counterpartBase in basePlayerBase.counterpartBases)
             {
-                CounterpartBase _2 = ReadDate.Instance.CounterpartBases.simple_counterpart[tt.id - 1];
-                tt.name = _2.name;
-                tt.image = _2.image;
+                CounterpartBase tableCounterpart = ReadDate.Instance.CounterpartBases.simple_counterpart[counterpartBase.id - 1];
+                counterpartBase.name = tableCounterpart.name;
+                counterpartBase.image = tableCounterpart.image;
             }
 
             PlayerBase.Instance.SetInstance(basePlayerBase);

@@ -206,10 +206,10 @@ public class PlayerBase
         //同步信息
         for (int i = 0; i < playerBase.offline_cards.Count; i++)
         {
-            CardBase card_0 = playerBase.offline_cards[i];
+            CardBase offlineCard = playerBase.offline_cards[i];
             foreach (CardBase card in playerBase.cardBases)
             {
-                if (card_0.id == card.id)
+                if (offlineCard.id == card.id)
                 {
                     playerBase.offline_cards[i] = card;
                 }
@@ -421,14 +421,14 @@ public class PlayerBase
     /// <param name="id"></param>
     public CardBase UnLockCard(int id)
     {
-        bool flag = false;
+        bool hasCard = false;
 
         foreach (var item in this.cardBases)
         {
             if (item.id == id)
             {
                 ErrorMgr.Instance.SendMes("有重复的卡牌");
-                flag = true;
+                hasCard = true;
                 break;
             }
         }
@@ -438,7 +438,7 @@ public class PlayerBase
         string[] strs = cardBase.prop_ids.Split(',');
         bool havecard_debris = VerifyHaveProp(strs, cardBase.level);
 
-        if (!flag && havecard_debris)
+        if (!hasCard && havecard_debris)
         {
             CardBase card = new CardBase(ReadDate.Instance.CardBases.simple_card[id - 1]);
             cardBases.Add(card);
@@ -457,9 +457,7 @@ public class PlayerBase
         int count = 0;
         for (int i = 0; i < strs.Length; i++)
         {
-            string temp = strs[i];
-
-            Prop prop = instance.GetPropObject(int.Parse(temp));
+            Prop prop = instance.GetPropObject(int.Parse(strs[i]));
 
             int count_prop = 0;
 
@@ -511,23 +509,23 @@ public class PlayerBase
     /// <param name="id"></param>
     public bool UnLockWeapon(int id)
     {
-        bool flag = false;
+        bool hasWeapon = false;
 
         foreach (var item in this.weaponBases)
         {
             if (item.id == id)
             {
-                flag = true;
+                hasWeapon = true;
                 break;
             }
         }
 
-        if (!flag)
+        if (!hasWeapon)
         {
-            WeaponBase card = new WeaponBase(ReadDate.Instance.WeaponBases.simple_weapon[id - 1]);
-            card.isActive = true;
-            weaponBases.Add(card);
-            string[] strs = card.prop_ids.Split(',');
+            WeaponBase weapon = new WeaponBase(ReadDate.Instance.WeaponBases.simple_weapon[id - 1]);
+            weapon.isActive = true;
+            weaponBases.Add(weapon);
+            string[] strs = weapon.prop_ids.Split(',');
 
             return true;
         }
@@ -558,9 +556,9 @@ public class PlayerBase
     public bool IsHaveWeaPonDebris(WeaponBase weaponBase)
     {
         string[] strs = weaponBase.prop_ids.Split(',');
-        int id_card = int.Parse(strs[1]);
+        int id_debris = int.Parse(strs[1]);
 
-        return this.GetPropObject(id_card) != null;
+        return this.GetPropObject(id_debris) != null;
     }
 
     /// <summary>

@@ -37,10 +37,10 @@ public class FetterBase
 
     private void SetCardsIdList()
     {
-        string[] s = this.card_id.Split(',');
-        foreach (string p in s)
+        string[] ids = this.card_id.Split(',');
+        foreach (string id in ids)
         {
-            cards_id.Add(int.Parse(p));
+            cards_id.Add(int.Parse(id));
         }
     }
 }

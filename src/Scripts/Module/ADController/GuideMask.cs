@@ -19,35 +19,35 @@ public class GuideMask : MonoBehaviour, ICanvasRaycastFilter //挂在父类上 �
     {
         _camera = camera;
         target = _target.GetComponent<RectTransform>();
-        Vector2 small = new Vector2(_target.GetComponent<RectTransform>().rect.width, _target.GetComponent<RectTransform>().rect.height);
-        Material m = GetComponent<Image>().material;
-        m.SetFloat("_SliderX", small.x / 2);
-        m.SetFloat("_SliderY", small.y / 2);
-        Vector2 worldpos1 = _target.GetComponent<RectTransform>().position;
-        print("按钮位置" + worldpos1);
+        Vector2 targetSize = new Vector2(_target.GetComponent<RectTransform>().rect.width, _target.GetComponent<RectTransform>().rect.height);
+        Material maskMaterial = GetComponent<Image>().material;
+        maskMaterial.SetFloat("_SliderX", targetSize.x / 2);
+        maskMaterial.SetFloat("_SliderY", targetSize.y / 2);
+        Vector2 targetPos = _target.GetComponent<RectTransform>().position;
+        print("按钮位置" + targetPos);
         
         float scale = Mathf.Min(Screen.width / 1080f, Screen.height / 1920f);   //A = B * scale 求出按钮理想中的坐标
-        worldpos1 /= scale;
-        print("转换后坐标"+worldpos1);
-        worldpos1.x -=540;
-        worldpos1.y -=960;
+        targetPos /= scale;
+        print("转换后坐标"+targetPos);
+        targetPos.x -=540;
+        targetPos.y -=960;
 
         float width = Screen.width/scale;
         float height =Screen.height/scale;
 
         print("计算出屏幕的宽高"+width+" "+height);
 
-        worldpos1.x -=(width-1080)/2;
-        worldpos1.y -=(height-1920)/2;
+        targetPos.x -=(width-1080)/2;
+        targetPos.y -=(height-1920)/2;
         transform.Find("Text").gameObject.SetActive(str!=null);
 
-        Vector2  zhong=worldpos1;
+        Vector2  textPos=targetPos;
 
-        zhong.y += (small.y / 2+50);
-        transform.Find("Text").transform.localPosition =zhong;
-        transform.Find("effect2").transform.localPosition = worldpos1;
-        transform.Find("effect2").GetComponent<RectTransform>().sizeDelta = small + new Vector2(208,208);
-        m.SetVector("_Center", worldpos1);
+        textPos.y += (targetSize.y / 2+50);
+        transform.Find("Text").transform.localPosition =textPos;
+        transform.Find("effect2").transform.localPosition = targetPos;
+        transform.Find("effect2").GetComponent<RectTransform>().sizeDelta = targetSize + new Vector2(208,208);
+        maskMaterial.SetVector("_Center", targetPos);
         transform.Find("Text").transform.GetComponent<Text>().text = str;
 
 

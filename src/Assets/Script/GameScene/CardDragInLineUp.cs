@@ -76,7 +76,7 @@ public class CardDragInLineUp :MonoBehaviour, IBeginDragHandler, IDragHandler, I
         this.GetComponent<CanvasGroup>().alpha = 1;//不透明
 
         //获取当前鼠标位置的物体所属的UI
-       GameObject gameObject = GetOverUI();
+       GameObject overUI = GetOverUI();
         List<GameObject> list = new List<GameObject>();
         if (ReadDate.Instance.windowType == WindowType.FightFuBenType)
         {
@@ -93,28 +93,28 @@ public class CardDragInLineUp :MonoBehaviour, IBeginDragHandler, IDragHandler, I
             item.transform.Find("ShowPos").gameObject.SetActive(false);//关闭
         }
 
-        if (gameObject == null)
+        if (overUI == null)
         {
             this.transform.position = trf.position;//没有物体则显示刚才预制体初始位置
         }
         else
         {
-            string name = gameObject.transform.parent.name;
-            if (name == "1" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "2" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "3" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "4" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "5" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "6" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "7" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "8" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "9" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "10" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "11" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "12" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "13" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "14" && gameObject.transform.parent.parent.name == "Content_lineup" ||
-                name == "15" && gameObject.transform.parent.parent.name == "Content_lineup"
+            string name = overUI.transform.parent.name;
+            if (name == "1" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "2" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "3" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "4" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "5" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "6" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "7" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "8" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "9" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "10" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "11" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "12" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "13" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "14" && overUI.transform.parent.parent.name == "Content_lineup" ||
+                name == "15" && overUI.transform.parent.parent.name == "Content_lineup"
                 )//释放鼠标时要置换UI位置
             {
                 SwopCardPos(name);

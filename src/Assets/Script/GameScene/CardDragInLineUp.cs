@@ -202,14 +202,14 @@ public class CardDragInLineUp :MonoBehaviour, IBeginDragHandler, IDragHandler, I
             TempVariate.Instence.CardTempGO.transform.Find("Card_BG/Life").GetComponent<Text>().text = cardLife.ToString();
 
             //更新羁绊表现
-            List<GameObject> fubenCards = new List<GameObject>();
+            List<GameObject> lineUpCards = new List<GameObject>();
             if (ReadDate.Instance.windowType == WindowType.FightFuBenType)
             {
-                fubenCards = GameObject.Find("GameManager").GetComponent<FuBenGameManager>().cardInLineUp;
+                lineUpCards = GameObject.Find("GameManager").GetComponent<FuBenGameManager>().cardInLineUp;
             }
             else
             {
-                fubenCards = GameObject.Find("GameManager").GetComponent<GameManager>().cardInLineUp;
+                lineUpCards = GameObject.Find("GameManager").GetComponent<GameManager>().cardInLineUp;
             }
             FetterBase fetterBase = null;
 
@@ -230,7 +230,7 @@ public class CardDragInLineUp :MonoBehaviour, IBeginDragHandler, IDragHandler, I
             //显示属性UI
             TempVariate.Instence.CardTips.transform.SetAsLastSibling();
             TempVariate.Instence.CardTips.GetComponent<CardTips>().fetterBase_card_lineup = fetterBase;
-            TempVariate.Instence.CardTips.GetComponent<CardTips>().cards_lineup = fubenCards;
+            TempVariate.Instence.CardTips.GetComponent<CardTips>().cards_lineup = lineUpCards;
             TempVariate.Instence.CardTips.GetComponent<CardTips>().CardBase = cardBase;
             TempVariate.Instence.CardTips.SetActive(true);
         }

@@ -240,16 +240,16 @@ public class GameManager : MonoBehaviour
                     //上阵卡牌和场景布局
                     string name = "Formation/Content_lineup/" + (row + 1);
                     Vector3 pos = canvas.transform.Find(name).transform.position;
-                    var gofffff = GameObject.Instantiate<GameObject>(cardShowTemp, pos, Quaternion.identity, canvas.transform.Find("Formation/CardLineUp"));
-                    gofffff.AddComponent<CardDragInLineUp>();
-                    cardInLineUp.Add(gofffff);
+                    var lineUpCard = GameObject.Instantiate<GameObject>(cardShowTemp, pos, Quaternion.identity, canvas.transform.Find("Formation/CardLineUp"));
+                    lineUpCard.AddComponent<CardDragInLineUp>();
+                    cardInLineUp.Add(lineUpCard);
 
                     foreach (var card in PlayerBase.Instance.cardBases)
                     {
                         if (card.id == cardIdList[row])
                         {
-                            gofffff.GetComponent<CardDragInLineUp>().cardBase = card;
-                            gofffff.GetComponent<CardDragInLineUp>().IndexOfId = row;
+                            lineUpCard.GetComponent<CardDragInLineUp>().cardBase = card;
+                            lineUpCard.GetComponent<CardDragInLineUp>().IndexOfId = row;
                             break;
                         }
                     }

@@ -218,13 +218,13 @@ public class GameManager : MonoBehaviour
     private void UpdateLineUpCard()
     {
         List<int> cardIdList = GetPosList(PlayerBase.Instance.card_tactical);
-        int _Num = 0;
+        int lineUpCount = 0;
 
         for (int row = 0; row < cardIdList.Count; row++)
         {
             if (cardIdList[row] > 0)
             {
-                _Num++;
+                lineUpCount++;
                 bool isLoad = false;
                 foreach (GameObject posGo in cardInLineUp)
                 {
@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour
         if (ReadDate.Instance.dungeonBase.id == 1)
         {
             option.SetActive(false);
-            if (_Num >= 5)
+            if (lineUpCount >= 5)
             {
                 canvas.transform.Find("CardTemp/Mask1").gameObject.SetActive(false);
                 canvas.transform.Find("CardTemp/Mask2").gameObject.SetActive(true);

@@ -300,20 +300,20 @@ public class GameManager : MonoBehaviour
             item.SetActive(false);
         }
 
-        int a = JianCeHaveFetter(0);
-        int b = JianCeHaveFetter(1);
-        int c = JianCeHaveFetter(2);
-        int d = JianCeHaveFetter(3);
-        int e = JianCeHaveFetter(4);
-        int f = JianCeHaveFetter(5);
+        int fetterLevel0 = JianCeHaveFetter(0);
+        int fetterLevel1 = JianCeHaveFetter(1);
+        int fetterLevel2 = JianCeHaveFetter(2);
+        int fetterLevel3 = JianCeHaveFetter(3);
+        int fetterLevel4 = JianCeHaveFetter(4);
+        int fetterLevel5 = JianCeHaveFetter(5);
         temp_fetterBases_record.Clear();
-        if (a != -1)
+        if (fetterLevel0 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(0, card.id);
-                int tone_xixue = (a - 1) * ReadDate.Instance.FetterBases.simple_fetter[0].ratio + ReadDate.Instance.FetterBases.simple_fetter[0].basics;
+                int tone_xixue = (fetterLevel0 - 1) * ReadDate.Instance.FetterBases.simple_fetter[0].ratio + ReadDate.Instance.FetterBases.simple_fetter[0].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0 = tone_xixue;
             }
             UpdateCardFetter(0);
@@ -325,13 +325,13 @@ public class GameManager : MonoBehaviour
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0 = 0;
             }
         }
-        if (b != -1)
+        if (fetterLevel1 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(1, card.id);
-                int tone_Attack = (b - 1) * ReadDate.Instance.FetterBases.simple_fetter[1].ratio + ReadDate.Instance.FetterBases.simple_fetter[1].basics;
+                int tone_Attack = (fetterLevel1 - 1) * ReadDate.Instance.FetterBases.simple_fetter[1].ratio + ReadDate.Instance.FetterBases.simple_fetter[1].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f1 = tone_Attack;
             }
             UpdateCardFetter(1);
@@ -343,13 +343,13 @@ public class GameManager : MonoBehaviour
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f1 = 0;
             }
         }
-        if (c != -1)
+        if (fetterLevel2 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(2, card.id);
-                int tone_hp = (c - 1) * ReadDate.Instance.FetterBases.simple_fetter[2].ratio + ReadDate.Instance.FetterBases.simple_fetter[2].basics;
+                int tone_hp = (fetterLevel2 - 1) * ReadDate.Instance.FetterBases.simple_fetter[2].ratio + ReadDate.Instance.FetterBases.simple_fetter[2].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f2 = tone_hp;
             }
             UpdateCardFetter(2);
@@ -361,13 +361,13 @@ public class GameManager : MonoBehaviour
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f2 = 0;
             }
         }
-        if (d != -1)
+        if (fetterLevel3 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(3, card.id);
-                int tone_hp2 = (d - 1) * ReadDate.Instance.FetterBases.simple_fetter[3].ratio + ReadDate.Instance.FetterBases.simple_fetter[3].basics;
+                int tone_hp2 = (fetterLevel3 - 1) * ReadDate.Instance.FetterBases.simple_fetter[3].ratio + ReadDate.Instance.FetterBases.simple_fetter[3].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f3 = tone_hp2;
             }
             UpdateCardFetter(3);
@@ -379,13 +379,13 @@ public class GameManager : MonoBehaviour
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f3 = 0;
             }
         }
-        if (e != -1)
+        if (fetterLevel4 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(4, card.id);
-                int tone_Attack2 = (e - 1) * ReadDate.Instance.FetterBases.simple_fetter[4].ratio + ReadDate.Instance.FetterBases.simple_fetter[4].basics;
+                int tone_Attack2 = (fetterLevel4 - 1) * ReadDate.Instance.FetterBases.simple_fetter[4].ratio + ReadDate.Instance.FetterBases.simple_fetter[4].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f4 = tone_Attack2;
             }
             UpdateCardFetter(4);
@@ -398,7 +398,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        if (f != -1 && f != 0)
+        if (fetterLevel5 != -1 && fetterLevel5 != 0)
         {
             foreach (var item in cardInLineUp)
             {
@@ -409,7 +409,7 @@ public class GameManager : MonoBehaviour
                 }
                 int a1 = ReadDate.Instance.FetterBases.simple_fetter[5].basics;
 
-                int value2 = ((a1 + (f - 1)) * f / 2) + a1;
+                int value2 = ((a1 + (fetterLevel5 - 1)) * fetterLevel5 / 2) + a1;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f5 = value2;
             }
             UpdateCardFetter(5);
@@ -503,55 +503,55 @@ public class GameManager : MonoBehaviour
         {
             case 1:
                 {
-                    int a = JianCeHaveFetter(0);
-                    if (a != -1)
+                    int fetterLevel = JianCeHaveFetter(0);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((a - 1) * ReadDate.Instance.FetterBases.simple_fetter[0].ratio + ReadDate.Instance.FetterBases.simple_fetter[0].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[0].ratio + ReadDate.Instance.FetterBases.simple_fetter[0].basics);
                     }
                 }
                 break;
             case 2:
                 {
-                    int b = JianCeHaveFetter(1);
-                    if (b != -1)
+                    int fetterLevel = JianCeHaveFetter(1);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((b - 1) * ReadDate.Instance.FetterBases.simple_fetter[1].ratio + ReadDate.Instance.FetterBases.simple_fetter[1].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[1].ratio + ReadDate.Instance.FetterBases.simple_fetter[1].basics);
                     }
                 }
                 break;
             case 3:
                 {
-                    int c = JianCeHaveFetter(2);
-                    if (c != -1)
+                    int fetterLevel = JianCeHaveFetter(2);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((c - 1) * ReadDate.Instance.FetterBases.simple_fetter[2].ratio + ReadDate.Instance.FetterBases.simple_fetter[2].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[2].ratio + ReadDate.Instance.FetterBases.simple_fetter[2].basics);
                     }
                 }
                 break;
             case 4:
                 {
-                    int d = JianCeHaveFetter(3);
-                    if (d != -1)
+                    int fetterLevel = JianCeHaveFetter(3);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((d - 1) * ReadDate.Instance.FetterBases.simple_fetter[3].ratio + ReadDate.Instance.FetterBases.simple_fetter[3].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[3].ratio + ReadDate.Instance.FetterBases.simple_fetter[3].basics);
                     }
                 }
                 break;
             case 5:
                 {
-                    int e = JianCeHaveFetter(4);
-                    if (e != -1)
+                    int fetterLevel = JianCeHaveFetter(4);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((e - 1) * ReadDate.Instance.FetterBases.simple_fetter[4].ratio + ReadDate.Instance.FetterBases.simple_fetter[4].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[4].ratio + ReadDate.Instance.FetterBases.simple_fetter[4].basics);
                     }
                 }
                 break;
             case 6:
                 {
-                    int e = JianCeHaveFetter(5);
-                    if (e != -1)
+                    int fetterLevel = JianCeHaveFetter(5);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((e - 1) * e / 2);
+                        basicsValue = ((fetterLevel - 1) * fetterLevel / 2);
                     }
                 }
                 break;

@@ -407,10 +407,10 @@ public class GameManager : MonoBehaviour
                 {
                     print("羁绊特效展开，暂时关闭");
                 }
-                int a1 = ReadDate.Instance.FetterBases.simple_fetter[5].basics;
+                int basics = ReadDate.Instance.FetterBases.simple_fetter[5].basics;
 
-                int value2 = ((a1 + (fetterLevel5 - 1)) * fetterLevel5 / 2) + a1;
-                item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f5 = value2;
+                int tone_Attack3 = ((basics + (fetterLevel5 - 1)) * fetterLevel5 / 2) + basics;
+                item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f5 = tone_Attack3;
             }
             UpdateCardFetter(5);
         }

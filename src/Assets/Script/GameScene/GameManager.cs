@@ -498,7 +498,7 @@ public class GameManager : MonoBehaviour
         }
         buff_go.GetComponent<JiBanHintInfo>().FetterBase = fetterBase;
 
-        Sprite x = Resources.Load<Sprite>("Images/Buff/" + SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(fetterBase.name)));
+        Sprite buffSprite = Resources.Load<Sprite>("Images/Buff/" + SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(fetterBase.name)));
         switch (fetterBase.id)
         {
             case 1:
@@ -559,9 +559,9 @@ public class GameManager : MonoBehaviour
 
 
         Image image = buff_go.transform.Find("Buff").GetComponent<Image>();
-        image.sprite = x;
+        image.sprite = buffSprite;
         buff_go.transform.Find("Buff/value").GetComponent<Text>().text = "+" + basicsValue;
-        if (x == null)
+        if (buffSprite == null)
         {
             throw new Exception("获取BUFF图片错误");
         }

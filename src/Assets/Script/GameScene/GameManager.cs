@@ -621,8 +621,7 @@ public class GameManager : MonoBehaviour
     {
         if (fetter_id == 5 && cards.Count <= ReadDate.Instance.FetterBases.simple_fetter[fetter_id].Cards_id.Count)
         {
-            int count = cards.Count;
-            return count;
+            return cards.Count;
         }
         else
         {

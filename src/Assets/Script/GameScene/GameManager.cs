@@ -688,8 +688,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        AudioClip ac = Resources.Load<AudioClip>("Mp3/放下");
-        PlayMusic(ac);
+        PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
 
         UpdateLineUpCard();
     }
@@ -765,8 +764,7 @@ public class GameManager : MonoBehaviour
             ChangeCardPos(oneGameOjb, twoGameOjb);
         }
 
-        AudioClip ac = Resources.Load<AudioClip>("Mp3/放下");
-        PlayMusic(ac);
+        PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
         UpdateLineUpCard();
     }
 
@@ -1324,8 +1322,7 @@ public class GameManager : MonoBehaviour
         {
             target.GetComponent<Player>().DeductBlood(monster.Damage);
             PlayEffect(target, monster.Damage.ToString());
-            AudioClip ac = Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 2);
-            PlayMusic(ac);
+            PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 2));
         }
         else
         {
@@ -1333,8 +1330,7 @@ public class GameManager : MonoBehaviour
             print(monster.Hp);
             DeductBlood(false, target, monster);
             print(monster.Hp);
-            AudioClip ac = Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 1);
-            PlayMusic(ac);
+            PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 1));
         }
 
         v3 = monster.localTrf.position;

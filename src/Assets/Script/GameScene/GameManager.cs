@@ -937,10 +937,10 @@ public class GameManager : MonoBehaviour
             {
                 print("主角攻击");
 
-                WeaponBase xxx = myself.CardBase.GetWeaponBase();
-                if (xxx != null)
+                WeaponBase weaponBase = myself.CardBase.GetWeaponBase();
+                if (weaponBase != null)
                 {
-                    print(xxx.name);
+                    print(weaponBase.name);
                 }
                 GameObject enemyTarget = FindTarget(i, enemy);
                 if (myself.cardgo.activeSelf && myself.Hp > 0)

@@ -908,8 +908,8 @@ public class GameManager : MonoBehaviour
         enemy = GameObject.Find("Canvas/Enemy");
 
         player.GetComponent<Player>().Hp = 1;
-        CardBase c = ReadDate.Instance.CardBases.simple_card[_enemyTactical.boss - 1];
-        enemy.GetComponent<Player>().Hp = c.hp;
+        CardBase bossCard = ReadDate.Instance.CardBases.simple_card[_enemyTactical.boss - 1];
+        enemy.GetComponent<Player>().Hp = bossCard.hp;
 
         player.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/" + (ReadDate.Instance.CardBases.simple_card[(_enemyTactical.myself - 1)].cardrole));
         enemy.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/" + (ReadDate.Instance.CardBases.simple_card[(_enemyTactical.boss - 1)].cardrole));

@@ -1145,8 +1145,7 @@ public class GameManager : MonoBehaviour
         List<AwardBase> awards = new List<AwardBase>();
         foreach (var award_id in dungeonBase.award_id.Split(','))
         {
-            int Id = int.Parse(award_id);
-            awards.Add(ReadDate.Instance.AwardBases[Id]);
+            awards.Add(ReadDate.Instance.AwardBases[int.Parse(award_id)]);
         }
 
         if (dungeonBase.isNotFirst)
@@ -1573,8 +1572,7 @@ public class GameManager : MonoBehaviour
         List<AwardBase> awards = new List<AwardBase>();
         foreach (var i in ReadDate.Instance.dungeonBase.award_id.Split(','))
         {
-            AwardBase awa = ReadDate.Instance.AwardBases[int.Parse(i)];
-            awards.Add(awa);
+            awards.Add(ReadDate.Instance.AwardBases[int.Parse(i)]);
         }
 
         ShowAward(content, awards);

@@ -1205,9 +1205,9 @@ public class GameManager : MonoBehaviour
             int index = awards.IndexOf(item);
             if (award_props.Count <= index)
             {
-                GameObject card_go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/UI/Tips/award"), trf);
-                card_go.AddComponent<AwardInfo>();
-                award_props.Add(card_go);
+                GameObject award_go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/UI/Tips/award"), trf);
+                award_go.AddComponent<AwardInfo>();
+                award_props.Add(award_go);
             }
             award_props[index].transform.SetParent(trf);
             award_props[index].GetComponent<AwardInfo>().AwardBase = item;
@@ -1586,9 +1586,9 @@ public class GameManager : MonoBehaviour
             int index = awards.IndexOf(item);
             if (award_props_des.Count <= index)
             {
-                GameObject card_go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Des_award"), trf);
-                card_go.AddComponent<AwardInfo>();
-                award_props_des.Add(card_go);
+                GameObject award_go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Des_award"), trf);
+                award_go.AddComponent<AwardInfo>();
+                award_props_des.Add(award_go);
             }
             award_props_des[index].transform.SetParent(trf);
             award_props_des[index].GetComponent<AwardInfo>().AwardBase = item;

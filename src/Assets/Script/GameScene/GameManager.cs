@@ -1605,7 +1605,7 @@ public class GameManager : MonoBehaviour
         if (s_id == 0)
         {
             ReadDate.Instance.sceneName = "02_Main";
-            UnityEngine.SceneManagement.SceneManager.LoadScene("100Loading");
+            SceneManager.LoadScene("100Loading");
             return;
         }
 
@@ -1615,7 +1615,7 @@ public class GameManager : MonoBehaviour
             ReadDate.Instance.dungeonBase = ReadDate.Instance.DungeonBases.simple_dungeon[(level - 1)];
 
             ReadDate.Instance.sceneName = "03_Fight";
-            UnityEngine.SceneManagement.SceneManager.LoadScene("100Loading");
+            SceneManager.LoadScene("100Loading");
         }
         else
         {

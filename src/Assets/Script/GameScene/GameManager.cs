@@ -1421,7 +1421,7 @@ public class GameManager : MonoBehaviour
     #region 布局
 
     //获取数据开始布局
-    private void UpdateCardWithAll(List<Transform> trf, int level, bool isEnemy, TacticalBase myTactical)
+    private void UpdateCardWithAll(List<Transform> trf, int tactical_id, bool isEnemy, TacticalBase myTactical)
     {
         if (trf.Count < 15)
         {
@@ -1437,7 +1437,7 @@ public class GameManager : MonoBehaviour
         else
         {
             player = GameObject.Find("Canvas/Enemy").GetComponent<Player>();
-            myTactical = ReadDate.Instance.TacticalDic[level];
+            myTactical = ReadDate.Instance.TacticalDic[tactical_id];
         }
 
         List<int> tactical = GetPosList(myTactical);

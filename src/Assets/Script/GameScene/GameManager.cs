@@ -1290,29 +1290,29 @@ public class GameManager : MonoBehaviour
     private IEnumerator CardMoveAndHit(Monster monster, Monster.MonsterType monsterType, GameObject target)
     {
 
-        GameObject tempGO = monster.cardgo;
-        Transform a = tempGO.transform.parent;
-        a.SetSiblingIndex(a.childCount - 1);
+        GameObject cardGo = monster.cardgo;
+        Transform cardParent = cardGo.transform.parent;
+        cardParent.SetSiblingIndex(cardParent.childCount - 1);
 
-        Vector3 v3 = target.transform.position;
+        Vector3 destination = target.transform.position;
 
         //hit move of card animation
-        float k = 1.3f;
+        float scale = 1.3f;
         if (monsterType == Monster.MonsterType.self_boss_type || monsterType == Monster.MonsterType.enemy_self_type)
         {
-            v3.y += tempGO.GetComponent<RectTransform>().rect.height * k * 1f / 2;
+            destination.y += cardGo.GetComponent<RectTransform>().rect.height * scale * 1f / 2;
         }
         else
         {
-            v3.y -= tempGO.GetComponent<RectTransform>().rect.height * k * 1f / 2;
+            destination.y -= cardGo.GetComponent<RectTransform>().rect.height * scale * 1f / 2;
         }
 
-        tempGO.transform.localScale = new Vector3(k, k, k);
+        cardGo.transform.localScale = new Vector3(scale, scale, scale);
 
         //round 1
-        while (tempGO.transform.position.x != v3.x || tempGO.transform.position.y != v3.y)
+        while (cardGo.transform.position.x != destination.x || cardGo.transform.position.y != destination.y)
         {
-            tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
+            cardGo.transform.position = Vector3.MoveTowards(cardGo.transform.position, destination, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
         }
 
@@ -1332,18 +1332,18 @@ public class GameManager : MonoBehaviour
             PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 1));
         }
 
-        v3 = monster.localTrf.position;
+        destination = monster.localTrf.position;
 
         //round 2
-        while (tempGO.transform.position.x != v3.x || tempGO.transform.position.y != v3.y)
+        while (cardGo.transform.position.x != destination.x || cardGo.transform.position.y != destination.y)
         {
-            tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
+            cardGo.transform.position = Vector3.MoveTowards(cardGo.transform.position, destination, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
         }
 
         //recover hit move of card animation
-        k = 1;
-        tempGO.transform.localScale = new Vector3(k, k, k);
+        scale = 1;
+        cardGo.transform.localScale = new Vector3(scale, scale, scale);
 
         yield return new WaitForSeconds(0.5f);
     }

@@ -1387,9 +1387,7 @@ public class GameManager : MonoBehaviour
     //游戏战斗出现伤害文字效果
     private void PlayEffect(GameObject target, string damage)
     {
-        Vector3 v3 = target.transform.position;
-
-        effect.transform.position = v3;
+        effect.transform.position = target.transform.position;
 
         if (!effect.activeSelf)
         {

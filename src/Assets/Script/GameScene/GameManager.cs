@@ -1247,9 +1247,9 @@ public class GameManager : MonoBehaviour
     //查找出卡牌
     private Monster FindCard(GameObject go, int m_num)
     {
-        int x = m_num / 3;
+        int column = m_num / 3;
         Monster mLive = null;
-        for (int j = x * 3; j < x * 3 + 3; j++)
+        for (int j = column * 3; j < column * 3 + 3; j++)
         {
             if (go.GetComponent<Player>().monsters[j].Hp <= 0)
             {

@@ -1271,17 +1271,17 @@ public class GameManager : MonoBehaviour
     //查找出攻击目标卡牌
     private GameObject FindTarget(int id, GameObject target)
     {
-        int m = id / 3;
-        int k = 0;
+        int column = id / 3;
+        int index = 0;
         GameObject cardTarget = null;
-        foreach (Monster n in target.GetComponent<Player>().monsters)
+        foreach (Monster monster in target.GetComponent<Player>().monsters)
         {
-            if (k / 3 == m && n.Hp > 0)
+            if (index / 3 == column && monster.Hp > 0)
             {
-                cardTarget = n.cardgo;
+                cardTarget = monster.cardgo;
                 break;
             }
-            k++;
+            index++;
         }
         return cardTarget;
     }

@@ -1755,20 +1755,20 @@ public class GameManager : MonoBehaviour
     }
     private int SortByCardWithTempLine(GameObject cardA, GameObject cardB)
     {
-        int a1 = 0;
-        int a2 = 0;
+        int attackA = 0;
+        int attackB = 0;
 
         var cardBase = cardA.GetComponent<CardDrag>().CardBase;
-        a1 = a1 + cardBase.attack + (cardBase.level - 1) * cardBase.remouldatt;
+        attackA = attackA + cardBase.attack + (cardBase.level - 1) * cardBase.remouldatt;
 
         cardBase = cardB.GetComponent<CardDrag>().CardBase;
-        a2 = a2 + cardBase.attack + (cardBase.level - 1) * cardBase.remouldatt;
+        attackB = attackB + cardBase.attack + (cardBase.level - 1) * cardBase.remouldatt;
 
         if (cardA.GetComponent<CardDrag>().CardBase.isActive)
         {
             if (cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase() != null)
             {
-                a1 = a1 + cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase().level * cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase().remouldatt;
+                attackA = attackA + cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase().level * cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase().remouldatt;
             }
         }
 
@@ -1776,15 +1776,15 @@ public class GameManager : MonoBehaviour
         {
             if (cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase() != null)
             {
-                a2 = a2 + cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase().level * cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase().remouldatt;
+                attackB = attackB + cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase().level * cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase().remouldatt;
             }
         }
 
-        if (a1 == a2)
+        if (attackA == attackB)
         {
             return 0;
         }
-        if (a1 > a2)
+        if (attackA > attackB)
         {
             return -1;
         }

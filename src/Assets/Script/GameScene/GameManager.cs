@@ -1681,9 +1681,9 @@ public class GameManager : MonoBehaviour
                         {
                             FetterBase fetterBase = ReadDate.Instance.FetterBases.simple_fetter[i];
                             List<int> ids = new List<int>();
-                            foreach (var ii in fetterBase.card_id.Split(','))
+                            foreach (var idText in fetterBase.card_id.Split(','))
                             {
-                                ids.Add(int.Parse(ii));
+                                ids.Add(int.Parse(idText));
                             }
                             int id = item.GetComponent<CardDrag>().CardBase.id;
 

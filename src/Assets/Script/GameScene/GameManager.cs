@@ -218,13 +218,13 @@ public class GameManager : MonoBehaviour
     private void UpdateLineUpCard()
     {
         List<int> cardIdList = GetPosList(PlayerBase.Instance.card_tactical);
-        int _Num = 0;
+        int lineUpCount = 0;
 
         for (int row = 0; row < cardIdList.Count; row++)
         {
             if (cardIdList[row] > 0)
             {
-                _Num++;
+                lineUpCount++;
                 bool isLoad = false;
                 foreach (GameObject posGo in cardInLineUp)
                 {
@@ -240,16 +240,16 @@ public class GameManager : MonoBehaviour
                     //上阵卡牌和场景布局
                     string name = "Formation/Content_lineup/" + (row + 1);
                     Vector3 pos = canvas.transform.Find(name).transform.position;
-                    var gofffff = GameObject.Instantiate<GameObject>(cardShowTemp, pos, Quaternion.identity, canvas.transform.Find("Formation/CardLineUp"));
-                    gofffff.AddComponent<CardDragInLineUp>();
-                    cardInLineUp.Add(gofffff);
+                    var lineUpCard = GameObject.Instantiate<GameObject>(cardShowTemp, pos, Quaternion.identity, canvas.transform.Find("Formation/CardLineUp"));
+                    lineUpCard.AddComponent<CardDragInLineUp>();
+                    cardInLineUp.Add(lineUpCard);
 
                     foreach (var card in PlayerBase.Instance.cardBases)
                     {
                         if (card.id == cardIdList[row])
                         {
-                            gofffff.GetComponent<CardDragInLineUp>().cardBase = card;
-                            gofffff.GetComponent<CardDragInLineUp>().IndexOfId = row;
+                            lineUpCard.GetComponent<CardDragInLineUp>().cardBase = card;
+                            lineUpCard.GetComponent<CardDragInLineUp>().IndexOfId = row;
                             break;
                         }
                     }
@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour
         if (ReadDate.Instance.dungeonBase.id == 1)
         {
             option.SetActive(false);
-            if (_Num >= 5)
+            if (lineUpCount >= 5)
             {
                 canvas.transform.Find("CardTemp/Mask1").gameObject.SetActive(false);
                 canvas.transform.Find("CardTemp/Mask2").gameObject.SetActive(true);
@@ -300,20 +300,20 @@ public class GameManager : MonoBehaviour
             item.SetActive(false);
         }
 
-        int a = JianCeHaveFetter(0);
-        int b = JianCeHaveFetter(1);
-        int c = JianCeHaveFetter(2);
-        int d = JianCeHaveFetter(3);
-        int e = JianCeHaveFetter(4);
-        int f = JianCeHaveFetter(5);
+        int fetterLevel0 = JianCeHaveFetter(0);
+        int fetterLevel1 = JianCeHaveFetter(1);
+        int fetterLevel2 = JianCeHaveFetter(2);
+        int fetterLevel3 = JianCeHaveFetter(3);
+        int fetterLevel4 = JianCeHaveFetter(4);
+        int fetterLevel5 = JianCeHaveFetter(5);
         temp_fetterBases_record.Clear();
-        if (a != -1)
+        if (fetterLevel0 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(0, card.id);
-                int tone_xixue = (a - 1) * ReadDate.Instance.FetterBases.simple_fetter[0].ratio + ReadDate.Instance.FetterBases.simple_fetter[0].basics;
+                int tone_xixue = (fetterLevel0 - 1) * ReadDate.Instance.FetterBases.simple_fetter[0].ratio + ReadDate.Instance.FetterBases.simple_fetter[0].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0 = tone_xixue;
             }
             UpdateCardFetter(0);
@@ -325,13 +325,13 @@ public class GameManager : MonoBehaviour
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0 = 0;
             }
         }
-        if (b != -1)
+        if (fetterLevel1 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(1, card.id);
-                int tone_Attack = (b - 1) * ReadDate.Instance.FetterBases.simple_fetter[1].ratio + ReadDate.Instance.FetterBases.simple_fetter[1].basics;
+                int tone_Attack = (fetterLevel1 - 1) * ReadDate.Instance.FetterBases.simple_fetter[1].ratio + ReadDate.Instance.FetterBases.simple_fetter[1].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f1 = tone_Attack;
             }
             UpdateCardFetter(1);
@@ -343,13 +343,13 @@ public class GameManager : MonoBehaviour
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f1 = 0;
             }
         }
-        if (c != -1)
+        if (fetterLevel2 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(2, card.id);
-                int tone_hp = (c - 1) * ReadDate.Instance.FetterBases.simple_fetter[2].ratio + ReadDate.Instance.FetterBases.simple_fetter[2].basics;
+                int tone_hp = (fetterLevel2 - 1) * ReadDate.Instance.FetterBases.simple_fetter[2].ratio + ReadDate.Instance.FetterBases.simple_fetter[2].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f2 = tone_hp;
             }
             UpdateCardFetter(2);
@@ -361,13 +361,13 @@ public class GameManager : MonoBehaviour
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f2 = 0;
             }
         }
-        if (d != -1)
+        if (fetterLevel3 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(3, card.id);
-                int tone_hp2 = (d - 1) * ReadDate.Instance.FetterBases.simple_fetter[3].ratio + ReadDate.Instance.FetterBases.simple_fetter[3].basics;
+                int tone_hp2 = (fetterLevel3 - 1) * ReadDate.Instance.FetterBases.simple_fetter[3].ratio + ReadDate.Instance.FetterBases.simple_fetter[3].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f3 = tone_hp2;
             }
             UpdateCardFetter(3);
@@ -379,13 +379,13 @@ public class GameManager : MonoBehaviour
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f3 = 0;
             }
         }
-        if (e != -1)
+        if (fetterLevel4 != -1)
         {
             foreach (var item in cardInLineUp)
             {
                 var card = item.GetComponent<CardDragInLineUp>().cardBase;
                 JianCeIsFetterHaveContainCardId(4, card.id);
-                int tone_Attack2 = (e - 1) * ReadDate.Instance.FetterBases.simple_fetter[4].ratio + ReadDate.Instance.FetterBases.simple_fetter[4].basics;
+                int tone_Attack2 = (fetterLevel4 - 1) * ReadDate.Instance.FetterBases.simple_fetter[4].ratio + ReadDate.Instance.FetterBases.simple_fetter[4].basics;
                 item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f4 = tone_Attack2;
             }
             UpdateCardFetter(4);
@@ -398,7 +398,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        if (f != -1 && f != 0)
+        if (fetterLevel5 != -1 && fetterLevel5 != 0)
         {
             foreach (var item in cardInLineUp)
             {
@@ -407,10 +407,10 @@ public class GameManager : MonoBehaviour
                 {
                     print("羁绊特效展开，暂时关闭");
                 }
-                int a1 = ReadDate.Instance.FetterBases.simple_fetter[5].basics;
+                int basics = ReadDate.Instance.FetterBases.simple_fetter[5].basics;
 
-                int value2 = ((a1 + (f - 1)) * f / 2) + a1;
-                item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f5 = value2;
+                int tone_Attack3 = ((basics + (fetterLevel5 - 1)) * fetterLevel5 / 2) + basics;
+                item.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f5 = tone_Attack3;
             }
             UpdateCardFetter(5);
         }
@@ -498,60 +498,60 @@ public class GameManager : MonoBehaviour
         }
         buff_go.GetComponent<JiBanHintInfo>().FetterBase = fetterBase;
 
-        Sprite x = Resources.Load<Sprite>("Images/Buff/" + SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(fetterBase.name)));
+        Sprite buffSprite = Resources.Load<Sprite>("Images/Buff/" + SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(fetterBase.name)));
         switch (fetterBase.id)
         {
             case 1:
                 {
-                    int a = JianCeHaveFetter(0);
-                    if (a != -1)
+                    int fetterLevel = JianCeHaveFetter(0);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((a - 1) * ReadDate.Instance.FetterBases.simple_fetter[0].ratio + ReadDate.Instance.FetterBases.simple_fetter[0].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[0].ratio + ReadDate.Instance.FetterBases.simple_fetter[0].basics);
                     }
                 }
                 break;
             case 2:
                 {
-                    int b = JianCeHaveFetter(1);
-                    if (b != -1)
+                    int fetterLevel = JianCeHaveFetter(1);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((b - 1) * ReadDate.Instance.FetterBases.simple_fetter[1].ratio + ReadDate.Instance.FetterBases.simple_fetter[1].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[1].ratio + ReadDate.Instance.FetterBases.simple_fetter[1].basics);
                     }
                 }
                 break;
             case 3:
                 {
-                    int c = JianCeHaveFetter(2);
-                    if (c != -1)
+                    int fetterLevel = JianCeHaveFetter(2);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((c - 1) * ReadDate.Instance.FetterBases.simple_fetter[2].ratio + ReadDate.Instance.FetterBases.simple_fetter[2].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[2].ratio + ReadDate.Instance.FetterBases.simple_fetter[2].basics);
                     }
                 }
                 break;
             case 4:
                 {
-                    int d = JianCeHaveFetter(3);
-                    if (d != -1)
+                    int fetterLevel = JianCeHaveFetter(3);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((d - 1) * ReadDate.Instance.FetterBases.simple_fetter[3].ratio + ReadDate.Instance.FetterBases.simple_fetter[3].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[3].ratio + ReadDate.Instance.FetterBases.simple_fetter[3].basics);
                     }
                 }
                 break;
             case 5:
                 {
-                    int e = JianCeHaveFetter(4);
-                    if (e != -1)
+                    int fetterLevel = JianCeHaveFetter(4);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((e - 1) * ReadDate.Instance.FetterBases.simple_fetter[4].ratio + ReadDate.Instance.FetterBases.simple_fetter[4].basics);
+                        basicsValue = ((fetterLevel - 1) * ReadDate.Instance.FetterBases.simple_fetter[4].ratio + ReadDate.Instance.FetterBases.simple_fetter[4].basics);
                     }
                 }
                 break;
             case 6:
                 {
-                    int e = JianCeHaveFetter(5);
-                    if (e != -1)
+                    int fetterLevel = JianCeHaveFetter(5);
+                    if (fetterLevel != -1)
                     {
-                        basicsValue = ((e - 1) * e / 2);
+                        basicsValue = ((fetterLevel - 1) * fetterLevel / 2);
                     }
                 }
                 break;
@@ -559,9 +559,9 @@ public class GameManager : MonoBehaviour
 
 
         Image image = buff_go.transform.Find("Buff").GetComponent<Image>();
-        image.sprite = x;
+        image.sprite = buffSprite;
         buff_go.transform.Find("Buff/value").GetComponent<Text>().text = "+" + basicsValue;
-        if (x == null)
+        if (buffSprite == null)
         {
             throw new Exception("获取BUFF图片错误");
         }
@@ -621,8 +621,7 @@ public class GameManager : MonoBehaviour
     {
         if (fetter_id == 5 && cards.Count <= ReadDate.Instance.FetterBases.simple_fetter[fetter_id].Cards_id.Count)
         {
-            int count = cards.Count;
-            return count;
+            return cards.Count;
         }
         else
         {
@@ -689,8 +688,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        AudioClip ac = Resources.Load<AudioClip>("Mp3/放下");
-        PlayMusic(ac);
+        PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
 
         UpdateLineUpCard();
     }
@@ -766,8 +764,7 @@ public class GameManager : MonoBehaviour
             ChangeCardPos(oneGameOjb, twoGameOjb);
         }
 
-        AudioClip ac = Resources.Load<AudioClip>("Mp3/放下");
-        PlayMusic(ac);
+        PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
         UpdateLineUpCard();
     }
 
@@ -911,8 +908,8 @@ public class GameManager : MonoBehaviour
         enemy = GameObject.Find("Canvas/Enemy");
 
         player.GetComponent<Player>().Hp = 1;
-        CardBase c = ReadDate.Instance.CardBases.simple_card[_enemyTactical.boss - 1];
-        enemy.GetComponent<Player>().Hp = c.hp;
+        CardBase bossCard = ReadDate.Instance.CardBases.simple_card[_enemyTactical.boss - 1];
+        enemy.GetComponent<Player>().Hp = bossCard.hp;
 
         player.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/" + (ReadDate.Instance.CardBases.simple_card[(_enemyTactical.myself - 1)].cardrole));
         enemy.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Cards/" + (ReadDate.Instance.CardBases.simple_card[(_enemyTactical.boss - 1)].cardrole));
@@ -940,10 +937,10 @@ public class GameManager : MonoBehaviour
             {
                 print("主角攻击");
 
-                WeaponBase xxx = myself.CardBase.GetWeaponBase();
-                if (xxx != null)
+                WeaponBase weaponBase = myself.CardBase.GetWeaponBase();
+                if (weaponBase != null)
                 {
-                    print(xxx.name);
+                    print(weaponBase.name);
                 }
                 GameObject enemyTarget = FindTarget(i, enemy);
                 if (myself.cardgo.activeSelf && myself.Hp > 0)
@@ -1148,8 +1145,7 @@ public class GameManager : MonoBehaviour
         List<AwardBase> awards = new List<AwardBase>();
         foreach (var award_id in dungeonBase.award_id.Split(','))
         {
-            int Id = int.Parse(award_id);
-            awards.Add(ReadDate.Instance.AwardBases[Id]);
+            awards.Add(ReadDate.Instance.AwardBases[int.Parse(award_id)]);
         }
 
         if (dungeonBase.isNotFirst)
@@ -1209,9 +1205,9 @@ public class GameManager : MonoBehaviour
             int index = awards.IndexOf(item);
             if (award_props.Count <= index)
             {
-                GameObject card_go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/UI/Tips/award"), trf);
-                card_go.AddComponent<AwardInfo>();
-                award_props.Add(card_go);
+                GameObject award_go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/UI/Tips/award"), trf);
+                award_go.AddComponent<AwardInfo>();
+                award_props.Add(award_go);
             }
             award_props[index].transform.SetParent(trf);
             award_props[index].GetComponent<AwardInfo>().AwardBase = item;
@@ -1251,9 +1247,9 @@ public class GameManager : MonoBehaviour
     //查找出卡牌
     private Monster FindCard(GameObject go, int m_num)
     {
-        int x = m_num / 3;
+        int column = m_num / 3;
         Monster mLive = null;
-        for (int j = x * 3; j < x * 3 + 3; j++)
+        for (int j = column * 3; j < column * 3 + 3; j++)
         {
             if (go.GetComponent<Player>().monsters[j].Hp <= 0)
             {
@@ -1275,17 +1271,17 @@ public class GameManager : MonoBehaviour
     //查找出攻击目标卡牌
     private GameObject FindTarget(int id, GameObject target)
     {
-        int m = id / 3;
-        int k = 0;
+        int column = id / 3;
+        int index = 0;
         GameObject cardTarget = null;
-        foreach (Monster n in target.GetComponent<Player>().monsters)
+        foreach (Monster monster in target.GetComponent<Player>().monsters)
         {
-            if (k / 3 == m && n.Hp > 0)
+            if (index / 3 == column && monster.Hp > 0)
             {
-                cardTarget = n.cardgo;
+                cardTarget = monster.cardgo;
                 break;
             }
-            k++;
+            index++;
         }
         return cardTarget;
     }
@@ -1294,29 +1290,29 @@ public class GameManager : MonoBehaviour
     private IEnumerator CardMoveAndHit(Monster monster, Monster.MonsterType monsterType, GameObject target)
     {
 
-        GameObject tempGO = monster.cardgo;
-        Transform a = tempGO.transform.parent;
-        a.SetSiblingIndex(a.childCount - 1);
+        GameObject cardGo = monster.cardgo;
+        Transform cardParent = cardGo.transform.parent;
+        cardParent.SetSiblingIndex(cardParent.childCount - 1);
 
-        Vector3 v3 = target.transform.position;
+        Vector3 destination = target.transform.position;
 
         //hit move of card animation
-        float k = 1.3f;
+        float scale = 1.3f;
         if (monsterType == Monster.MonsterType.self_boss_type || monsterType == Monster.MonsterType.enemy_self_type)
         {
-            v3.y += tempGO.GetComponent<RectTransform>().rect.height * k * 1f / 2;
+            destination.y += cardGo.GetComponent<RectTransform>().rect.height * scale * 1f / 2;
         }
         else
         {
-            v3.y -= tempGO.GetComponent<RectTransform>().rect.height * k * 1f / 2;
+            destination.y -= cardGo.GetComponent<RectTransform>().rect.height * scale * 1f / 2;
         }
 
-        tempGO.transform.localScale = new Vector3(k, k, k);
+        cardGo.transform.localScale = new Vector3(scale, scale, scale);
 
         //round 1
-        while (tempGO.transform.position.x != v3.x || tempGO.transform.position.y != v3.y)
+        while (cardGo.transform.position.x != destination.x || cardGo.transform.position.y != destination.y)
         {
-            tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
+            cardGo.transform.position = Vector3.MoveTowards(cardGo.transform.position, destination, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
         }
 
@@ -1325,8 +1321,7 @@ public class GameManager : MonoBehaviour
         {
             target.GetComponent<Player>().DeductBlood(monster.Damage);
             PlayEffect(target, monster.Damage.ToString());
-            AudioClip ac = Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 2);
-            PlayMusic(ac);
+            PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 2));
         }
         else
         {
@@ -1334,22 +1329,21 @@ public class GameManager : MonoBehaviour
             print(monster.Hp);
             DeductBlood(false, target, monster);
             print(monster.Hp);
-            AudioClip ac = Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 1);
-            PlayMusic(ac);
+            PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 1));
         }
 
-        v3 = monster.localTrf.position;
+        destination = monster.localTrf.position;
 
         //round 2
-        while (tempGO.transform.position.x != v3.x || tempGO.transform.position.y != v3.y)
+        while (cardGo.transform.position.x != destination.x || cardGo.transform.position.y != destination.y)
         {
-            tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
+            cardGo.transform.position = Vector3.MoveTowards(cardGo.transform.position, destination, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
         }
 
         //recover hit move of card animation
-        k = 1;
-        tempGO.transform.localScale = new Vector3(k, k, k);
+        scale = 1;
+        cardGo.transform.localScale = new Vector3(scale, scale, scale);
 
         yield return new WaitForSeconds(0.5f);
     }
@@ -1393,9 +1387,7 @@ public class GameManager : MonoBehaviour
     //游戏战斗出现伤害文字效果
     private void PlayEffect(GameObject target, string damage)
     {
-        Vector3 v3 = target.transform.position;
-
-        effect.transform.position = v3;
+        effect.transform.position = target.transform.position;
 
         if (!effect.activeSelf)
         {
@@ -1427,7 +1419,7 @@ public class GameManager : MonoBehaviour
     #region 布局
 
     //获取数据开始布局
-    private void UpdateCardWithAll(List<Transform> trf, int level, bool isEnemy, TacticalBase myTactical)
+    private void UpdateCardWithAll(List<Transform> trf, int tactical_id, bool isEnemy, TacticalBase myTactical)
     {
         if (trf.Count < 15)
         {
@@ -1443,7 +1435,7 @@ public class GameManager : MonoBehaviour
         else
         {
             player = GameObject.Find("Canvas/Enemy").GetComponent<Player>();
-            myTactical = ReadDate.Instance.TacticalDic[level];
+            myTactical = ReadDate.Instance.TacticalDic[tactical_id];
         }
 
         List<int> tactical = GetPosList(myTactical);
@@ -1578,8 +1570,7 @@ public class GameManager : MonoBehaviour
         List<AwardBase> awards = new List<AwardBase>();
         foreach (var i in ReadDate.Instance.dungeonBase.award_id.Split(','))
         {
-            AwardBase awa = ReadDate.Instance.AwardBases[int.Parse(i)];
-            awards.Add(awa);
+            awards.Add(ReadDate.Instance.AwardBases[int.Parse(i)]);
         }
 
         ShowAward(content, awards);
@@ -1593,9 +1584,9 @@ public class GameManager : MonoBehaviour
             int index = awards.IndexOf(item);
             if (award_props_des.Count <= index)
             {
-                GameObject card_go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Des_award"), trf);
-                card_go.AddComponent<AwardInfo>();
-                award_props_des.Add(card_go);
+                GameObject award_go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Des_award"), trf);
+                award_go.AddComponent<AwardInfo>();
+                award_props_des.Add(award_go);
             }
             award_props_des[index].transform.SetParent(trf);
             award_props_des[index].GetComponent<AwardInfo>().AwardBase = item;
@@ -1612,7 +1603,7 @@ public class GameManager : MonoBehaviour
         if (s_id == 0)
         {
             ReadDate.Instance.sceneName = "02_Main";
-            UnityEngine.SceneManagement.SceneManager.LoadScene("100Loading");
+            SceneManager.LoadScene("100Loading");
             return;
         }
 
@@ -1622,7 +1613,7 @@ public class GameManager : MonoBehaviour
             ReadDate.Instance.dungeonBase = ReadDate.Instance.DungeonBases.simple_dungeon[(level - 1)];
 
             ReadDate.Instance.sceneName = "03_Fight";
-            UnityEngine.SceneManagement.SceneManager.LoadScene("100Loading");
+            SceneManager.LoadScene("100Loading");
         }
         else
         {
@@ -1690,9 +1681,9 @@ public class GameManager : MonoBehaviour
                         {
                             FetterBase fetterBase = ReadDate.Instance.FetterBases.simple_fetter[i];
                             List<int> ids = new List<int>();
-                            foreach (var ii in fetterBase.card_id.Split(','))
+                            foreach (var idText in fetterBase.card_id.Split(','))
                             {
-                                ids.Add(int.Parse(ii));
+                                ids.Add(int.Parse(idText));
                             }
                             int id = item.GetComponent<CardDrag>().CardBase.id;
 
@@ -1764,20 +1755,20 @@ public class GameManager : MonoBehaviour
     }
     private int SortByCardWithTempLine(GameObject cardA, GameObject cardB)
     {
-        int a1 = 0;
-        int a2 = 0;
+        int attackA = 0;
+        int attackB = 0;
 
         var cardBase = cardA.GetComponent<CardDrag>().CardBase;
-        a1 = a1 + cardBase.attack + (cardBase.level - 1) * cardBase.remouldatt;
+        attackA = attackA + cardBase.attack + (cardBase.level - 1) * cardBase.remouldatt;
 
         cardBase = cardB.GetComponent<CardDrag>().CardBase;
-        a2 = a2 + cardBase.attack + (cardBase.level - 1) * cardBase.remouldatt;
+        attackB = attackB + cardBase.attack + (cardBase.level - 1) * cardBase.remouldatt;
 
         if (cardA.GetComponent<CardDrag>().CardBase.isActive)
         {
             if (cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase() != null)
             {
-                a1 = a1 + cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase().level * cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase().remouldatt;
+                attackA = attackA + cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase().level * cardA.GetComponent<CardDrag>().CardBase.GetWeaponBase().remouldatt;
             }
         }
 
@@ -1785,15 +1776,15 @@ public class GameManager : MonoBehaviour
         {
             if (cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase() != null)
             {
-                a2 = a2 + cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase().level * cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase().remouldatt;
+                attackB = attackB + cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase().level * cardB.GetComponent<CardDrag>().CardBase.GetWeaponBase().remouldatt;
             }
         }
 
-        if (a1 == a2)
+        if (attackA == attackB)
         {
             return 0;
         }
-        if (a1 > a2)
+        if (attackA > attackB)
         {
             return -1;
         }

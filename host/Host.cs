@@ -1,5 +1,5 @@
 // The host: starts the engine stand-in, registers the scene builder and the prefabs, and runs the typed
-// commands (DESIGN.md "The host"). The tests drive the game through it as a player does.
+// commands. The tests drive the game through it as a player does.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -77,7 +77,7 @@ public static class Host
         return go;
     }
 
-    /// <summary>The object at PATH if the pointer can reach it, as Unity's raycast (DESIGN.md point 11): active, under no
+    /// <summary>The object at PATH if the pointer can reach it, as Unity's raycast: active, under no
     /// CanvasGroup that blocks raycasts, and not covered by an active raycast filter (the guide mask) that catches its point.</summary>
     static GameObject Reachable(string path)
     {

@@ -1,4 +1,4 @@
-// The prefabs whose game components the code reads without adding them (DESIGN.md "Prefabs");
+// The prefabs whose game components the code reads without adding them;
 // every other prefab the code loads is a blank placeholder.
 using Dialogue;
 using UnityEngine;

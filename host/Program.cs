@@ -1,4 +1,4 @@
-// The start: plays the Unity player's part (DESIGN.md "The host").
+// The start: plays the Unity player's part.
 // dotnet run --project host [-- SCENE]   then one command a line on standard input.
 using System;
 

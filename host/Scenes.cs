@@ -1,4 +1,4 @@
-// The scene builder: what each unwritten Unity scene holds (DESIGN.md "Scene builder"). Each scene is a
+// The scene builder: what each unwritten Unity scene holds. Each scene is a
 // method marked [Scene("name")] in a file of its own; Build finds it by name.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The main screen's lists (issue 8): sign-in, tasks, cards and fetters, weapons, offline earnings.
+// The main screen's lists: sign-in, tasks, cards and fetters, weapons, offline earnings.
 using System;
 using System.Linq;
 using UnityEngine;

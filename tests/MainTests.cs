@@ -1,4 +1,4 @@
-// The main screen 02_Main (issue 7): the top bar and settings, the stages with their hint and sweeps, the
+// The main screen 02_Main: the top bar and settings, the stages with their hint and sweeps, the
 // guide mask, the challenge panels, the draws and the daily reset. Scenes the screen opens are only seen
 // as far as 100Loading with ReadDate.sceneName set.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources, assets and JsonUtility (DESIGN.md points 7 and 8).
+// Stand-in for the Unity engine: Resources, assets and JsonUtility.
 using System;
 using System.Collections;
 using System.Collections.Generic;

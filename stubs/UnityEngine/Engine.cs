@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the player loop, scenes, lifecycle calls, coroutines, cloning,
-// 2-D triggers and UI raycasts (DESIGN.md points 1, 2, 5, 6, 11, 12). The host program drives it.
+// 2-D triggers and UI raycasts. The host program drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -494,7 +494,7 @@ namespace UnityEngine
 
         // ---------- UI raycasts ----------
 
-        /// <summary>Objects under the point that hold a Text, Image or Button, topmost first (DESIGN.md point 11).</summary>
+        /// <summary>Objects under the point that hold a Text, Image or Button, topmost first.</summary>
         internal static List<GameObject> Raycast(Vector2 point, Transform under)
         {
             var all = under == null ? AllInScene() : Walk(under).ToList();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: objects, game objects and components (DESIGN.md points 1, 3, 4).
+// Stand-in for the Unity engine: objects, game objects and components.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -127,7 +127,7 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A built-in component that every scene object would carry is added when asked for (DESIGN.md point 4).</summary>
+        /// <summary>A built-in component that every scene object would carry is added when asked for.</summary>
         public T GetComponent<T>()
         {
             var found = GetComponentStrict(typeof(T));

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: time, input, screen, application, log, coroutines' yield types,
-// scene loading, and the plain components (DESIGN.md points 2, 5, 6, 9, 13).
+// scene loading, and the plain components.
 using System;
 using System.IO;
 

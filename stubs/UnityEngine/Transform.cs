@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Transform and RectTransform (DESIGN.md point 3). 2-D: rotation about z only.
+// Stand-in for the Unity engine: Transform and RectTransform. 2-D: rotation about z only.
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UI components, events and the event system (DESIGN.md points 10 and 11).
+// Stand-in for the Unity engine: UI components, events and the event system.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

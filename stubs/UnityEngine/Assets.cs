@@ -113,9 +113,7 @@ namespace UnityEngine
             {
                 var p = base.CreateProperty(member, memberSerialization);
                 p.Readable = p.Writable = true;
-                var inner = p.ValueProvider;
-                var type = ((FieldInfo)member).FieldType;
-                p.ValueProvider = new EmptyForNull(inner, type);
+                p.ValueProvider = new EmptyForNull(p.ValueProvider, ((FieldInfo)member).FieldType);
                 return p;
             }
         }

@@ -9,7 +9,7 @@ public class BuffHint : MonoBehaviour
 
 	private void Awake()
 	{
-		base.gameObject.AddComponent<MyButton>().onClick.AddListener(OnClickHint);
+		gameObject.AddComponent<MyButton>().onClick.AddListener(OnClickHint);
 	}
 
 	private void OnClickHint()

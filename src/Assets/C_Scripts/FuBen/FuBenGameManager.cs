@@ -6,7 +6,6 @@ using AudioMgr;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
 public class FuBenGameManager : MonoBehaviour
@@ -1635,7 +1634,7 @@ public class FuBenGameManager : MonoBehaviour
 
         if (monster.CardBase.Tone_xixue_f0 > 0)
         {
-            int val = UnityEngine.Random.Range(0, 100);
+            int val = Random.Range(0, 100);
             if (val <= monster.CardBase.Tone_xixue_f0)
             {
                 monster.GetComponent<Monster>().RecoverBlood(monster.Damage / 2);
@@ -1752,7 +1751,7 @@ public class FuBenGameManager : MonoBehaviour
             {
                 if (i % tempY == 2)
                 {
-                    int card_id = UnityEngine.Random.Range(1, 30);
+                    int card_id = Random.Range(1, 30);
                     enemy_list.Add(card_id);
                 }
                 else

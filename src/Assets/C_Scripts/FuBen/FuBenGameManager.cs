@@ -1968,7 +1968,7 @@ public class FuBenGameManager : MonoBehaviour
         }
         else
         {
-            if (PlayerBase.Instance.endlessBase.level < 100)
+            if (PlayerBase.Instance.endlessBase.level < PlayerBase.xinMoMax)
             {
                 if (isFail)
                 {
@@ -2061,7 +2061,7 @@ public class FuBenGameManager : MonoBehaviour
     /// <returns></returns>
     private void GetAward(int level)
     {
-        if (PlayerBase.Instance.endlessBase.level > 100)
+        if (PlayerBase.Instance.endlessBase.level > PlayerBase.xinMoMax)
         {
             return;
         }

@@ -601,10 +601,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(0, base1.id);
-                int value = value_01;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0 = value;
+                JianCeIsFetterHaveContainCardId(0, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0 = value_01;
             }
 
             UpdateCardFetter(0);
@@ -614,10 +612,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(1, base1.id);
-                int value = value_02 * 2;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f1 = value;
+                JianCeIsFetterHaveContainCardId(1, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f1 = value_02 * 2;
             }
 
             UpdateCardFetter(1);
@@ -627,10 +623,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(2, base1.id);
-                int value = value_03 * 2;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f2 = value;
+                JianCeIsFetterHaveContainCardId(2, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f2 = value_03 * 2;
             }
 
             UpdateCardFetter(2);
@@ -640,10 +634,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(3, base1.id);
-                int value = value_04;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f3 = value;
+                JianCeIsFetterHaveContainCardId(3, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f3 = value_04;
             }
 
             UpdateCardFetter(3);
@@ -653,10 +645,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(4, base1.id);
-                int value = value_05;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f4 = value;
+                JianCeIsFetterHaveContainCardId(4, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f4 = value_05;
             }
 
             UpdateCardFetter(4);
@@ -666,8 +656,7 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                if (JianCeIsFetterHaveContainCardId(5, base1.id))
+                if (JianCeIsFetterHaveContainCardId(5, card.GetComponent<CardDragInLineUp>().cardBase.id))
                 {
                     print("羁绊特效展开，暂时关闭");
                 }

@@ -700,8 +700,7 @@ public class FuBenGameManager : MonoBehaviour
             temp_fetterBases.Add(fetterBase);
             if (buff_Hint == null)
             {
-                var buff = Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/DachengHint");
-                buff_Hint = Instantiate(buff, canvas.transform);
+                buff_Hint = Instantiate(Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/DachengHint"), canvas.transform);
                 buff_Hint.SetActive(false);
             }
 
@@ -715,8 +714,7 @@ public class FuBenGameManager : MonoBehaviour
         // 判断会判断本来已经展示的雕文
         if (buffs_pos == null)
         {
-            var buff = Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/Buff");
-            buffs_pos = Instantiate(buff, canvas.transform.Find("Formation/Buffs"));
+            buffs_pos = Instantiate(Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/Buff"), canvas.transform.Find("Formation/Buffs"));
             effectPos.transform.SetAsLastSibling();
         }
 
@@ -735,8 +733,7 @@ public class FuBenGameManager : MonoBehaviour
 
         if (jiBanHint == null)
         {
-            var result = Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/JiBanHint");
-            jiBanHint = Instantiate(result, buffs_pos.transform);
+            jiBanHint = Instantiate(Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/JiBanHint"), buffs_pos.transform);
             jiBanHint.AddComponent<JiBanHintInfo>();
         }
 

@@ -1024,8 +1024,7 @@ public class FuBenGameManager : MonoBehaviour
             }
             else
             {
-                var result = Resources.Load<AudioClip>("Mp3/放下");
-                PlayMusic(result);
+                PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
             }
 
             foreach (var c in cards)
@@ -1093,8 +1092,7 @@ public class FuBenGameManager : MonoBehaviour
         {
             Debug.Log("不需要与自己交换");
             ChangeCardPos(int.Parse(pos_id), target);
-            var audioClip = Resources.Load<AudioClip>("Mp3/放下");
-            PlayMusic(audioClip);
+            PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
             return;
         }
         else
@@ -1103,8 +1101,7 @@ public class FuBenGameManager : MonoBehaviour
             {
                 Debug.Log("和空位交换");
                 ChangeCardPos(int.Parse(pos_id), at);
-                var audioClip = Resources.Load<AudioClip>("Mp3/放下");
-                PlayMusic(audioClip);
+                PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
             }
             else
             {
@@ -1126,8 +1123,7 @@ public class FuBenGameManager : MonoBehaviour
                 else
                 {
                     ChangeCardPos(at, target);
-                    var audioClip = Resources.Load<AudioClip>("Mp3/放下");
-                    PlayMusic(audioClip);
+                    PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
                 }
             }
         }
@@ -1570,8 +1566,7 @@ public class FuBenGameManager : MonoBehaviour
 
         tempGO.transform.position = v3;
 
-        AudioClip audioClip = Resources.Load<AudioClip>($"Mp3/ZhuangJi/撞击{1}");
-        PlayMusic(audioClip);
+        PlayMusic(Resources.Load<AudioClip>($"Mp3/ZhuangJi/撞击{1}"));
 
         //受到影响
         if (monsterType == Monster.MonsterType.enemy_boss_type || monsterType == Monster.MonsterType.self_boss_type)
@@ -1668,9 +1663,7 @@ public class FuBenGameManager : MonoBehaviour
     /// <param name="damage"></param>
     private void PlayEffect(GameObject target, string damage)
     {
-        Vector3 localPos = target.transform.position;
-
-        effect.transform.position = localPos;
+        effect.transform.position = target.transform.position;
         if (!effect.activeSelf)
         {
             effect.SetActive(true);

@@ -204,14 +204,14 @@ public class FuBenGameManager : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            GameObject clickButtonTime = GetFirstPickGameObject(Input.mousePosition); //鼠标点击到UI上，射出射线，并返回第一个被射中的游戏
+            GameObject clickedGO = GetFirstPickGameObject(Input.mousePosition); //鼠标点击到UI上，射出射线，并返回第一个被射中的游戏
 
-            if (clickButtonTime == null)
+            if (clickedGO == null)
             {
                 return;
             }
 
-            if (clickButtonTime.name == "Button_star")
+            if (clickedGO.name == "Button_star")
             {
                 isStarTimerShowBuy = true;
             }

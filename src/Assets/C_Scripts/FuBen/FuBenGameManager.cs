@@ -1074,17 +1074,17 @@ public class FuBenGameManager : MonoBehaviour
         GameObject at = null;
         GameObject target = null;
 
-        foreach (var car in cardInLineUp)
+        foreach (var card_in_line in cardInLineUp)
         {
-            if (car == card)
+            if (card_in_line == card)
             {
-                at = car;
+                at = card_in_line;
             }
 
-            if (car.GetComponent<CardDragInLineUp>().cardBase.id == pos_list[int.Parse(pos_id) - 1] &&
-                car.GetComponent<CardDragInLineUp>().IndexOfId == int.Parse(pos_id) - 1)
+            if (card_in_line.GetComponent<CardDragInLineUp>().cardBase.id == pos_list[int.Parse(pos_id) - 1] &&
+                card_in_line.GetComponent<CardDragInLineUp>().IndexOfId == int.Parse(pos_id) - 1)
             {
-                target = car;
+                target = card_in_line;
             }
         }
 

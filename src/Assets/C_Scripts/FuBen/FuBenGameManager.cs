@@ -1202,12 +1202,12 @@ public class FuBenGameManager : MonoBehaviour
         PlayerFuBenBase.Instance.cards[indexFirst] = PlayerFuBenBase.Instance.cards[indexSecond];
         PlayerFuBenBase.Instance.cards[indexSecond] = cardBase;
 
-        int indexOne = cardInLineUp.IndexOf(twoGO);
-        int indexTwo = cardInLineUp.IndexOf(oneGO);
+        int lineUpIndexSecond = cardInLineUp.IndexOf(twoGO);
+        int lineUpIndexFirst = cardInLineUp.IndexOf(oneGO);
 
-        GameObject goone = cardInLineUp[indexTwo];
-        cardInLineUp[indexTwo] = cardInLineUp[indexOne];
-        cardInLineUp[indexOne] = goone;
+        GameObject goone = cardInLineUp[lineUpIndexFirst];
+        cardInLineUp[lineUpIndexFirst] = cardInLineUp[lineUpIndexSecond];
+        cardInLineUp[lineUpIndexSecond] = goone;
     }
 
     /// <summary>

@@ -1542,29 +1542,29 @@ public class FuBenGameManager : MonoBehaviour
     /// <returns></returns>
     private IEnumerator CardMoveAndHit(Monster monster, Monster.MonsterType monsterType, GameObject target)
     {
-        GameObject tempGO = monster.cardgo;
-        tempGO.transform.SetAsLastSibling();
+        GameObject cardGO = monster.cardgo;
+        cardGO.transform.SetAsLastSibling();
         Vector3 v3 = target.transform.position;
-        float s = 1.3f;
+        float scale = 1.3f;
         if (monsterType == Monster.MonsterType.self_boss_type || monsterType == Monster.MonsterType.enemy_self_type)
         {
-            v3.y += tempGO.GetComponent<RectTransform>().rect.height * s / 2;
+            v3.y += cardGO.GetComponent<RectTransform>().rect.height * scale / 2;
         }
         else
         {
-            v3.y -= tempGO.GetComponent<RectTransform>().rect.height * s / 2;
+            v3.y -= cardGO.GetComponent<RectTransform>().rect.height * scale / 2;
         }
 
 
-        tempGO.transform.localScale = new Vector3(s, s, s);
+        cardGO.transform.localScale = new Vector3(scale, scale, scale);
         //攻击
-        while ((tempGO.transform.position - v3).sqrMagnitude > 1000)
+        while ((cardGO.transform.position - v3).sqrMagnitude > 1000)
         {
-            tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
+            cardGO.transform.position = Vector3.MoveTowards(cardGO.transform.position, v3, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
         }
 
-        tempGO.transform.position = v3;
+        cardGO.transform.position = v3;
 
         PlayMusic(Resources.Load<AudioClip>($"Mp3/ZhuangJi/撞击{1}"));
 
@@ -1584,15 +1584,15 @@ public class FuBenGameManager : MonoBehaviour
 
         v3 = monster.localTrf.position;
         //返回自己的位置
-        while ((tempGO.transform.position - v3).sqrMagnitude > 1000)
+        while ((cardGO.transform.position - v3).sqrMagnitude > 1000)
         {
-            tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
+            cardGO.transform.position = Vector3.MoveTowards(cardGO.transform.position, v3, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
         }
 
-        tempGO.transform.position = v3;
-        s = 1f;
-        tempGO.transform.localScale = new Vector3(s, s, s);
+        cardGO.transform.position = v3;
+        scale = 1f;
+        cardGO.transform.localScale = new Vector3(scale, scale, scale);
         yield return new WaitForSeconds(0.2f);
     }
 

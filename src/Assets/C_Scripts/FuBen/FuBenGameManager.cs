@@ -1685,17 +1685,17 @@ public class FuBenGameManager : MonoBehaviour
     {
         int i = y * tempY;
         int length = (y + 1) * tempY;
-        GameObject gameObject = null;
+        GameObject result = null;
         for (int j = i; j < length; j++)
         {
             if (tatgetMonster[j].cardgo.activeSelf)
             {
-                gameObject = tatgetMonster[j].GetComponent<Monster>().cardgo;
+                result = tatgetMonster[j].GetComponent<Monster>().cardgo;
                 break;
             }
         }
 
-        return gameObject;
+        return result;
     }
 
 
@@ -2117,14 +2117,14 @@ public class FuBenGameManager : MonoBehaviour
 
     private IEnumerator ShowAwardProp(List<AwardBase> awards)
     {
-        Transform transform = fightResult.transform.Find("awards");
+        Transform awardsTrf = fightResult.transform.Find("awards");
         foreach (var aw in awards)
         {
             int index = awards.IndexOf(aw);
             if (award_props.Count <= index)
             {
                 var temp_prop = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Tips/award"),
-                    transform);
+                    awardsTrf);
                 temp_prop.AddComponent<AwardInfo>();
                 award_props.Add(temp_prop);
             }

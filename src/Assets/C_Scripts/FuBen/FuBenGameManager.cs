@@ -1743,9 +1743,9 @@ public class FuBenGameManager : MonoBehaviour
         }
 
         int index = 0;
-        foreach (var card in list)
+        foreach (var card_id in list)
         {
-            if (card == 0)
+            if (card_id == 0)
             {
                 m_monsters.AddCard(new CardBase());
             }
@@ -1765,7 +1765,7 @@ public class FuBenGameManager : MonoBehaviour
                 }
                 else
                 {
-                    m_monsters.AddCard(GetCardBaseInPlayer(card, index));
+                    m_monsters.AddCard(GetCardBaseInPlayer(card_id, index));
                 }
             }
 

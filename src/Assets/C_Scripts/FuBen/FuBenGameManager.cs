@@ -1779,27 +1779,27 @@ public class FuBenGameManager : MonoBehaviour
     private void UpdateCardWithEnemy()
     {
         print("更新怪物属性");
-        var monsters = GameObject.Find("Canvas/Enemy").GetComponent<Player>();
-        print(monsters.monsters.Count);
-        for (int i = 0; i < monsters.monsters.Count; i++)
+        var enemyPlayer = GameObject.Find("Canvas/Enemy").GetComponent<Player>();
+        print(enemyPlayer.monsters.Count);
+        for (int i = 0; i < enemyPlayer.monsters.Count; i++)
         {
-            int k = i / tempY;
-            if (monsters.monsters[i].Hp <= 0) //怪物位置信息清空
+            int layer = i / tempY;
+            if (enemyPlayer.monsters[i].Hp <= 0) //怪物位置信息清空
             {
                 enemy_list[i] = 0;
             }
 
-            int c_h = (i - 1) / tempY;
-            if (i - 1 >= 0 && enemy_list[i - 1] == 0 && k == c_h) //山下位置前方没有怪物
+            int frontLayer = (i - 1) / tempY;
+            if (i - 1 >= 0 && enemy_list[i - 1] == 0 && layer == frontLayer) //山下位置前方没有怪物
             {
                 enemy_list[i - 1] = enemy_list[i]; //交换卡牌陈列
                 enemy_list[i] = 0;
 
-                monsters.monsters[i].transform.position = enemyTrfs[i - 1].position; //交换卡牌装载
-                monsters.monsters[i].localTrf = enemyTrfs[i - 1];
-                var temp = monsters.monsters[i - 1].gameObject;
-                monsters.monsters[i - 1] = monsters.monsters[i];
-                monsters.monsters[i] = temp.GetComponent<Monster>();
+                enemyPlayer.monsters[i].transform.position = enemyTrfs[i - 1].position; //交换卡牌装载
+                enemyPlayer.monsters[i].localTrf = enemyTrfs[i - 1];
+                var temp = enemyPlayer.monsters[i - 1].gameObject;
+                enemyPlayer.monsters[i - 1] = enemyPlayer.monsters[i];
+                enemyPlayer.monsters[i] = temp.GetComponent<Monster>();
             }
         }
 
@@ -1814,10 +1814,10 @@ public class FuBenGameManager : MonoBehaviour
                 card_n.id = 9999;
                 card_n.attack = PlayerFuBenBase.Instance.PassFuBenCount;
                 card_n.hp = PlayerFuBenBase.Instance.PassFuBenCount;
-                monsters.monsters[i].CardBase = card_n;
-                monsters.monsters[i].gameObject.transform.position = enemyTrfs[i].position;
-                monsters.monsters[i].localTrf = enemyTrfs[i];
-                monsters.monsters[i].gameObject.SetActive(true);
+                enemyPlayer.monsters[i].CardBase = card_n;
+                enemyPlayer.monsters[i].gameObject.transform.position = enemyTrfs[i].position;
+                enemyPlayer.monsters[i].localTrf = enemyTrfs[i];
+                enemyPlayer.monsters[i].gameObject.SetActive(true);
             }
         }
     }

@@ -478,10 +478,10 @@ public class FuBenGameManager : MonoBehaviour
             temp_card.transform.Find("Card_BG/Life").GetComponent<Text>().text = life.ToString();
             temp_card.transform.Find("Name/Text").GetComponent<Text>().text =
                 SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(card.name));
-            Sprite sprite = Resources.Load<Sprite>("Images/Cards/" + card.cardrole);
-            Sprite sprite1 = Resources.Load<Sprite>("Images/Cards/" + card.cardkuang);
-            temp_card.transform.Find("Card_BG/role").GetComponent<Image>().sprite = sprite;
-            temp_card.transform.Find("Card_BG/role/kuang").GetComponent<Image>().sprite = sprite1;
+            Sprite roleSprite = Resources.Load<Sprite>("Images/Cards/" + card.cardrole);
+            Sprite kuangSprite = Resources.Load<Sprite>("Images/Cards/" + card.cardkuang);
+            temp_card.transform.Find("Card_BG/role").GetComponent<Image>().sprite = roleSprite;
+            temp_card.transform.Find("Card_BG/role/kuang").GetComponent<Image>().sprite = kuangSprite;
 
             temp_card.SetActive(false);
             temp_cards.Add(temp_card);

@@ -187,46 +187,46 @@ public class PlayerFuBenBase
 	private int GetCardInWeight()
 	{
 		List<CardBase> cardBases = new List<CardBase>();
-		int num = 0;
+		int sum = 0;
 		foreach (CardBase simple_card in ReadDate.Instance.CardBases.simple_card)
 		{
 			if (simple_card.useastrict == 0)
 			{
 				cardBases.Add(simple_card);
-				num += simple_card.odds + simple_card.xinmo_odds * passFuBenCount;
+				sum += simple_card.odds + simple_card.xinmo_odds * passFuBenCount;
 			}
 		}
-		int count = Random.Range(1, num + 1);
-		return GetCardWithId(cardBases, count);
+		int roll = Random.Range(1, sum + 1);
+		return GetCardWithId(cardBases, roll);
 	}
 
-	private int GetCardWithId(List<CardBase> cardBases, int count)
+	private int GetCardWithId(List<CardBase> cardBases, int roll)
 	{
-		int num = 0;
-		while (count <= GetMinValue(cardBases, num) || count > GetMaxValue(cardBases, num))
+		int index = 0;
+		while (roll <= GetMinValue(cardBases, index) || roll > GetMaxValue(cardBases, index))
 		{
-			num++;
+			index++;
 		}
-		return num;
+		return index;
 	}
 
-	private int GetMaxValue(List<CardBase> cardBases, int id)
+	private int GetMaxValue(List<CardBase> cardBases, int index)
 	{
-		int num = 0;
-		for (int i = 0; i <= id; i++)
+		int sum = 0;
+		for (int i = 0; i <= index; i++)
 		{
-			num += cardBases[i].odds + cardBases[i].xinmo_odds * passFuBenCount;
+			sum += cardBases[i].odds + cardBases[i].xinmo_odds * passFuBenCount;
 		}
-		return num;
+		return sum;
 	}
 
-	private int GetMinValue(List<CardBase> cardBases, int id)
+	private int GetMinValue(List<CardBase> cardBases, int index)
 	{
-		int num = 0;
-		for (int i = 0; i < id; i++)
+		int sum = 0;
+		for (int i = 0; i < index; i++)
 		{
-			num += cardBases[i].odds + cardBases[i].xinmo_odds * passFuBenCount;
+			sum += cardBases[i].odds + cardBases[i].xinmo_odds * passFuBenCount;
 		}
-		return num;
+		return sum;
 	}
 }

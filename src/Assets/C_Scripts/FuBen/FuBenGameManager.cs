@@ -6,7 +6,6 @@ using AudioMgr;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
 public class FuBenGameManager : MonoBehaviour
@@ -205,14 +204,14 @@ public class FuBenGameManager : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            GameObject clickButtonTime = GetFirstPickGameObject(Input.mousePosition); //鼠标点击到UI上，射出射线，并返回第一个被射中的游戏
+            GameObject clickedGO = GetFirstPickGameObject(Input.mousePosition); //鼠标点击到UI上，射出射线，并返回第一个被射中的游戏
 
-            if (clickButtonTime == null)
+            if (clickedGO == null)
             {
                 return;
             }
 
-            if (clickButtonTime.name == "Button_star")
+            if (clickedGO.name == "Button_star")
             {
                 isStarTimerShowBuy = true;
             }
@@ -479,10 +478,10 @@ public class FuBenGameManager : MonoBehaviour
             temp_card.transform.Find("Card_BG/Life").GetComponent<Text>().text = life.ToString();
             temp_card.transform.Find("Name/Text").GetComponent<Text>().text =
                 SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(card.name));
-            Sprite sprite = Resources.Load<Sprite>("Images/Cards/" + card.cardrole);
-            Sprite sprite1 = Resources.Load<Sprite>("Images/Cards/" + card.cardkuang);
-            temp_card.transform.Find("Card_BG/role").GetComponent<Image>().sprite = sprite;
-            temp_card.transform.Find("Card_BG/role/kuang").GetComponent<Image>().sprite = sprite1;
+            Sprite roleSprite = Resources.Load<Sprite>("Images/Cards/" + card.cardrole);
+            Sprite kuangSprite = Resources.Load<Sprite>("Images/Cards/" + card.cardkuang);
+            temp_card.transform.Find("Card_BG/role").GetComponent<Image>().sprite = roleSprite;
+            temp_card.transform.Find("Card_BG/role/kuang").GetComponent<Image>().sprite = kuangSprite;
 
             temp_card.SetActive(false);
             temp_cards.Add(temp_card);
@@ -602,10 +601,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(0, base1.id);
-                int value = value_01;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0 = value;
+                JianCeIsFetterHaveContainCardId(0, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_xixue_f0 = value_01;
             }
 
             UpdateCardFetter(0);
@@ -615,10 +612,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(1, base1.id);
-                int value = value_02 * 2;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f1 = value;
+                JianCeIsFetterHaveContainCardId(1, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f1 = value_02 * 2;
             }
 
             UpdateCardFetter(1);
@@ -628,10 +623,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(2, base1.id);
-                int value = value_03 * 2;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f2 = value;
+                JianCeIsFetterHaveContainCardId(2, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f2 = value_03 * 2;
             }
 
             UpdateCardFetter(2);
@@ -641,10 +634,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(3, base1.id);
-                int value = value_04;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f3 = value;
+                JianCeIsFetterHaveContainCardId(3, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_hp_f3 = value_04;
             }
 
             UpdateCardFetter(3);
@@ -654,10 +645,8 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                JianCeIsFetterHaveContainCardId(4, base1.id);
-                int value = value_05;
-                card.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f4 = value;
+                JianCeIsFetterHaveContainCardId(4, card.GetComponent<CardDragInLineUp>().cardBase.id);
+                card.GetComponent<CardDragInLineUp>().cardBase.Tone_attack_f4 = value_05;
             }
 
             UpdateCardFetter(4);
@@ -667,8 +656,7 @@ public class FuBenGameManager : MonoBehaviour
         {
             foreach (var card in cardInLineUp)
             {
-                var base1 = card.GetComponent<CardDragInLineUp>().cardBase;
-                if (JianCeIsFetterHaveContainCardId(5, base1.id))
+                if (JianCeIsFetterHaveContainCardId(5, card.GetComponent<CardDragInLineUp>().cardBase.id))
                 {
                     print("羁绊特效展开，暂时关闭");
                 }
@@ -712,8 +700,7 @@ public class FuBenGameManager : MonoBehaviour
             temp_fetterBases.Add(fetterBase);
             if (buff_Hint == null)
             {
-                var buff = Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/DachengHint");
-                buff_Hint = Instantiate(buff, canvas.transform);
+                buff_Hint = Instantiate(Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/DachengHint"), canvas.transform);
                 buff_Hint.SetActive(false);
             }
 
@@ -727,8 +714,7 @@ public class FuBenGameManager : MonoBehaviour
         // 判断会判断本来已经展示的雕文
         if (buffs_pos == null)
         {
-            var buff = Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/Buff");
-            buffs_pos = Instantiate(buff, canvas.transform.Find("Formation/Buffs"));
+            buffs_pos = Instantiate(Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/Buff"), canvas.transform.Find("Formation/Buffs"));
             effectPos.transform.SetAsLastSibling();
         }
 
@@ -747,8 +733,7 @@ public class FuBenGameManager : MonoBehaviour
 
         if (jiBanHint == null)
         {
-            var result = Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/JiBanHint");
-            jiBanHint = Instantiate(result, buffs_pos.transform);
+            jiBanHint = Instantiate(Resources.Load<GameObject>("Prefabs/UI/FuBenFight/Buff/JiBanHint"), buffs_pos.transform);
             jiBanHint.AddComponent<JiBanHintInfo>();
         }
 
@@ -1039,8 +1024,7 @@ public class FuBenGameManager : MonoBehaviour
             }
             else
             {
-                var result = Resources.Load<AudioClip>("Mp3/放下");
-                PlayMusic(result);
+                PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
             }
 
             foreach (var c in cards)
@@ -1090,17 +1074,17 @@ public class FuBenGameManager : MonoBehaviour
         GameObject at = null;
         GameObject target = null;
 
-        foreach (var car in cardInLineUp)
+        foreach (var card_in_line in cardInLineUp)
         {
-            if (car == card)
+            if (card_in_line == card)
             {
-                at = car;
+                at = card_in_line;
             }
 
-            if (car.GetComponent<CardDragInLineUp>().cardBase.id == pos_list[int.Parse(pos_id) - 1] &&
-                car.GetComponent<CardDragInLineUp>().IndexOfId == int.Parse(pos_id) - 1)
+            if (card_in_line.GetComponent<CardDragInLineUp>().cardBase.id == pos_list[int.Parse(pos_id) - 1] &&
+                card_in_line.GetComponent<CardDragInLineUp>().IndexOfId == int.Parse(pos_id) - 1)
             {
-                target = car;
+                target = card_in_line;
             }
         }
 
@@ -1108,8 +1092,7 @@ public class FuBenGameManager : MonoBehaviour
         {
             Debug.Log("不需要与自己交换");
             ChangeCardPos(int.Parse(pos_id), target);
-            var audioClip = Resources.Load<AudioClip>("Mp3/放下");
-            PlayMusic(audioClip);
+            PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
             return;
         }
         else
@@ -1118,8 +1101,7 @@ public class FuBenGameManager : MonoBehaviour
             {
                 Debug.Log("和空位交换");
                 ChangeCardPos(int.Parse(pos_id), at);
-                var audioClip = Resources.Load<AudioClip>("Mp3/放下");
-                PlayMusic(audioClip);
+                PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
             }
             else
             {
@@ -1141,8 +1123,7 @@ public class FuBenGameManager : MonoBehaviour
                 else
                 {
                     ChangeCardPos(at, target);
-                    var audioClip = Resources.Load<AudioClip>("Mp3/放下");
-                    PlayMusic(audioClip);
+                    PlayMusic(Resources.Load<AudioClip>("Mp3/放下"));
                 }
             }
         }
@@ -1221,12 +1202,12 @@ public class FuBenGameManager : MonoBehaviour
         PlayerFuBenBase.Instance.cards[indexFirst] = PlayerFuBenBase.Instance.cards[indexSecond];
         PlayerFuBenBase.Instance.cards[indexSecond] = cardBase;
 
-        int indexOne = cardInLineUp.IndexOf(twoGO);
-        int indexTwo = cardInLineUp.IndexOf(oneGO);
+        int lineUpIndexSecond = cardInLineUp.IndexOf(twoGO);
+        int lineUpIndexFirst = cardInLineUp.IndexOf(oneGO);
 
-        GameObject goone = cardInLineUp[indexTwo];
-        cardInLineUp[indexTwo] = cardInLineUp[indexOne];
-        cardInLineUp[indexOne] = goone;
+        GameObject goone = cardInLineUp[lineUpIndexFirst];
+        cardInLineUp[lineUpIndexFirst] = cardInLineUp[lineUpIndexSecond];
+        cardInLineUp[lineUpIndexSecond] = goone;
     }
 
     /// <summary>
@@ -1561,32 +1542,31 @@ public class FuBenGameManager : MonoBehaviour
     /// <returns></returns>
     private IEnumerator CardMoveAndHit(Monster monster, Monster.MonsterType monsterType, GameObject target)
     {
-        GameObject tempGO = monster.cardgo;
-        tempGO.transform.SetAsLastSibling();
+        GameObject cardGO = monster.cardgo;
+        cardGO.transform.SetAsLastSibling();
         Vector3 v3 = target.transform.position;
-        float s = 1.3f;
+        float scale = 1.3f;
         if (monsterType == Monster.MonsterType.self_boss_type || monsterType == Monster.MonsterType.enemy_self_type)
         {
-            v3.y += tempGO.GetComponent<RectTransform>().rect.height * s / 2;
+            v3.y += cardGO.GetComponent<RectTransform>().rect.height * scale / 2;
         }
         else
         {
-            v3.y -= tempGO.GetComponent<RectTransform>().rect.height * s / 2;
+            v3.y -= cardGO.GetComponent<RectTransform>().rect.height * scale / 2;
         }
 
 
-        tempGO.transform.localScale = new Vector3(s, s, s);
+        cardGO.transform.localScale = new Vector3(scale, scale, scale);
         //攻击
-        while ((tempGO.transform.position - v3).sqrMagnitude > 1000)
+        while ((cardGO.transform.position - v3).sqrMagnitude > 1000)
         {
-            tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
+            cardGO.transform.position = Vector3.MoveTowards(cardGO.transform.position, v3, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
         }
 
-        tempGO.transform.position = v3;
+        cardGO.transform.position = v3;
 
-        AudioClip audioClip = Resources.Load<AudioClip>($"Mp3/ZhuangJi/撞击{1}");
-        PlayMusic(audioClip);
+        PlayMusic(Resources.Load<AudioClip>($"Mp3/ZhuangJi/撞击{1}"));
 
         //受到影响
         if (monsterType == Monster.MonsterType.enemy_boss_type || monsterType == Monster.MonsterType.self_boss_type)
@@ -1604,15 +1584,15 @@ public class FuBenGameManager : MonoBehaviour
 
         v3 = monster.localTrf.position;
         //返回自己的位置
-        while ((tempGO.transform.position - v3).sqrMagnitude > 1000)
+        while ((cardGO.transform.position - v3).sqrMagnitude > 1000)
         {
-            tempGO.transform.position = Vector3.MoveTowards(tempGO.transform.position, v3, speed * Time.deltaTime);
+            cardGO.transform.position = Vector3.MoveTowards(cardGO.transform.position, v3, speed * Time.deltaTime);
             yield return new WaitForSeconds(0.01f);
         }
 
-        tempGO.transform.position = v3;
-        s = 1f;
-        tempGO.transform.localScale = new Vector3(s, s, s);
+        cardGO.transform.position = v3;
+        scale = 1f;
+        cardGO.transform.localScale = new Vector3(scale, scale, scale);
         yield return new WaitForSeconds(0.2f);
     }
 
@@ -1635,7 +1615,7 @@ public class FuBenGameManager : MonoBehaviour
 
         if (monster.CardBase.Tone_xixue_f0 > 0)
         {
-            int val = UnityEngine.Random.Range(0, 100);
+            int val = Random.Range(0, 100);
             if (val <= monster.CardBase.Tone_xixue_f0)
             {
                 monster.GetComponent<Monster>().RecoverBlood(monster.Damage / 2);
@@ -1683,9 +1663,7 @@ public class FuBenGameManager : MonoBehaviour
     /// <param name="damage"></param>
     private void PlayEffect(GameObject target, string damage)
     {
-        Vector3 localPos = target.transform.position;
-
-        effect.transform.position = localPos;
+        effect.transform.position = target.transform.position;
         if (!effect.activeSelf)
         {
             effect.SetActive(true);
@@ -1707,17 +1685,17 @@ public class FuBenGameManager : MonoBehaviour
     {
         int i = y * tempY;
         int length = (y + 1) * tempY;
-        GameObject gameObject = null;
+        GameObject result = null;
         for (int j = i; j < length; j++)
         {
             if (tatgetMonster[j].cardgo.activeSelf)
             {
-                gameObject = tatgetMonster[j].GetComponent<Monster>().cardgo;
+                result = tatgetMonster[j].GetComponent<Monster>().cardgo;
                 break;
             }
         }
 
-        return gameObject;
+        return result;
     }
 
 
@@ -1752,7 +1730,7 @@ public class FuBenGameManager : MonoBehaviour
             {
                 if (i % tempY == 2)
                 {
-                    int card_id = UnityEngine.Random.Range(1, 30);
+                    int card_id = Random.Range(1, 30);
                     enemy_list.Add(card_id);
                 }
                 else
@@ -1765,9 +1743,9 @@ public class FuBenGameManager : MonoBehaviour
         }
 
         int index = 0;
-        foreach (var card in list)
+        foreach (var card_id in list)
         {
-            if (card == 0)
+            if (card_id == 0)
             {
                 m_monsters.AddCard(new CardBase());
             }
@@ -1787,7 +1765,7 @@ public class FuBenGameManager : MonoBehaviour
                 }
                 else
                 {
-                    m_monsters.AddCard(GetCardBaseInPlayer(card, index));
+                    m_monsters.AddCard(GetCardBaseInPlayer(card_id, index));
                 }
             }
 
@@ -1801,27 +1779,27 @@ public class FuBenGameManager : MonoBehaviour
     private void UpdateCardWithEnemy()
     {
         print("更新怪物属性");
-        var monsters = GameObject.Find("Canvas/Enemy").GetComponent<Player>();
-        print(monsters.monsters.Count);
-        for (int i = 0; i < monsters.monsters.Count; i++)
+        var enemyPlayer = GameObject.Find("Canvas/Enemy").GetComponent<Player>();
+        print(enemyPlayer.monsters.Count);
+        for (int i = 0; i < enemyPlayer.monsters.Count; i++)
         {
-            int k = i / tempY;
-            if (monsters.monsters[i].Hp <= 0) //怪物位置信息清空
+            int layer = i / tempY;
+            if (enemyPlayer.monsters[i].Hp <= 0) //怪物位置信息清空
             {
                 enemy_list[i] = 0;
             }
 
-            int c_h = (i - 1) / tempY;
-            if (i - 1 >= 0 && enemy_list[i - 1] == 0 && k == c_h) //山下位置前方没有怪物
+            int frontLayer = (i - 1) / tempY;
+            if (i - 1 >= 0 && enemy_list[i - 1] == 0 && layer == frontLayer) //山下位置前方没有怪物
             {
                 enemy_list[i - 1] = enemy_list[i]; //交换卡牌陈列
                 enemy_list[i] = 0;
 
-                monsters.monsters[i].transform.position = enemyTrfs[i - 1].position; //交换卡牌装载
-                monsters.monsters[i].localTrf = enemyTrfs[i - 1];
-                var temp = monsters.monsters[i - 1].gameObject;
-                monsters.monsters[i - 1] = monsters.monsters[i];
-                monsters.monsters[i] = temp.GetComponent<Monster>();
+                enemyPlayer.monsters[i].transform.position = enemyTrfs[i - 1].position; //交换卡牌装载
+                enemyPlayer.monsters[i].localTrf = enemyTrfs[i - 1];
+                var temp = enemyPlayer.monsters[i - 1].gameObject;
+                enemyPlayer.monsters[i - 1] = enemyPlayer.monsters[i];
+                enemyPlayer.monsters[i] = temp.GetComponent<Monster>();
             }
         }
 
@@ -1836,10 +1814,10 @@ public class FuBenGameManager : MonoBehaviour
                 card_n.id = 9999;
                 card_n.attack = PlayerFuBenBase.Instance.PassFuBenCount;
                 card_n.hp = PlayerFuBenBase.Instance.PassFuBenCount;
-                monsters.monsters[i].CardBase = card_n;
-                monsters.monsters[i].gameObject.transform.position = enemyTrfs[i].position;
-                monsters.monsters[i].localTrf = enemyTrfs[i];
-                monsters.monsters[i].gameObject.SetActive(true);
+                enemyPlayer.monsters[i].CardBase = card_n;
+                enemyPlayer.monsters[i].gameObject.transform.position = enemyTrfs[i].position;
+                enemyPlayer.monsters[i].localTrf = enemyTrfs[i];
+                enemyPlayer.monsters[i].gameObject.SetActive(true);
             }
         }
     }
@@ -1969,7 +1947,7 @@ public class FuBenGameManager : MonoBehaviour
         }
         else
         {
-            if (PlayerBase.Instance.endlessBase.level < 100)
+            if (PlayerBase.Instance.endlessBase.level < PlayerBase.xinMoMax)
             {
                 if (isFail)
                 {
@@ -2062,7 +2040,7 @@ public class FuBenGameManager : MonoBehaviour
     /// <returns></returns>
     private void GetAward(int level)
     {
-        if (PlayerBase.Instance.endlessBase.level > 100)
+        if (PlayerBase.Instance.endlessBase.level > PlayerBase.xinMoMax)
         {
             return;
         }
@@ -2139,14 +2117,14 @@ public class FuBenGameManager : MonoBehaviour
 
     private IEnumerator ShowAwardProp(List<AwardBase> awards)
     {
-        Transform transform = fightResult.transform.Find("awards");
+        Transform awardsTrf = fightResult.transform.Find("awards");
         foreach (var aw in awards)
         {
             int index = awards.IndexOf(aw);
             if (award_props.Count <= index)
             {
                 var temp_prop = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Tips/award"),
-                    transform);
+                    awardsTrf);
                 temp_prop.AddComponent<AwardInfo>();
                 award_props.Add(temp_prop);
             }

@@ -105,7 +105,7 @@ namespace XinMo
             //随机一张图标
             var image = images[Random.Range(0, images.Count)];
             cards[winner_id].transform.Find("Icon").GetComponent<Image>().sprite = image;
-            cards[winner_id].gameObject.name = "假悟空";
+            cards[winner_id].name = "假悟空";
             transform.Find("BG/Time").GetComponent<Text>().text = time.ToString();
 
             //将可选择的牌显示出来

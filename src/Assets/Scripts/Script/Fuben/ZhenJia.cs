@@ -328,15 +328,15 @@ namespace XinMo
 
             foreach (var item in awards)
             {
-                int id = awards.IndexOf(item);
-                if (award_props.Count <= id)
+                int index = awards.IndexOf(item);
+                if (award_props.Count <= index)
                 {
                     GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Tips/award"), trf);
                     go.AddComponent<AwardInfo>();
                     award_props.Add(go);
                 }
-                award_props[id].SetActive(true);
-                award_props[id].GetComponent<AwardInfo>().AwardBase = item;
+                award_props[index].SetActive(true);
+                award_props[index].GetComponent<AwardInfo>().AwardBase = item;
                 yield return new WaitForSeconds(0.05f);
             }
             for (int i = awards.Count; i < award_props.Count; i++)
@@ -373,16 +373,16 @@ namespace XinMo
         {
             foreach (var item in awards)
             {
-                int id = awards.IndexOf(item);
-                if (award_props_des.Count <= id)
+                int index = awards.IndexOf(item);
+                if (award_props_des.Count <= index)
                 {
                     GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/Des_award"), trf);
                     go.AddComponent<AwardInfo>();
                     award_props_des.Add(go);
                 }
-                award_props_des[id].transform.SetParent(trf);
-                award_props_des[id].SetActive(true);
-                award_props_des[id].GetComponent<AwardInfo>().AwardBase = item;
+                award_props_des[index].transform.SetParent(trf);
+                award_props_des[index].SetActive(true);
+                award_props_des[index].GetComponent<AwardInfo>().AwardBase = item;
             }
 
             for (int i = awards.Count; i < award_props_des.Count; i++)

@@ -401,7 +401,7 @@ namespace WuDi
     public class GameMgr : MonoBehaviour
     {
         private int speed = 200;
-        private int count = 1;
+        private int pos_id = 1;
         /// <summary>
         /// 地图
         /// </summary>
@@ -455,15 +455,15 @@ namespace WuDi
         /// <summary>
         /// 设置玩家位置
         /// </summary>
-        void SetPlayerPos(int count)
+        void SetPlayerPos(int step)
         {
             if (isDie)
             {
                 return;
             }
-            this.count += count;
-            this.count = Mathf.Clamp(this.count, 0, 2);
-            UpdatePlayerPos(this.count);
+            this.pos_id += step;
+            this.pos_id = Mathf.Clamp(this.pos_id, 0, 2);
+            UpdatePlayerPos(this.pos_id);
         }
 
         void UpdatePlayerPos(int id)

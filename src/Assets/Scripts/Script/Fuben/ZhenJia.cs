@@ -529,9 +529,9 @@ namespace WuDi
             go.transform.Find("left").gameObject.SetActive(true);
             go.transform.Find("center").gameObject.SetActive(true);
             go.transform.Find("right").gameObject.SetActive(true);
-            int t = Random.Range(1, 4);
+            int times = Random.Range(1, 4);
 
-            for (int i = 0; i < t; i++)
+            for (int i = 0; i < times; i++)
             {
                 var random = Random.Range(0, 3);
                 switch (random)

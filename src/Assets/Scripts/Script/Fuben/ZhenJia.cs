@@ -567,7 +567,7 @@ namespace WuDi
 
         private void OnTriggerEnter2D(Collider2D collision)
         {
-            GameObject.Find("Canvas").GetComponent<WuDi.GameMgr>().isDie = true;
+            GameObject.Find("Canvas").GetComponent<GameMgr>().isDie = true;
         }
     }
 

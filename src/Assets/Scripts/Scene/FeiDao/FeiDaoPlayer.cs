@@ -242,8 +242,7 @@ namespace FeiDao
 
         public void OnDrag(PointerEventData eventData)
         {
-            Vector2 localPos = eventData.position;
-            transform.position = localPos;
+            transform.position = eventData.position;
             float rectWidth = transform.parent.GetComponent < RectTransform > ().rect.width;
             float rectHeight = transform.parent.GetComponent<RectTransform>().rect.height;
             // 如果超过屏幕宽

@@ -246,12 +246,12 @@ namespace FeiDao
             float rectWidth = transform.parent.GetComponent < RectTransform > ().rect.width;
             float rectHeight = transform.parent.GetComponent<RectTransform>().rect.height;
             // 如果超过屏幕宽
-            var a = GetComponent<RectTransform>().localPosition;
-            a.x = a.x > rectWidth / 2 ? rectWidth / 2 : a.x;
-            a.y = a.y > rectHeight / 2 ? rectHeight / 2 : a.y;
-            a.x = a.x < -rectWidth / 2 ? -rectWidth / 2 : a.x;
-            a.y = a.y < -rectHeight / 2 ? -rectHeight / 2 : a.y;
-            GetComponent<RectTransform>().localPosition = a;
+            var localPos = GetComponent<RectTransform>().localPosition;
+            localPos.x = localPos.x > rectWidth / 2 ? rectWidth / 2 : localPos.x;
+            localPos.y = localPos.y > rectHeight / 2 ? rectHeight / 2 : localPos.y;
+            localPos.x = localPos.x < -rectWidth / 2 ? -rectWidth / 2 : localPos.x;
+            localPos.y = localPos.y < -rectHeight / 2 ? -rectHeight / 2 : localPos.y;
+            GetComponent<RectTransform>().localPosition = localPos;
         }
 
         public void OnEndDrag(PointerEventData eventData)

@@ -11,13 +11,13 @@ public class TempVariate
 		{
 			if(cardTempGO == null)
 			{
-				GameObject t = Resources.Load<GameObject>("Prefabs/Card_Monster");
+				GameObject prefab = Resources.Load<GameObject>("Prefabs/Card_Monster");
 				if(Tip_temp == null)
 				{
 					Transform trfTemp = GameObject.Find("Canvas").transform;
 					Tip_temp = trfTemp.transform.Find("Tip_temp").transform;
 				}
-				GameObject temp = GameObject.Instantiate(t, Tip_temp);
+				GameObject temp = GameObject.Instantiate(prefab, Tip_temp);
 				temp.SetActive(false);
 				cardTempGO = temp;
 			}
@@ -37,13 +37,13 @@ public class TempVariate
 		{
 			if(cardTips == null)
 			{
-				GameObject t = Resources.Load<GameObject>("Prefabs/Card_tips");
+				GameObject prefab = Resources.Load<GameObject>("Prefabs/Card_tips");
 				if (Tip_temp == null)
 				{
 					Transform trfTemp = GameObject.Find("Canvas").transform;
 					Tip_temp = trfTemp.transform.Find("Tip_temp").transform;
 				}
-				GameObject temp = GameObject.Instantiate(t, Tip_temp);
+				GameObject temp = GameObject.Instantiate(prefab, Tip_temp);
 				temp.transform.Find("tips/Button").GetComponent<MyButton>().onClick.AddListener(CloseCardTip);
 				temp.SetActive(false);
 				cardTips = temp;

@@ -14,8 +14,7 @@ public class TempVariate
 				GameObject prefab = Resources.Load<GameObject>("Prefabs/Card_Monster");
 				if(Tip_temp == null)
 				{
-					Transform trfTemp = GameObject.Find("Canvas").transform;
-					Tip_temp = trfTemp.transform.Find("Tip_temp").transform;
+					Tip_temp = GameObject.Find("Canvas").transform.Find("Tip_temp").transform;
 				}
 				GameObject temp = GameObject.Instantiate(prefab, Tip_temp);
 				temp.SetActive(false);
@@ -40,8 +39,7 @@ public class TempVariate
 				GameObject prefab = Resources.Load<GameObject>("Prefabs/Card_tips");
 				if (Tip_temp == null)
 				{
-					Transform trfTemp = GameObject.Find("Canvas").transform;
-					Tip_temp = trfTemp.transform.Find("Tip_temp").transform;
+					Tip_temp = GameObject.Find("Canvas").transform.Find("Tip_temp").transform;
 				}
 				GameObject temp = GameObject.Instantiate(prefab, Tip_temp);
 				temp.transform.Find("tips/Button").GetComponent<MyButton>().onClick.AddListener(CloseCardTip);

@@ -80,22 +80,22 @@ public class Player : MonoBehaviour
             monsters = new List<Monster>();
         }
 
-        GameObject t = Instantiate(cardGO, trfs[monsters.Count].position, Quaternion.identity, trfF);
+        GameObject card = Instantiate(cardGO, trfs[monsters.Count].position, Quaternion.identity, trfF);
 
         if(cardBase.id ==0)
         {
-            t.SetActive(false);
+            card.SetActive(false);
         }
         else
         {
-            t.SetActive(true);
+            card.SetActive(true);
         }
-        t.AddComponent<Monster>();
-        t.GetComponent<Monster>().cardgo = t;
-        t.GetComponent<Monster>().CardBase = cardBase;
-        t.GetComponent<Monster>().player = this;
-        t.GetComponent<Monster>().localTrf = trfs[monsters.Count];
-        monsters.Add(t.GetComponent<Monster>());
+        card.AddComponent<Monster>();
+        card.GetComponent<Monster>().cardgo = card;
+        card.GetComponent<Monster>().CardBase = cardBase;
+        card.GetComponent<Monster>().player = this;
+        card.GetComponent<Monster>().localTrf = trfs[monsters.Count];
+        monsters.Add(card.GetComponent<Monster>());
     }
 
     public void RemoveCard(Monster monster)

@@ -390,21 +390,21 @@ public class CardTips : MonoBehaviour
 
     int GetCardLowLv(List<GameObject> cards)
     {
-        int temp= 999999;
+        int lowLv= 999999;
         if (cards.Count == 0)
         {
-            temp = 0;
+            lowLv = 0;
         }
         foreach (var item in cards)
         {
             CardBase cardBase = item.GetComponent<CardDragInLineUp>().cardBase;
-            int t = cardBase.attack / ReadDate.Instance.CardBases.simple_card[cardBase.id - 1].attack;
-            if (temp > t)
+            int lv = cardBase.attack / ReadDate.Instance.CardBases.simple_card[cardBase.id - 1].attack;
+            if (lowLv > lv)
             {
-                temp = t;
+                lowLv = lv;
             }
         }
-        return temp;
+        return lowLv;
     }
 
     int CardInLineAttribute(FetterBase fetterBase)

@@ -291,8 +291,7 @@ public class CardTips : MonoBehaviour
 
         foreach (var item in fetterBase.Cards_id)
         {
-            CardBase t = new CardBase(ReadDate.Instance.CardBases.simple_card[item-1]);
-            cardBases.Add(t);
+            cardBases.Add(new CardBase(ReadDate.Instance.CardBases.simple_card[item-1]));
         }
 
         foreach (var item in cardBases)
@@ -300,8 +299,7 @@ public class CardTips : MonoBehaviour
             int index = cardBases.IndexOf(item);
             if (index>= fetter_names.Count)
             {
-                GameObject t = Instantiate(Resources.Load<GameObject>("Prefabs/Fetter_card_name"), transform.Find("tips/Fetter/Others"));
-                fetter_names.Add(t);
+                fetter_names.Add(Instantiate(Resources.Load<GameObject>("Prefabs/Fetter_card_name"), transform.Find("tips/Fetter/Others")));
             }
             fetter_names[index].SetActive(true);
             fetter_names[index].GetComponent<Text>().text = SimpleSingle<LanguageMgr>.Instance.GetString(int.Parse(item.name));

@@ -105,7 +105,7 @@ namespace XinMo
             //随机一张图标
             var image = images[Random.Range(0, images.Count)];
             cards[winner_id].transform.Find("Icon").GetComponent<Image>().sprite = image;
-            cards[winner_id].gameObject.name = "假悟空";
+            cards[winner_id].name = "假悟空";
             transform.Find("BG/Time").GetComponent<Text>().text = time.ToString();
 
             //将可选择的牌显示出来
@@ -328,15 +328,15 @@ namespace XinMo
 
             foreach (var item in awards)
             {
-                int id = awards.IndexOf(item);
-                if (award_props.Count <= id)
+                int index = awards.IndexOf(item);
+                if (award_props.Count <= index)
                 {
                     GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Tips/award"), trf);
                     go.AddComponent<AwardInfo>();
                     award_props.Add(go);
                 }
-                award_props[id].SetActive(true);
-                award_props[id].GetComponent<AwardInfo>().AwardBase = item;
+                award_props[index].SetActive(true);
+                award_props[index].GetComponent<AwardInfo>().AwardBase = item;
                 yield return new WaitForSeconds(0.05f);
             }
             for (int i = awards.Count; i < award_props.Count; i++)
@@ -373,16 +373,16 @@ namespace XinMo
         {
             foreach (var item in awards)
             {
-                int id = awards.IndexOf(item);
-                if (award_props_des.Count <= id)
+                int index = awards.IndexOf(item);
+                if (award_props_des.Count <= index)
                 {
                     GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/Des_award"), trf);
                     go.AddComponent<AwardInfo>();
                     award_props_des.Add(go);
                 }
-                award_props_des[id].transform.SetParent(trf);
-                award_props_des[id].SetActive(true);
-                award_props_des[id].GetComponent<AwardInfo>().AwardBase = item;
+                award_props_des[index].transform.SetParent(trf);
+                award_props_des[index].SetActive(true);
+                award_props_des[index].GetComponent<AwardInfo>().AwardBase = item;
             }
 
             for (int i = awards.Count; i < award_props_des.Count; i++)
@@ -401,7 +401,7 @@ namespace WuDi
     public class GameMgr : MonoBehaviour
     {
         private int speed = 200;
-        private int count = 1;
+        private int pos_id = 1;
         /// <summary>
         /// 地图
         /// </summary>
@@ -455,15 +455,15 @@ namespace WuDi
         /// <summary>
         /// 设置玩家位置
         /// </summary>
-        void SetPlayerPos(int count)
+        void SetPlayerPos(int step)
         {
             if (isDie)
             {
                 return;
             }
-            this.count += count;
-            this.count = Mathf.Clamp(this.count, 0, 2);
-            UpdatePlayerPos(this.count);
+            this.pos_id += step;
+            this.pos_id = Mathf.Clamp(this.pos_id, 0, 2);
+            UpdatePlayerPos(this.pos_id);
         }
 
         void UpdatePlayerPos(int id)
@@ -529,9 +529,9 @@ namespace WuDi
             go.transform.Find("left").gameObject.SetActive(true);
             go.transform.Find("center").gameObject.SetActive(true);
             go.transform.Find("right").gameObject.SetActive(true);
-            int t = Random.Range(1, 4);
+            int times = Random.Range(1, 4);
 
-            for (int i = 0; i < t; i++)
+            for (int i = 0; i < times; i++)
             {
                 var random = Random.Range(0, 3);
                 switch (random)
@@ -567,7 +567,7 @@ namespace WuDi
 
         private void OnTriggerEnter2D(Collider2D collision)
         {
-            GameObject.Find("Canvas").GetComponent<WuDi.GameMgr>().isDie = true;
+            GameObject.Find("Canvas").GetComponent<GameMgr>().isDie = true;
         }
     }
 

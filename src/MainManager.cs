@@ -802,7 +802,7 @@ public class MainManager : MonoBehaviour
         SceneManager.LoadScene("100Loading");
     }
     private void OnClickstButton(int level){
-        if (level >= 100)
+        if (level >= PlayerBase.xinMoMax)
         {
             SimpleSingle<ErrorMgr>.Instance.SendMes("副本已通关，请重新挑战");
             return;
@@ -898,7 +898,7 @@ public class MainManager : MonoBehaviour
 
        
 
-        if (PlayerBase.Instance.endlessBase.pastMaxLevel >= 100)
+        if (PlayerBase.Instance.endlessBase.pastMaxLevel >= PlayerBase.xinMoMax)
         {
 
             fu_ben.transform.Find("Panel_FeiDao/StarGame").gameObject.SetActive(true);

@@ -425,7 +425,7 @@ public class MainManager : MonoBehaviour
         List<AwardBase> awardBaseOK = new List<AwardBase>();
         foreach (AwardBase item in awardBases)
         {
-            int _odds = UnityEngine.Random.Range(1, 101);
+            int _odds = Random.Range(1, 101);
             if (item.odds >= _odds)
             {
                 awardBaseOK.Add(item);

@@ -355,12 +355,12 @@ public class MainManager : MonoBehaviour
     }
     //获得数据里面武器与卡及其绑定
     private void SetCardWeapon() {
-        foreach (WeaponBase item2 in PlayerBase.Instance.weaponBases)
+        foreach (WeaponBase weapon in PlayerBase.Instance.weaponBases)
         {
-            foreach (CardBase item1 in PlayerBase.Instance.cardBases)
+            foreach (CardBase card in PlayerBase.Instance.cardBases)
             {
-                if (item2.card_id == item1.id &&item1.buffBases.Count<=0) {
-                    SetWeaponInCard(item1, item2);
+                if (weapon.card_id == card.id &&card.buffBases.Count<=0) {
+                    SetWeaponInCard(card, weapon);
                 }
             }
         }

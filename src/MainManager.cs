@@ -485,7 +485,7 @@ public class MainManager : MonoBehaviour
     //随机获得武器
     private List<WeaponBase> TakeWeapon(int takeWeaponCount)
     {
-        List<WeaponBase> weaponBase = new List<WeaponBase>();
+        List<WeaponBase> weapons = new List<WeaponBase>();
         int odds = 100;
         for (int i = 0; i < takeWeaponCount; i++)
         {
@@ -496,7 +496,7 @@ public class MainManager : MonoBehaviour
                 int count = ReadDate.Instance.WeaponBases.simple_weapon.Count;
                 WeaponBase newWeaponBase = ReadDate.Instance.WeaponBases.simple_weapon[Random.Range(0, count)];
                 bool isRepet = false;
-                foreach (WeaponBase item in weaponBase)
+                foreach (WeaponBase item in weapons)
                 {
                     if (item.id == newWeaponBase.id)
                     {
@@ -520,16 +520,16 @@ public class MainManager : MonoBehaviour
                 }
                 newWeaponBase = new WeaponBase(newWeaponBase);
                 newWeaponBase.isActive = true;
-                weaponBase.Add(newWeaponBase);
+                weapons.Add(newWeaponBase);
             }
         }
-        return weaponBase;
+        return weapons;
     }
 
     //随机获得卡牌
     private List<CardBase> TakeCard(int takeCardCount)
     {
-        List<CardBase> cardBase = new List<CardBase>();
+        List<CardBase> cards = new List<CardBase>();
         int odds = 100;
         for (int i = 0; i < takeCardCount; i++)
         {
@@ -538,7 +538,7 @@ public class MainManager : MonoBehaviour
             {
                 CardBase newCard= ReadDate.Instance.CardBases.simple_card[Random.Range(0, ReadDate.Instance.CardBases.simple_card.Count)];
                 bool isRepet = false;
-                foreach (CardBase item in cardBase)
+                foreach (CardBase item in cards)
                 {
                     if (item.id == newCard.id)
                     {
@@ -561,15 +561,15 @@ public class MainManager : MonoBehaviour
                     break;
                 }
                 System.DateTime _time = System.DateTime.Now;
-                newCard.coding = _time.ToString("yyyMMddhhmmssfff") + PlayerBase.Instance.cardBases.Count + "-" + cardBase.Count;
+                newCard.coding = _time.ToString("yyyMMddhhmmssfff") + PlayerBase.Instance.cardBases.Count + "-" + cards.Count;
 
 
-                CardBase cardBase1 = new CardBase(newCard);
-                cardBase1.isActive = true;
-                cardBase.Add(cardBase1);
+                CardBase card = new CardBase(newCard);
+                card.isActive = true;
+                cards.Add(card);
             }
         }
-        return cardBase;
+        return cards;
     }
 
     private List<GameObject> cardMess=new List<GameObject>();

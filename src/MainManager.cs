@@ -326,8 +326,7 @@ public class MainManager : MonoBehaviour
     public void OnClickFormationButton(){
 
         print("加载用户数据");
-        TacticalBase cindexList =PlayerBase.Instance.card_tactical;
-        GameObject.Find("GameManager").GetComponent<GameManager>().GetPosList(cindexList);
+        GameObject.Find("GameManager").GetComponent<GameManager>().GetPosList(PlayerBase.Instance.card_tactical);
         print(PlayerBase.Instance.cardBases.Count);
     }
 
@@ -560,8 +559,7 @@ public class MainManager : MonoBehaviour
                     print("有重复卡牌");
                     break;
                 }
-                System.DateTime _time = System.DateTime.Now;
-                newCard.coding = _time.ToString("yyyMMddhhmmssfff") + PlayerBase.Instance.cardBases.Count + "-" + cards.Count;
+                newCard.coding = System.DateTime.Now.ToString("yyyMMddhhmmssfff") + PlayerBase.Instance.cardBases.Count + "-" + cards.Count;
 
 
                 CardBase card = new CardBase(newCard);

@@ -56,7 +56,7 @@ public class LoginGame : MonoBehaviour
         float timer = 10.0f;
         float time = timer;
 
-        slider.gameObject.SetActive(true);
+        slider.SetActive(true);
         async = SceneManager.LoadSceneAsync(PlayerBase.Instance.playerNewHandsType == PlayerNewHandsType.Start ? "101YuYan" : "02_Main");
         async.allowSceneActivation = false;
         while (timer >= 0)
@@ -72,7 +72,7 @@ public class LoginGame : MonoBehaviour
             timer -= Time.deltaTime * random /10.0f;
             yield return new WaitForSeconds(0.01f);
         }
-        slider.gameObject.SetActive(false);
+        slider.SetActive(false);
         canvas.transform.Find("Text").gameObject.SetActive(true);
 
 

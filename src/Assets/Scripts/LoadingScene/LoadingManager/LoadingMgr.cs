@@ -49,10 +49,10 @@ public class LoadingMgr : MonoBehaviour
             {
                 while (slider.value < 1)
                 { 
-                    float timer = Random.Range(0.5f, 1);
-                    slider.value += timer;
-                    slider_yun.value += timer;
-                    slider_img.fillAmount += timer;
+                    float step = Random.Range(0.5f, 1);
+                    slider.value += step;
+                    slider_yun.value += step;
+                    slider_img.fillAmount += step;
                     str = string.Format("{0:#}", slider.value*100);
                     str = string.Format("{0:#}", 99);
                     text_des1.text = str + "%";

@@ -50,9 +50,9 @@ public class FetterInfo : MonoBehaviour
         int _count = 0;
         foreach (var item in PlayerBase.Instance.cardBases)
         {
-            foreach (var item2 in cardMess)
+            foreach (var card in cardMess)
             {
-                if (item.id == item2.GetComponent<CardInfo>().CardBase.id)
+                if (item.id == card.GetComponent<CardInfo>().CardBase.id)
                 {
                     _count++;
                 }
@@ -69,11 +69,11 @@ public class FetterInfo : MonoBehaviour
 
         foreach (var item in cardMess)
         {
-            foreach (var item2 in PlayerBase.Instance.cardBases)
+            foreach (var cardBase in PlayerBase.Instance.cardBases)
             {
-                if (item2.id == item.GetComponent<CardInfo>().CardBase.id)
+                if (cardBase.id == item.GetComponent<CardInfo>().CardBase.id)
                 {
-                    _cardBases.Add(item2);
+                    _cardBases.Add(cardBase);
                 }
             }           
         }

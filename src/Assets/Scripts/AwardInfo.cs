@@ -22,9 +22,7 @@ public class AwardInfo : MonoBehaviour
     {
         this.awardBase = awardBase;
 
-        PropBase _PropBase = ReadDate.Instance.PropBases[awardBase.prop_id];
-
-        UpdateMes(_PropBase);
+        UpdateMes(ReadDate.Instance.PropBases[awardBase.prop_id]);
     }
 
     void UpdateMes(PropBase _propBase)

@@ -326,8 +326,7 @@ public class MainManager : MonoBehaviour
     public void OnClickFormationButton(){
 
         print("加载用户数据");
-        TacticalBase cindexList =PlayerBase.Instance.card_tactical;
-        GameObject.Find("GameManager").GetComponent<GameManager>().GetPosList(cindexList);
+        GameObject.Find("GameManager").GetComponent<GameManager>().GetPosList(PlayerBase.Instance.card_tactical);
         print(PlayerBase.Instance.cardBases.Count);
     }
 
@@ -355,12 +354,12 @@ public class MainManager : MonoBehaviour
     }
     //获得数据里面武器与卡及其绑定
     private void SetCardWeapon() {
-        foreach (WeaponBase item2 in PlayerBase.Instance.weaponBases)
+        foreach (WeaponBase weapon in PlayerBase.Instance.weaponBases)
         {
-            foreach (CardBase item1 in PlayerBase.Instance.cardBases)
+            foreach (CardBase card in PlayerBase.Instance.cardBases)
             {
-                if (item2.card_id == item1.id &&item1.buffBases.Count<=0) {
-                    SetWeaponInCard(item1, item2);
+                if (weapon.card_id == card.id &&card.buffBases.Count<=0) {
+                    SetWeaponInCard(card, weapon);
                 }
             }
         }
@@ -425,7 +424,7 @@ public class MainManager : MonoBehaviour
         List<AwardBase> awardBaseOK = new List<AwardBase>();
         foreach (AwardBase item in awardBases)
         {
-            int _odds = UnityEngine.Random.Range(1, 101);
+            int _odds = Random.Range(1, 101);
             if (item.odds >= _odds)
             {
                 awardBaseOK.Add(item);
@@ -485,7 +484,7 @@ public class MainManager : MonoBehaviour
     //随机获得武器
     private List<WeaponBase> TakeWeapon(int takeWeaponCount)
     {
-        List<WeaponBase> weaponBase = new List<WeaponBase>();
+        List<WeaponBase> weapons = new List<WeaponBase>();
         int odds = 100;
         for (int i = 0; i < takeWeaponCount; i++)
         {
@@ -496,7 +495,7 @@ public class MainManager : MonoBehaviour
                 int count = ReadDate.Instance.WeaponBases.simple_weapon.Count;
                 WeaponBase newWeaponBase = ReadDate.Instance.WeaponBases.simple_weapon[Random.Range(0, count)];
                 bool isRepet = false;
-                foreach (WeaponBase item in weaponBase)
+                foreach (WeaponBase item in weapons)
                 {
                     if (item.id == newWeaponBase.id)
                     {
@@ -520,16 +519,16 @@ public class MainManager : MonoBehaviour
                 }
                 newWeaponBase = new WeaponBase(newWeaponBase);
                 newWeaponBase.isActive = true;
-                weaponBase.Add(newWeaponBase);
+                weapons.Add(newWeaponBase);
             }
         }
-        return weaponBase;
+        return weapons;
     }
 
     //随机获得卡牌
     private List<CardBase> TakeCard(int takeCardCount)
     {
-        List<CardBase> cardBase = new List<CardBase>();
+        List<CardBase> cards = new List<CardBase>();
         int odds = 100;
         for (int i = 0; i < takeCardCount; i++)
         {
@@ -538,7 +537,7 @@ public class MainManager : MonoBehaviour
             {
                 CardBase newCard= ReadDate.Instance.CardBases.simple_card[Random.Range(0, ReadDate.Instance.CardBases.simple_card.Count)];
                 bool isRepet = false;
-                foreach (CardBase item in cardBase)
+                foreach (CardBase item in cards)
                 {
                     if (item.id == newCard.id)
                     {
@@ -560,16 +559,15 @@ public class MainManager : MonoBehaviour
                     print("有重复卡牌");
                     break;
                 }
-                System.DateTime _time = System.DateTime.Now;
-                newCard.coding = _time.ToString("yyyMMddhhmmssfff") + PlayerBase.Instance.cardBases.Count + "-" + cardBase.Count;
+                newCard.coding = System.DateTime.Now.ToString("yyyMMddhhmmssfff") + PlayerBase.Instance.cardBases.Count + "-" + cards.Count;
 
 
-                CardBase cardBase1 = new CardBase(newCard);
-                cardBase1.isActive = true;
-                cardBase.Add(cardBase1);
+                CardBase card = new CardBase(newCard);
+                card.isActive = true;
+                cards.Add(card);
             }
         }
-        return cardBase;
+        return cards;
     }
 
     private List<GameObject> cardMess=new List<GameObject>();
@@ -802,7 +800,7 @@ public class MainManager : MonoBehaviour
         SceneManager.LoadScene("100Loading");
     }
     private void OnClickstButton(int level){
-        if (level >= 100)
+        if (level >= PlayerBase.xinMoMax)
         {
             SimpleSingle<ErrorMgr>.Instance.SendMes("副本已通关，请重新挑战");
             return;
@@ -898,7 +896,7 @@ public class MainManager : MonoBehaviour
 
        
 
-        if (PlayerBase.Instance.endlessBase.pastMaxLevel >= 100)
+        if (PlayerBase.Instance.endlessBase.pastMaxLevel >= PlayerBase.xinMoMax)
         {
 
             fu_ben.transform.Find("Panel_FeiDao/StarGame").gameObject.SetActive(true);

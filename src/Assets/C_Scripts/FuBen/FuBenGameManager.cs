@@ -12,9 +12,9 @@ public class FuBenGameManager : MonoBehaviour
 {
     int speed = 8000;
 
-    int tempX = 5;
+    int layerCount = 5;
 
-    int tempY = 3;
+    int layerSize = 3;
 
     /// <summary>
     ///  要放置的怪物位置
@@ -1480,10 +1480,10 @@ public class FuBenGameManager : MonoBehaviour
     /// <returns></returns>
     private Monster FindCard(GameObject go, int m_num)
     {
-        var layer = m_num / 3; //粗略分层从0开始
+        var layer = m_num / layerSize; //粗略分层从0开始
         Monster monster = null;
 
-        for (int i = layer * 3; i < layer * 3 + 3; i++) //只会找本层的卡牌
+        for (int i = layer * layerSize; i < layer * layerSize + layerSize; i++) //只会找本层的卡牌
         {
             if (go.GetComponent<Player>().monsters[i].Hp <= 0)
             {
@@ -1515,13 +1515,13 @@ public class FuBenGameManager : MonoBehaviour
     /// <returns></returns>
     private GameObject FindTarget(int id, GameObject target)
     {
-        int layer = id / 3;
+        int layer = id / layerSize;
         int count = 0;
         GameObject result = null;
 
         foreach (var monster in target.GetComponent<Player>().monsters)
         {
-            if (count / 3 == layer && monster.Hp > 0)
+            if (count / layerSize == layer && monster.Hp > 0)
             {
                 result = monster.cardgo;
                 break;
@@ -1566,7 +1566,7 @@ public class FuBenGameManager : MonoBehaviour
 
         cardGO.transform.position = v3;
 
-        PlayMusic(Resources.Load<AudioClip>($"Mp3/ZhuangJi/撞击{1}"));
+        PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击1"));
 
         //受到影响
         if (monsterType == Monster.MonsterType.enemy_boss_type || monsterType == Monster.MonsterType.self_boss_type)
@@ -1618,7 +1618,7 @@ public class FuBenGameManager : MonoBehaviour
             int val = Random.Range(0, 100);
             if (val <= monster.CardBase.Tone_xixue_f0)
             {
-                monster.GetComponent<Monster>().RecoverBlood(monster.Damage / 2);
+                monster.RecoverBlood(monster.Damage / 2);
             }
         }
 
@@ -1683,14 +1683,14 @@ public class FuBenGameManager : MonoBehaviour
     /// <returns></returns>
     private GameObject FindTarget(int y, List<Monster> tatgetMonster)
     {
-        int i = y * tempY;
-        int length = (y + 1) * tempY;
+        int i = y * layerSize;
+        int length = (y + 1) * layerSize;
         GameObject result = null;
         for (int j = i; j < length; j++)
         {
             if (tatgetMonster[j].cardgo.activeSelf)
             {
-                result = tatgetMonster[j].GetComponent<Monster>().cardgo;
+                result = tatgetMonster[j].cardgo;
                 break;
             }
         }
@@ -1728,7 +1728,7 @@ public class FuBenGameManager : MonoBehaviour
         {
             for (int i = 0; i < 15; i++)
             {
-                if (i % tempY == 2)
+                if (i % layerSize == 2)
                 {
                     int card_id = Random.Range(1, 30);
                     enemy_list.Add(card_id);
@@ -1783,13 +1783,13 @@ public class FuBenGameManager : MonoBehaviour
         print(enemyPlayer.monsters.Count);
         for (int i = 0; i < enemyPlayer.monsters.Count; i++)
         {
-            int layer = i / tempY;
+            int layer = i / layerSize;
             if (enemyPlayer.monsters[i].Hp <= 0) //怪物位置信息清空
             {
                 enemy_list[i] = 0;
             }
 
-            int frontLayer = (i - 1) / tempY;
+            int frontLayer = (i - 1) / layerSize;
             if (i - 1 >= 0 && enemy_list[i - 1] == 0 && layer == frontLayer) //山下位置前方没有怪物
             {
                 enemy_list[i - 1] = enemy_list[i]; //交换卡牌陈列
@@ -1805,7 +1805,7 @@ public class FuBenGameManager : MonoBehaviour
 
         for (int i = 0; i < 15; i++)
         {
-            if (i % tempY == 2 && enemy_list[i] == 0) //第三行的卡牌可以随机生成
+            if (i % layerSize == 2 && enemy_list[i] == 0) //第三行的卡牌可以随机生成
             {
                 var card_n = new CardBase();
                 card_n.level = 1;

@@ -1247,9 +1247,9 @@ public class GameManager : MonoBehaviour
     //查找出卡牌
     private Monster FindCard(GameObject go, int m_num)
     {
-        int column = m_num / 3;
+        int layer = m_num / layerSize;
         Monster mLive = null;
-        for (int j = column * 3; j < column * 3 + 3; j++)
+        for (int j = layer * layerSize; j < layer * layerSize + layerSize; j++)
         {
             if (go.GetComponent<Player>().monsters[j].Hp <= 0)
             {
@@ -1271,12 +1271,12 @@ public class GameManager : MonoBehaviour
     //查找出攻击目标卡牌
     private GameObject FindTarget(int id, GameObject target)
     {
-        int column = id / 3;
+        int layer = id / layerSize;
         int index = 0;
         GameObject cardTarget = null;
         foreach (Monster monster in target.GetComponent<Player>().monsters)
         {
-            if (index / 3 == column && monster.Hp > 0)
+            if (index / layerSize == layer && monster.Hp > 0)
             {
                 cardTarget = monster.cardgo;
                 break;
@@ -1300,11 +1300,11 @@ public class GameManager : MonoBehaviour
         float scale = 1.3f;
         if (monsterType == Monster.MonsterType.self_boss_type || monsterType == Monster.MonsterType.enemy_self_type)
         {
-            destination.y += cardGo.GetComponent<RectTransform>().rect.height * scale * 1f / 2;
+            destination.y += cardGo.GetComponent<RectTransform>().rect.height * scale / 2;
         }
         else
         {
-            destination.y -= cardGo.GetComponent<RectTransform>().rect.height * scale * 1f / 2;
+            destination.y -= cardGo.GetComponent<RectTransform>().rect.height * scale / 2;
         }
 
         cardGo.transform.localScale = new Vector3(scale, scale, scale);
@@ -1321,7 +1321,7 @@ public class GameManager : MonoBehaviour
         {
             target.GetComponent<Player>().DeductBlood(monster.Damage);
             PlayEffect(target, monster.Damage.ToString());
-            PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 2));
+            PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击2"));
         }
         else
         {
@@ -1329,7 +1329,7 @@ public class GameManager : MonoBehaviour
             print(monster.Hp);
             DeductBlood(false, target, monster);
             print(monster.Hp);
-            PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击" + 1));
+            PlayMusic(Resources.Load<AudioClip>("Mp3/ZhuangJi/撞击1"));
         }
 
         destination = monster.localTrf.position;
@@ -1373,7 +1373,7 @@ public class GameManager : MonoBehaviour
             int random = UnityEngine.Random.Range(1, 101);
             if (random <= monster.CardBase.Tone_xixue_f0)
             {
-                monster.GetComponent<Monster>().RecoverBlood(monster.Damage / 2);
+                monster.RecoverBlood(monster.Damage / 2);
             }
         }
 
@@ -1401,14 +1401,14 @@ public class GameManager : MonoBehaviour
     //查找出攻击目标
     private GameObject FindTarget(int y, List<Monster> tatgetMonster)
     {
-        int yC = y * tempY;
-        int yN = (y + 1) * tempY;
+        int yC = y * layerSize;
+        int yN = (y + 1) * layerSize;
         GameObject target = null;
         for (int i = yC; i < yN; i++)
         {
             if (tatgetMonster[i].cardgo.activeSelf)
             {
-                target = tatgetMonster[i].GetComponent<Monster>().cardgo;
+                target = tatgetMonster[i].cardgo;
                 break;
             }
         }
@@ -1798,5 +1798,5 @@ public class GameManager : MonoBehaviour
 
     #endregion
 
-    int tempX = 5; int tempY = 3;
+    int layerCount = 5; int layerSize = 3;
 }
